@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using LanteniaGraphics;
+using static ColorMessageTools.LanteniaGraphics;
 using System.Collections.Generic;
 using colortools;
 using System.Drawing.Drawing2D;
@@ -92,8 +92,8 @@ namespace ColorMessageTools
         private System.Drawing.Bitmap bmCropped;
         private System.Drawing.Bitmap bmCropCursor;
         private System.Drawing.Bitmap bmCopy;
-		private LanteniaGraphics.CropBox cropBox;
-        private LanteniaGraphics.LanteniaGraphics wg;
+		private CropBox cropBox;
+        private LanteniaGraphics wg;
         private int nDisplayScale;
         private Color prevMappedPanelColor;
         private Color prevOriginalPanelColor;
@@ -230,7 +230,7 @@ namespace ColorMessageTools
             bmScaled = null;
             bmScaledMapped = null;
             bmMapped = new Bitmap(nWidth,nHeight);
-            LanteniaGraphics.LanteniaGraphics.clearBitmap(bmMapped);
+            LanteniaGraphics.clearBitmap(bmMapped);
 
 			bmCropped  = null;
             // Puts the editing UI into its non-editing state before any image exists.
@@ -243,7 +243,7 @@ namespace ColorMessageTools
             bmCropCursor = new Bitmap( cropBox.getCursorSize().Width, cropBox.getCursorSize().Height );
             cropBox.draw(Graphics.FromImage(bmCropCursor) );
 
-            wg = new LanteniaGraphics.LanteniaGraphics( nWidth, nHeight );
+            wg = new LanteniaGraphics( nWidth, nHeight );
 
             scaleSelector.setScaleValueCallback( new PercentSelector.updateScaleValue(updateScaleValue) );
             contrastSelector.setScaleValueCallback( new PercentSelector.updateScaleValue(updateContrastValue) );
@@ -434,8 +434,8 @@ namespace ColorMessageTools
             if (null != bmCropped)
             {
                 bmOriginalMapped = mapColors( bmOriginal );
-                bmScaledMapped  = LanteniaGraphics.LanteniaGraphics.resizeImage(bmOriginalMapped, nScaleX, nScaleY, false);
-                bmMapped = LanteniaGraphics.LanteniaGraphics.cropImage(bmScaledMapped, cropBox.getXStart(), cropBox.getYStart(), nWidth, nHeight);
+                bmScaledMapped  = LanteniaGraphics.resizeImage(bmOriginalMapped, nScaleX, nScaleY, false);
+                bmMapped = LanteniaGraphics.cropImage(bmScaledMapped, cropBox.getXStart(), cropBox.getYStart(), nWidth, nHeight);
             }
         }
         /// <summary>
@@ -491,8 +491,8 @@ namespace ColorMessageTools
             {
                 nOriginalScaledY = Convert.ToInt32(Convert.ToDouble(nOriginalScaledY) * (Convert.ToDouble(nOriginalMaxWidth)/Convert.ToDouble(nOriginalScaledX)) );
                 nOriginalScaledX = nOriginalMaxWidth;
-                bmScaled = LanteniaGraphics.LanteniaGraphics.resizeImage(bmOriginal, nOriginalScaledX, nOriginalScaledY, true);
-                bmScaledMapped = LanteniaGraphics.LanteniaGraphics.resizeImage(bmOriginalMapped, nOriginalScaledX, nOriginalScaledY, false);
+                bmScaled = LanteniaGraphics.resizeImage(bmOriginal, nOriginalScaledX, nOriginalScaledY, true);
+                bmScaledMapped = LanteniaGraphics.resizeImage(bmOriginalMapped, nOriginalScaledX, nOriginalScaledY, false);
             }
             // This check runs after the width check, so an image that is still too tall is shrunk
             // again by height. Example: 200 x 900 becomes 67 x 300, because 66.67 rounds to 67.
@@ -500,8 +500,8 @@ namespace ColorMessageTools
             {
                 nOriginalScaledX = Convert.ToInt32(Convert.ToDouble(nOriginalScaledX) * (Convert.ToDouble(nOriginalMaxHeight)/Convert.ToDouble(nOriginalScaledY)) );
                 nOriginalScaledY = nOriginalMaxHeight;
-                bmScaled = LanteniaGraphics.LanteniaGraphics.resizeImage(bmOriginal, nOriginalScaledX, nOriginalScaledY, true);
-                bmScaledMapped = LanteniaGraphics.LanteniaGraphics.resizeImage(bmOriginalMapped, nOriginalScaledX, nOriginalScaledY, false);
+                bmScaled = LanteniaGraphics.resizeImage(bmOriginal, nOriginalScaledX, nOriginalScaledY, true);
+                bmScaledMapped = LanteniaGraphics.resizeImage(bmOriginalMapped, nOriginalScaledX, nOriginalScaledY, false);
             }
 
             nScaleX = nOriginalScaledX;
@@ -518,9 +518,9 @@ namespace ColorMessageTools
             // we are not going to try to show the another image
             // that will not fit
             
-            bmCropped = LanteniaGraphics.LanteniaGraphics.cropImage(bmScaled, 0, 0, nWidth, nHeight);
+            bmCropped = LanteniaGraphics.cropImage(bmScaled, 0, 0, nWidth, nHeight);
             // Cropping starts at 0,0. The crop box may not have been moved yet for this image.
-            bmMapped  = LanteniaGraphics.LanteniaGraphics.cropImage(bmScaledMapped, 0, 0, nWidth, nHeight);
+            bmMapped  = LanteniaGraphics.cropImage(bmScaledMapped, 0, 0, nWidth, nHeight);
 
             Size size =  getOriginalImageSize();
             // The panel is enlarged by the same maximum scale percentage, so the selector can grow
@@ -592,12 +592,12 @@ namespace ColorMessageTools
                         // The unmapped image is resized with the flag true and the mapped one with
                         // false. This keeps both at the same size, and the crop below cuts both at
                         // the same box position.
-                        bmScaled = LanteniaGraphics.LanteniaGraphics.resizeImage(bmOriginal, nScaleX, nScaleY, true);
-                        bmScaledMapped = LanteniaGraphics.LanteniaGraphics.resizeImage(bmOriginalMapped, nScaleX, nScaleY, false);
+                        bmScaled = LanteniaGraphics.resizeImage(bmOriginal, nScaleX, nScaleY, true);
+                        bmScaledMapped = LanteniaGraphics.resizeImage(bmOriginalMapped, nScaleX, nScaleY, false);
                         bScaling = true;
                         showScale();
-                        bmCropped = LanteniaGraphics.LanteniaGraphics.cropImage(bmScaled, cropBox.getXStart(), cropBox.getYStart(), nWidth, nHeight);
-                        bmMapped  = LanteniaGraphics.LanteniaGraphics.cropImage(bmScaledMapped, cropBox.getXStart(), cropBox.getYStart(), nWidth, nHeight);
+                        bmCropped = LanteniaGraphics.cropImage(bmScaled, cropBox.getXStart(), cropBox.getYStart(), nWidth, nHeight);
+                        bmMapped  = LanteniaGraphics.cropImage(bmScaledMapped, cropBox.getXStart(), cropBox.getYStart(), nWidth, nHeight);
                         pnlOriginalImage.Invalidate();
                         pnlCroppedImage.Invalidate();
                         pnlMappedImage.Invalidate();
@@ -632,7 +632,7 @@ namespace ColorMessageTools
                 if (null != bmCropped)
                 {
                     bmScaledMapped = mapColors(bmScaled);
-                    bmMapped = LanteniaGraphics.LanteniaGraphics.cropImage(bmScaledMapped, cropBox.getXStart(), cropBox.getYStart(), nWidth, nHeight);
+                    bmMapped = LanteniaGraphics.cropImage(bmScaledMapped, cropBox.getXStart(), cropBox.getYStart(), nWidth, nHeight);
                     pnlMappedImage.Invalidate();
                 }
             }
@@ -685,8 +685,8 @@ namespace ColorMessageTools
                 // Every move re-crops both the unmapped and mapped images at the new box origin,
                 // so the two previews stay aligned.
                 cropBox.move(e.X, e.Y);
-                bmCropped = LanteniaGraphics.LanteniaGraphics.cropImage(bmScaled, cropBox.getXStart(), cropBox.getYStart(), nWidth, nHeight);
-                bmMapped  = LanteniaGraphics.LanteniaGraphics.cropImage(bmScaledMapped, cropBox.getXStart(), cropBox.getYStart(), nWidth, nHeight);
+                bmCropped = LanteniaGraphics.cropImage(bmScaled, cropBox.getXStart(), cropBox.getYStart(), nWidth, nHeight);
+                bmMapped  = LanteniaGraphics.cropImage(bmScaledMapped, cropBox.getXStart(), cropBox.getYStart(), nWidth, nHeight);
                 pnlMappedImage.Invalidate();
                 pnlCroppedImage.Invalidate();
                 bDrawCropBox = false;
@@ -871,22 +871,22 @@ namespace ColorMessageTools
         /// </summary>
         private Color mapColorHue(Color inColor)
         {
-            Color candidateColor = LanteniaGraphics.LanteniaGraphics.COLOR_BLACK;
+            Color candidateColor = LanteniaGraphics.COLOR_BLACK;
             float brightness = inColor.GetBrightness();
             float sat        = inColor.GetSaturation();
             switch (nColors)
             {
                 case 1:
                     if( brightness < 0.4 )
-                        candidateColor = LanteniaGraphics.LanteniaGraphics.COLOR_BLACK;
+                        candidateColor = LanteniaGraphics.COLOR_BLACK;
                     else           // all other areas return orange.
-                        candidateColor = LanteniaGraphics.LanteniaGraphics.COLOR_AMBER;
+                        candidateColor = LanteniaGraphics.COLOR_AMBER;
                     break;
                 case 5:
                     if( brightness < 0.4 )
-                        candidateColor = LanteniaGraphics.LanteniaGraphics.COLOR_BLACK;
+                        candidateColor = LanteniaGraphics.COLOR_BLACK;
                     else if ( sat < 0.4)
-                        candidateColor = LanteniaGraphics.LanteniaGraphics.COLOR_WHITE;
+                        candidateColor = LanteniaGraphics.COLOR_WHITE;
                     else
                         candidateColor = mapColorRGB(inColor); // do RGB mapping
                     break;
@@ -897,49 +897,49 @@ namespace ColorMessageTools
         {
             // Picks the nearest lamp colour by RGB distance. Ties keep the colour tested first,
             // because each test uses a strict greater-than.
-            Color candidateColor = LanteniaGraphics.LanteniaGraphics.COLOR_BLACK;
+            Color candidateColor = LanteniaGraphics.COLOR_BLACK;
 			// 
 			// Standard Distance looks at the standard deviation in RGB to figure
 			// out which color matches best to the input pixel.
 			// 
 			double stdDistance = 10000000.0;
-            double stdBlack     = calcDistance(LanteniaGraphics.LanteniaGraphics.COLOR_BLACK, inColor);
-            candidateColor = LanteniaGraphics.LanteniaGraphics.COLOR_BLACK;
+            double stdBlack     = calcDistance(LanteniaGraphics.COLOR_BLACK, inColor);
+            candidateColor = LanteniaGraphics.COLOR_BLACK;
             // Contrast scales only the distance to black. Below 100, black wins more often.
             // Example: (100,100,100) at 50 percent has a black distance of 86.6 instead of 173.2.
             stdDistance = stdBlack * (nContrast*1.0/100.0);
 
-            double stdAmber     =  calcDistance(LanteniaGraphics.LanteniaGraphics.COLOR_AMBER, inColor);
+            double stdAmber     =  calcDistance(LanteniaGraphics.COLOR_AMBER, inColor);
 			if (stdDistance > stdAmber )
 			{
-                candidateColor = LanteniaGraphics.LanteniaGraphics.COLOR_AMBER;
+                candidateColor = LanteniaGraphics.COLOR_AMBER;
 				stdDistance = stdAmber;
 			}
             // One-colour signs can only be black or amber.
             if (1 < nColors)
             {
-                double stdWhite     =  calcDistance(LanteniaGraphics.LanteniaGraphics.COLOR_WHITE, inColor);
+                double stdWhite     =  calcDistance(LanteniaGraphics.COLOR_WHITE, inColor);
                 if (stdDistance > stdWhite)
                 {
-                    candidateColor = LanteniaGraphics.LanteniaGraphics.COLOR_WHITE;
+                    candidateColor = LanteniaGraphics.COLOR_WHITE;
                     stdDistance = stdWhite;
                 }
-                double stdRed =   calcDistance(LanteniaGraphics.LanteniaGraphics.COLOR_RED, inColor);
+                double stdRed =   calcDistance(LanteniaGraphics.COLOR_RED, inColor);
                 if (stdDistance > stdRed)
                 {
-                    candidateColor = LanteniaGraphics.LanteniaGraphics.COLOR_RED;
+                    candidateColor = LanteniaGraphics.COLOR_RED;
                     stdDistance = stdRed;
                 }
-                double stdGreen =   calcDistance(LanteniaGraphics.LanteniaGraphics.COLOR_GREEN, inColor);
+                double stdGreen =   calcDistance(LanteniaGraphics.COLOR_GREEN, inColor);
                 if (stdDistance > stdGreen)
                 {
-                    candidateColor = LanteniaGraphics.LanteniaGraphics.COLOR_GREEN;
+                    candidateColor = LanteniaGraphics.COLOR_GREEN;
                     stdDistance = stdGreen;
                 }
-                double stdBlue =   calcDistance(LanteniaGraphics.LanteniaGraphics.COLOR_BLUE, inColor);
+                double stdBlue =   calcDistance(LanteniaGraphics.COLOR_BLUE, inColor);
                 if (stdDistance > stdBlue)
                 {
-                    candidateColor = LanteniaGraphics.LanteniaGraphics.COLOR_BLUE;
+                    candidateColor = LanteniaGraphics.COLOR_BLUE;
                     stdDistance = stdBlue;
                     
                 }
@@ -955,41 +955,41 @@ namespace ColorMessageTools
 			double Distance = 10000000.0;
             double stdCalc;
 
-            Color candidateColor = LanteniaGraphics.LanteniaGraphics.COLOR_BLACK;
-            stdCalc = calcLABDistance(LanteniaGraphics.LanteniaGraphics.COLOR_BLACK, inColor);
+            Color candidateColor = LanteniaGraphics.COLOR_BLACK;
+            stdCalc = calcLABDistance(LanteniaGraphics.COLOR_BLACK, inColor);
 			if (Distance > stdCalc)
 			{
-                candidateColor = LanteniaGraphics.LanteniaGraphics.COLOR_BLACK;
+                candidateColor = LanteniaGraphics.COLOR_BLACK;
 				Distance = stdCalc;
 			}
-            stdCalc = calcLABDistance(LanteniaGraphics.LanteniaGraphics.COLOR_WHITE, inColor);
+            stdCalc = calcLABDistance(LanteniaGraphics.COLOR_WHITE, inColor);
 			if (Distance > stdCalc)
 			{
-                candidateColor = LanteniaGraphics.LanteniaGraphics.COLOR_WHITE;
+                candidateColor = LanteniaGraphics.COLOR_WHITE;
 				Distance = stdCalc;
 			}
-            stdCalc = calcLABDistance(LanteniaGraphics.LanteniaGraphics.COLOR_AMBER, inColor);
+            stdCalc = calcLABDistance(LanteniaGraphics.COLOR_AMBER, inColor);
 			if (Distance > stdCalc)
 			{
-                candidateColor = LanteniaGraphics.LanteniaGraphics.COLOR_AMBER;
+                candidateColor = LanteniaGraphics.COLOR_AMBER;
 				Distance = stdCalc;
 			}
-            stdCalc =   calcLABDistance(LanteniaGraphics.LanteniaGraphics.COLOR_RED, inColor);
+            stdCalc =   calcLABDistance(LanteniaGraphics.COLOR_RED, inColor);
 			if (Distance > stdCalc)
 			{
-                candidateColor = LanteniaGraphics.LanteniaGraphics.COLOR_RED;
+                candidateColor = LanteniaGraphics.COLOR_RED;
 				Distance = stdCalc;
 			}
-            stdCalc =   calcLABDistance(LanteniaGraphics.LanteniaGraphics.COLOR_GREEN, inColor);
+            stdCalc =   calcLABDistance(LanteniaGraphics.COLOR_GREEN, inColor);
 			if (Distance > stdCalc)
 			{
-                candidateColor = LanteniaGraphics.LanteniaGraphics.COLOR_GREEN;
+                candidateColor = LanteniaGraphics.COLOR_GREEN;
 				Distance = stdCalc;
 			}
-            stdCalc =   calcLABDistance(LanteniaGraphics.LanteniaGraphics.COLOR_BLUE, inColor);
+            stdCalc =   calcLABDistance(LanteniaGraphics.COLOR_BLUE, inColor);
 			if (Distance > stdCalc)
 			{
-                candidateColor = LanteniaGraphics.LanteniaGraphics.COLOR_BLUE;
+                candidateColor = LanteniaGraphics.COLOR_BLUE;
 				Distance = stdCalc;
 			}
 
@@ -1053,7 +1053,7 @@ namespace ColorMessageTools
         }
         private void setOriginalImageCursor( System.Drawing.Bitmap bmp, int nXHotSpot, int nYHotSpot)
         {
-            Cursor cursor = LanteniaGraphics.LanteniaGraphics.CreateCursor( bmp, nXHotSpot, nYHotSpot, 1);
+            Cursor cursor = LanteniaGraphics.CreateCursor( bmp, nXHotSpot, nYHotSpot, 1);
             pnlOriginalImage.Cursor = cursor;
             
         }
@@ -1080,7 +1080,7 @@ namespace ColorMessageTools
                 // 8.
                 int half_width  = bmCopy.Width  / 2 * nDisplayScale;
                 int half_height = bmCopy.Height / 2 * nDisplayScale;
-                pnlMappedImage.Cursor = LanteniaGraphics.LanteniaGraphics.CreateCursor(this.bmCopy, half_width, half_height, nDisplayScale);
+                pnlMappedImage.Cursor = LanteniaGraphics.CreateCursor(this.bmCopy, half_width, half_height, nDisplayScale);
             }
             else
             {
@@ -1090,7 +1090,7 @@ namespace ColorMessageTools
                     pnlMappedImage.Cursor = new System.Windows.Forms.Cursor(this.GetType(), "Pencil.cur");
             }
         }
-        private void updateColorSelection( LanteniaGraphics.LanteniaGraphics.ColorSelection eColor)
+        private void updateColorSelection( LanteniaGraphics.ColorSelection eColor)
         {
 
         }
@@ -1229,7 +1229,7 @@ namespace ColorMessageTools
                 {
                     int nXCenter = e.X / nDisplayScale;
                     int nYCenter = e.Y / nDisplayScale;
-                    Color color = LanteniaGraphics.LanteniaGraphics.colorSelectionToRGB(colorSelectorInstance.getSelectedColor());
+                    Color color = LanteniaGraphics.colorSelectionToRGB(colorSelectorInstance.getSelectedColor());
                     if (bMouseDown)
                     {
                         drawPixel(nXCenter, nYCenter, color);
@@ -1281,7 +1281,7 @@ namespace ColorMessageTools
                 // Fill is undoable. The old bitmap goes on the stack and the fill works on a copy.
                 mappedBitmapChangeHistory.Add(bmEdit);
                 bmEdit = new Bitmap(bmEdit);
-                myMapFill.Fill(bmEdit, new Point(e.X / nDisplayScale, e.Y / nDisplayScale), LanteniaGraphics.LanteniaGraphics.colorSelectionToRGB(colorSelectorInstance.getSelectedColor()));
+                myMapFill.Fill(bmEdit, new Point(e.X / nDisplayScale, e.Y / nDisplayScale), LanteniaGraphics.colorSelectionToRGB(colorSelectorInstance.getSelectedColor()));
                 pnlMappedImage.Invalidate();
             }
             else if (bEditing)
@@ -1302,7 +1302,7 @@ namespace ColorMessageTools
                 {
                     int nXCenter = e.X / nDisplayScale;
                     int nYCenter = e.Y / nDisplayScale;
-                    Color color = LanteniaGraphics.LanteniaGraphics.colorSelectionToRGB(colorSelectorInstance.getSelectedColor());
+                    Color color = LanteniaGraphics.colorSelectionToRGB(colorSelectorInstance.getSelectedColor());
                     // Save current bitmap so that
                     // if the user does a Shift-Drag, 
                     // they can discard the intermediate
@@ -1433,7 +1433,7 @@ namespace ColorMessageTools
                         {
                             // Copy out rectangle of bitmap.
                             // Enable Pasting after copy.
-                            bmCopy = LanteniaGraphics.LanteniaGraphics.cropImage(bmEdit, nEditSelectLeft / nDisplayScale, nEditSelectTop / nDisplayScale,
+                            bmCopy = LanteniaGraphics.cropImage(bmEdit, nEditSelectLeft / nDisplayScale, nEditSelectTop / nDisplayScale,
                                                                            nEditSelectWidth / nDisplayScale + 1, nEditSelectHeight / nDisplayScale + 1);
                             // Copying switches to paste mode, so the next click places the block.
                             bPasteRect = true;
@@ -1667,7 +1667,7 @@ namespace ColorMessageTools
             bmEditSave = null;
 
             bmEdit = new Bitmap(nWidth, nHeight);
-            Brush myBrush = new SolidBrush(LanteniaGraphics.LanteniaGraphics.COLOR_BLACK);
+            Brush myBrush = new SolidBrush(LanteniaGraphics.COLOR_BLACK);
             Graphics gg = Graphics.FromImage(bmEdit);
             gg.FillRectangle(myBrush, 0, 0, nWidth, nHeight);
             pnlMappedImage.Invalidate();
@@ -1690,39 +1690,39 @@ namespace ColorMessageTools
                     switch (nColors)
                     {
                         case 1:
-                            if (LanteniaGraphics.LanteniaGraphics.colorEquals(LanteniaGraphics.LanteniaGraphics.COLOR_BLACK, pixelColor))
+                            if (LanteniaGraphics.colorEquals(LanteniaGraphics.COLOR_BLACK, pixelColor))
                             {
-                                pixelColor = LanteniaGraphics.LanteniaGraphics.COLOR_AMBER;
+                                pixelColor = LanteniaGraphics.COLOR_AMBER;
                             }
                             else
                             {
-                                pixelColor = LanteniaGraphics.LanteniaGraphics.COLOR_BLACK;
+                                pixelColor = LanteniaGraphics.COLOR_BLACK;
                             }
                             break;
                         case 5:
-                            if (LanteniaGraphics.LanteniaGraphics.colorEquals(LanteniaGraphics.LanteniaGraphics.COLOR_BLACK, pixelColor))
+                            if (LanteniaGraphics.colorEquals(LanteniaGraphics.COLOR_BLACK, pixelColor))
                             {
-                                pixelColor = LanteniaGraphics.LanteniaGraphics.COLOR_WHITE;
+                                pixelColor = LanteniaGraphics.COLOR_WHITE;
                             }
-                            else if (LanteniaGraphics.LanteniaGraphics.colorEquals(LanteniaGraphics.LanteniaGraphics.COLOR_WHITE, pixelColor))
+                            else if (LanteniaGraphics.colorEquals(LanteniaGraphics.COLOR_WHITE, pixelColor))
                             {
-                                pixelColor = LanteniaGraphics.LanteniaGraphics.COLOR_BLACK;
+                                pixelColor = LanteniaGraphics.COLOR_BLACK;
                             }
-                            else if (LanteniaGraphics.LanteniaGraphics.colorEquals(LanteniaGraphics.LanteniaGraphics.COLOR_AMBER, pixelColor))
+                            else if (LanteniaGraphics.colorEquals(LanteniaGraphics.COLOR_AMBER, pixelColor))
                             {
-                                pixelColor = LanteniaGraphics.LanteniaGraphics.COLOR_BLUE;
+                                pixelColor = LanteniaGraphics.COLOR_BLUE;
                             }
-                            else if (LanteniaGraphics.LanteniaGraphics.colorEquals(LanteniaGraphics.LanteniaGraphics.COLOR_BLUE, pixelColor))
+                            else if (LanteniaGraphics.colorEquals(LanteniaGraphics.COLOR_BLUE, pixelColor))
                             {
-                                pixelColor = LanteniaGraphics.LanteniaGraphics.COLOR_AMBER;
+                                pixelColor = LanteniaGraphics.COLOR_AMBER;
                             }
-                            else if (LanteniaGraphics.LanteniaGraphics.colorEquals(LanteniaGraphics.LanteniaGraphics.COLOR_RED, pixelColor))
+                            else if (LanteniaGraphics.colorEquals(LanteniaGraphics.COLOR_RED, pixelColor))
                             {
-                                pixelColor = LanteniaGraphics.LanteniaGraphics.COLOR_GREEN;
+                                pixelColor = LanteniaGraphics.COLOR_GREEN;
                             }
-                            else if (LanteniaGraphics.LanteniaGraphics.colorEquals(LanteniaGraphics.LanteniaGraphics.COLOR_GREEN, pixelColor))
+                            else if (LanteniaGraphics.colorEquals(LanteniaGraphics.COLOR_GREEN, pixelColor))
                             {
-                                pixelColor = LanteniaGraphics.LanteniaGraphics.COLOR_RED;
+                                pixelColor = LanteniaGraphics.COLOR_RED;
                             }
                             break;
                     }

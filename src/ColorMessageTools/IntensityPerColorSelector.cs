@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using LanteniaGraphics;
+using static ColorMessageTools.LanteniaGraphics;
 
 namespace ColorMessageTools
 {

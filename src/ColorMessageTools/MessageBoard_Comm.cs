@@ -1,7 +1,6 @@
 using System;
 using NorviTra.Comm;
 using NorviTra.NTCIP;
-using DocToolkit.Model;
 
 namespace ColorMessageTools
 {
@@ -50,7 +49,7 @@ namespace ColorMessageTools
             sErrorMessage = "";
             s_oPkt = new C_Packet(this);
             // Timeout passed here is the value from getTimeOut(), currently 20.
-            s_oPkt.SetTO(true, getTimeOut());
+            s_oPkt.SetTO(true, (byte)getTimeOut());
             string s2 = s_oPkt.SetIP(sURL, nPort);
             string s3 = "";
             try
@@ -73,7 +72,7 @@ namespace ColorMessageTools
             bool bResult = true;
             sErrorMessage = "";
             s_oPkt = new C_Packet(this);
-            s_oPkt.SetTO(true, getTimeOut());
+            s_oPkt.SetTO(true, (byte)getTimeOut());
             string s2 = s_oPkt.SetIP(sURL, nPort);
             string s3 = "";
             try
@@ -267,7 +266,7 @@ namespace ColorMessageTools
             byte index = 0;
             while (index < kRxBufCnt) { m_RxFrames[index] = new C_RxBuff(); index++; }
             s_oPkt = new C_Packet(this);
-            s_oPkt.SetTO(true, getTimeOut());
+            s_oPkt.SetTO(true, (byte)getTimeOut());
             string s2 = s_oPkt.SetIP(sURL, nPort);
             string s3 = "";
             try
@@ -324,7 +323,7 @@ namespace ColorMessageTools
             byte index = 0;
             while (index < kRxBufCnt) { m_RxFrames[index] = new C_RxBuff(); index++; }
             s_oPkt = new C_Packet(this);
-            s_oPkt.SetTO(true, getTimeOut());
+            s_oPkt.SetTO(true, (byte)getTimeOut());
             string s2 = s_oPkt.SetIP(sURL, nPort);
             string s3 = "";
             try

@@ -15,7 +15,7 @@ namespace ColorMessageTools
     using System.Windows.Forms;
     using Microsoft.Win32;
     using DocToolkit;
-    using LanteniaGraphics;
+    using static ColorMessageTools.LanteniaGraphics;
     using NorviTra.NTCIP;
 
     public class ToolBox : System.Windows.Forms.Form
@@ -926,9 +926,9 @@ namespace ColorMessageTools
             this.cmbTriangleType.Visible = false;
             this.cmbTriangleType.SelectedIndex = 0;
 
-            this.colorSelectorInstance.setColorSelectorCallback(new LanteniaGraphics.ColorSelector.updateColorSelection(this.updateColorSelection));
+            this.colorSelectorInstance.setColorSelectorCallback(new ColorSelector.updateColorSelection(this.updateColorSelection));
 
-            this.toolSelectorInstance.setToolSelectorCallback(new LanteniaGraphics.ToolSelector.updateToolSelection(this.updateToolSelection));
+            this.toolSelectorInstance.setToolSelectorCallback(new ToolSelector.updateToolSelection(this.updateToolSelection));
 
             this.toolTip1.SetToolTip(this.btnBackground, "Add or edit background image");
             this.toolTip1.SetToolTip(this.btnCopyBackground, "Copy background from one page to others");

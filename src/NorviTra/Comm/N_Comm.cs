@@ -4,7 +4,7 @@ using System.Net;
 using System.Windows.Forms;
 using NorviTra.API;
 using NorviTra.NTCIP;
-using NorviTra.NTCIP.TMIB;
+using static NorviTra.NTCIP.TMIB;
 using System.Threading;
 using System.Security.Permissions;
 using System.Net.Sockets;
@@ -33,6 +33,9 @@ namespace NorviTra.Comm
     [System.Net.DnsPermissionAttribute(System.Security.Permissions.SecurityAction.Demand, Unrestricted = true)]
     public class C_Packet
     {
+        // MULTI syntax errors, bound to TMIB.MultiErr in order.
+        public enum bError : byte { kErrMsgUnknown = MultiErr.OTHER, kErrMsgNone, kErrMsgTagInvalid, kErrMsgTagParam, kErrMsgTextTooBig, kErrMsgFontNone, kErrMsgFontChar, kErrMsgSignFail, kErrMsgSignFailArg2, kErrMsgDefFlash, kErrMsgTagConflict, kErrMsgTooManyPages }
+
         protected N_Parse   m_oPar = new N_Parse();
         protected N_Build   m_oBld = new N_Build();
 
@@ -575,7 +578,7 @@ namespace NorviTra.Comm
             if (!GetOID(aNEMA))
                 return false;
             C_OID oid = m_frTx.m_Objects[m_frTx.m_nObjCnt-1].OID;
-            oid.aSubId[oid.wLen-1] = ndx;
+            oid.a[oid.wLen-1] = ndx;
             return true;
         }
 
@@ -588,8 +591,8 @@ namespace NorviTra.Comm
             if (!GetOID(aNEMA))
                 return false;
             C_OID oid = m_frTx.m_Objects[m_frTx.m_nObjCnt-1].OID;
-            oid.aSubId[oid.wLen-2] = nMemTyp;
-            oid.aSubId[oid.wLen-1] = wMsgNum;
+            oid.a[oid.wLen-2] = nMemTyp;
+            oid.a[oid.wLen-1] = wMsgNum;
             return true;
         }
 
@@ -608,7 +611,7 @@ namespace NorviTra.Comm
             if (!GetOID(aNEMA))
                 return false;
             C_OID oid = m_frTx.m_Objects[m_frTx.m_nObjCnt-1].OID;
-            oid.aSubId[oid.wLen-1] = ndx;
+            oid.a[oid.wLen-1] = ndx;
             m_frTx.m_Objects[m_frTx.m_nObjCnt-1].Var = i_var;
             return true;
         }
@@ -619,8 +622,8 @@ namespace NorviTra.Comm
             if (!GetOID(aNEMA))
                 return false;
             C_OID oid = m_frTx.m_Objects[m_frTx.m_nObjCnt-1].OID;
-            oid.aSubId[oid.wLen-2] = nMemTyp;
-            oid.aSubId[oid.wLen-1] = wMsgNum;
+            oid.a[oid.wLen-2] = nMemTyp;
+            oid.a[oid.wLen-1] = wMsgNum;
             m_frTx.m_Objects[m_frTx.m_nObjCnt-1].Var = i_var;
             return true;
         }

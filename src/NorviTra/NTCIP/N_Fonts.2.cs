@@ -5,7 +5,7 @@ using System.Diagnostics;
 using System.Collections;
 using System.Threading;
 namespace NorviTra.NTCIP{
-    public class N_Fonts{
+    public partial class N_Fonts{
         #region Utility Classes
         public class LoadableCharacter{
             public LoadableCharacter(int nIndex, int nWidth, int nHeight, int nAdvance, int nAscent, byte[] aBMP){

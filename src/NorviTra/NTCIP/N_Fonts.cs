@@ -185,6 +185,10 @@ namespace NorviTra.NTCIP
         /// </summary>
         private const byte x0405V_CNT = 96;
 
+        private static SFont[] s_aFonts;
+        private static byte s_nFontCnt = 0;
+        private static byte s_nSmallestFont = 1;
+
         public static int Font_GetCnt() { return s_nFontCnt; }
 
         public static void Font_SetCnt(byte nFontCnt)

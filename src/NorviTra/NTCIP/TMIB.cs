@@ -1136,5 +1136,11 @@ namespace NorviTra.NTCIP
         #endregion
 
         #endregion TMIB Definitions
+
+        // Enumerations bound to the constants above.
+        public enum EMemTyp : byte { DPermanent = MType.PERM, DChangeable = MType.CHANGE, DVolatile = MType.VOLATILE }
+        public enum EControlMode : byte { eCentral = CtrlMode.CENTRAL, eCentralOverride = CtrlMode.OVERRIDE }
+        public enum EMsgStatus : byte { eModifyReq = MStatus.MODREQ, eValidateReq = MStatus.VALIDREQ }
+        public enum MemType : byte { kPermanent = MType.PERM, kChangeable = MType.CHANGE }
     }
 }

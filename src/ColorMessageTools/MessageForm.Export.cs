@@ -1,0 +1,7 @@
+namespace ColorMessageTools
+{
+	public partial class MessageForm
+	{
+		public void exportToPipe(string szPipeName) { }
+	}
+}
