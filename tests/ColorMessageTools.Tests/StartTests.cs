@@ -28,6 +28,26 @@ namespace ColorMessageTools.Tests
 			return toolBox;
 		}
 
+		/// <summary>
+		/// Sends a mouse event ("Down", "Move", "Up") to the page as a user's mouse would.
+		/// </summary>
+		public static void Mouse(Control control, string szEvent, int x, int y, int nClicks = 1, MouseButtons button = MouseButtons.Left)
+		{
+			typeof(Control).GetMethod("OnMouse" + szEvent, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.Invoke(control, new object[] { new MouseEventArgs(button, nClicks, x, y, 0) });
+		}
+
+		/// <summary>
+		/// A drag with the left button from one point to another, as the current tool sees it.
+		/// </summary>
+		public static void Drag(Control control, int x1, int y1, int x2, int y2)
+		{
+			Mouse(control, "Down", x1, y1);
+			Mouse(control, "Move", (x1 + x2) / 2, (y1 + y2) / 2);
+			Mouse(control, "Move", x2, y2);
+			Mouse(control, "Up", x2, y2);
+		}
+
 		public static MessageForm NewMessage(int nModel)
 		{
 			MessageForm form = Start().newMessage(nModel, false);
