@@ -62,6 +62,7 @@ namespace ColorMessageTools
 			initializeEditCommands();
 			initializePageCommands();
 			initializeMessageCommands();
+			initializeMessageExport();
 			Activated += (o, e) => Singleton.TOOLBOX.setActiveMessageForm(this);
 			KeyDown += (o, e) => { bShiftKeyPressed = e.Shift; Singleton.TOOLBOX.setShiftKeyState(e.Shift); };
 			KeyUp += (o, e) => { bShiftKeyPressed = e.Shift; Singleton.TOOLBOX.setShiftKeyState(e.Shift); };
@@ -70,6 +71,7 @@ namespace ColorMessageTools
 		partial void initializeEditCommands();
 		partial void initializePageCommands();
 		partial void initializeMessageCommands();
+		partial void initializeMessageExport();
 
 		protected void addPageEditor(PageEditor pe)
 		{
