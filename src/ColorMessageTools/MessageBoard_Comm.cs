@@ -476,7 +476,10 @@ namespace ColorMessageTools
                 // A partial frame that has waited past its timeout is dropped, so a stray start
                 // byte cannot hold a buffer forever.
                 if (m_RxPckt.IsTimeout())
+                {
                     m_RxPckt.Clear();
+                    m_RxPckt = null;
+                }
             }
 
             // Loop, put bytes to a buffer...
