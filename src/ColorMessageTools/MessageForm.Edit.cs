@@ -9,7 +9,7 @@ namespace ColorMessageTools
 		public static DrawGroup addGroup(GraphicsList list) { return null; }
 		public static void pasteObjects(DrawGroup group, GraphicsList list) { }
 		public DrawGroup CommandCreateGroup() { return null; }
-		public void selectionChanged() { }
+		public void selectionChanged() { selectionChangedText(); }
 		public void updateColorSelection(ColorSelection eColor) { }
 		public void updateToolSelection(ToolSelector.ToolType eToolType) { }
 		public void setArrowSize() { }
