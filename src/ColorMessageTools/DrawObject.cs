@@ -338,6 +338,7 @@ namespace ColorMessageTools
 			drawObject.setFilled(isFilled());
 			drawObject.setBorderColor(eBorderColor);
 			drawObject.setArrowSize(nArrowSize);
+			drawObject.setTriangleType(eTriangleDirection);
 			drawObject.ID = ID;
 		}
 	}

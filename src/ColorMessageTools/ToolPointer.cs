@@ -31,7 +31,8 @@ namespace ColorMessageTools
 
       if (2 == e.Clicks && drawArea.GraphicsList.SelectionCount > 0)
       {
-        drawArea.GraphicsList.ShowPropertiesDialog(drawArea);
+        if (drawArea.GraphicsList.ShowPropertiesDialog(drawArea))
+          drawArea.SetDirty();
         drawArea.Refresh();
         return;
       }
