@@ -151,11 +151,12 @@ namespace ColorMessageTools
 
         public override DrawObject Clone()
         {
-            // The clone holds the same child objects, not copies. Its bounds are rebuilt from
-            // those children starting at the sentinel, not taken from this group's rectBounds.
+            // The clone holds the same child objects, not copies, and this group's bounds, which
+            // include its offset.
             DrawGroup dg = new DrawGroup(nXOffset, nYOffset);
             foreach (DrawObject dObj in groupList)
                 dg.Add(dObj);
+            dg.rectBounds = rectBounds;
             FillDrawObjectFields(dg);
             return dg;
         }
@@ -189,7 +190,7 @@ namespace ColorMessageTools
         {
             foreach (DrawObject dObj in groupList)
             {
-                dObj.Draw(bm, nOffsetX + nXOffset, nOffsetY + nYOffset, nScale);
+                dObj.Draw(bm, nOffsetX + nXOffset / nScale, nOffsetY + nYOffset / nScale, nScale);
             }
         }
 

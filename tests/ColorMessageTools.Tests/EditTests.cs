@@ -105,6 +105,9 @@ namespace ColorMessageTools.Tests
 			Assert.Equal(new Rectangle(9, 9, 21, 21), RectangleOf(1));
 			Edit("&Redo");
 			Assert.IsType<DrawGroup>(List[0]);
+			Edit("&Redo");
+			Assert.Equal(39, List[0].Bounds.X);
+			Assert.False(colorEquals(COLOR_BLACK, Page.generateBitmap().GetPixel(13, 3)));
 		}
 
 		[Fact]
