@@ -730,8 +730,11 @@ namespace ColorMessageTools
         {
             if( !bEditing )
             {
-                // Edits work on a copy, so Discard Edits can simply drop it.
+                // Edits work on a copy, so Discard Edits can simply drop it. The undo history and
+                // the shift snapshot of an earlier edit go with it, or Ctrl-Z would bring it back.
                 bmEdit = new Bitmap( bmMapped );
+                mappedBitmapChangeHistory.Clear();
+                bmEditSave = null;
                 beginEditBitmap();
                 Invalidate();
             }
@@ -765,9 +768,9 @@ namespace ColorMessageTools
 			double bLinear = (double)blue/255.0;
 
 			// convert to a sRGB form
-			double r = (rLinear > 0.04045) ? System.Math.Pow((rLinear + 0.055) / 1.055, 2.2) : (rLinear / 12.92);
-			double g = (gLinear > 0.04045) ? System.Math.Pow((gLinear + 0.055) / 1.055, 2.2) : (gLinear / 12.92);
-			double b = (bLinear > 0.04045) ? System.Math.Pow((bLinear + 0.055) / 1.055, 2.2) : (bLinear / 12.92);
+			double r = (rLinear > 0.04045) ? System.Math.Pow((rLinear + 0.055) / 1.055, 2.4) : (rLinear / 12.92);
+			double g = (gLinear > 0.04045) ? System.Math.Pow((gLinear + 0.055) / 1.055, 2.4) : (gLinear / 12.92);
+			double b = (bLinear > 0.04045) ? System.Math.Pow((bLinear + 0.055) / 1.055, 2.4) : (bLinear / 12.92);
 
 			// converts
 			 return new CIEXYZ(

@@ -1,0 +1,210 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using ColorMessageTools;
+using Xunit;
+using static ColorMessageTools.LanteniaGraphics;
+
+namespace ColorMessageTools.Tests
+{
+	public class BackgroundTests
+	{
+		/// <summary>
+		/// A photo-like picture: hues across, light to dark down, saved as a PNG file.
+		/// </summary>
+		static string MakePhoto(int nWidth, int nHeight)
+		{
+			Bitmap bm = new Bitmap(nWidth, nHeight);
+			Random rnd = new Random(7);
+			for (int x = 0; x < nWidth; x++)
+				for (int y = 0; y < nHeight; y++)
+				{
+					double h = 6.0 * x / nWidth, v = 1.0 - (double)y / nHeight, f = h - Math.Floor(h);
+					double[] c = { v, v * (1 - f), 0, 0, v * f, v };
+					int i = (int)h;
+					int n = rnd.Next(-20, 20);
+					Func<double, int> b = d => Math.Max(0, Math.Min(255, (int)(d * 255) + n));
+					bm.SetPixel(x, y, Color.FromArgb(b(c[i % 6]), b(c[(i + 4) % 6]), b(c[(i + 2) % 6])));
+				}
+			string szFile = Path.Combine(Path.GetTempPath(), "photo" + nWidth + ".png");
+			bm.Save(szFile, System.Drawing.Imaging.ImageFormat.Png);
+			return szFile;
+		}
+
+		static T Find<T>(Control c, string szName) where T : Control
+		{
+			return (T)c.Controls.Find(szName, true)[0];
+		}
+
+		static BackgroundEditor OpenWithPhoto(MessageForm form, string szFile)
+		{
+			BackgroundEditor editor = form.createBackgroundEditor();
+			editor.Show();
+			Application.DoEvents();
+			DataObject data = new DataObject(DataFormats.FileDrop, new string[] { szFile });
+			editor.pnlOriginalImage_DragDrop(Find<Panel>(editor, "pnlOriginalImage"), new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+			Application.DoEvents();
+			return editor;
+		}
+
+		static HashSet<Color> Colours(Bitmap bm)
+		{
+			HashSet<Color> colours = new HashSet<Color>();
+			for (int x = 0; x < bm.Width; x++)
+				for (int y = 0; y < bm.Height; y++)
+					colours.Add(Color.FromArgb(bm.GetPixel(x, y).ToArgb()));
+			return colours;
+		}
+
+		[Theory]
+		[InlineData(0)]
+		[InlineData(1)]
+		public void PhotoIsMappedToTheSignColoursOnly(int nModel)
+		{
+			MessageForm form = App.NewMessage(nModel);
+			BackgroundEditor editor = OpenWithPhoto(form, MakePhoto(400, 300));
+			Find<TrackBar>(Find<PercentSelector>(editor, "scaleSelector"), "sliderScale").Value = 20;
+			Find<Button>(editor, "btnOK").PerformClick();
+			form.acceptBackground(editor.getMappedBitmap());
+			editor.Close();
+			Bitmap bm = form.getSelectedPageEditor().generateBitmap();
+			Assert.Equal(form.getSignModel().PixWidth, bm.Width);
+			List<Color> sign = new List<Color> { COLOR_BLACK, COLOR_AMBER };
+			if (5 == form.getSignColors())
+				sign.AddRange(new Color[] { COLOR_RED, COLOR_GREEN, COLOR_BLUE, COLOR_WHITE });
+			Assert.Equal(new HashSet<Color>(sign), Colours(bm));
+		}
+
+		[Fact]
+		public void ScaleAndCropGiveTheSignSize()
+		{
+			Bitmap bm = new Bitmap(400, 200);
+			using (Graphics g = Graphics.FromImage(bm))
+			{
+				g.Clear(Color.FromArgb(200, 30, 20));
+				g.FillRectangle(new SolidBrush(Color.FromArgb(20, 40, 220)), 200, 0, 200, 200);
+			}
+			string szFile = Path.Combine(Path.GetTempPath(), "halves.png");
+			bm.Save(szFile, System.Drawing.Imaging.ImageFormat.Png);
+			MessageForm form = App.NewMessage(0);
+			BackgroundEditor editor = OpenWithPhoto(form, szFile);
+			Assert.Equal(new HashSet<Color> { COLOR_RED }, Colours(editor.getMappedBitmap()));
+			Find<TrackBar>(Find<PercentSelector>(editor, "scaleSelector"), "sliderScale").Value = 50;
+			Panel pnlOriginal = Find<Panel>(editor, "pnlOriginalImage");
+			App.Drag(pnlOriginal, 10, 10, 100, 30);
+			Application.DoEvents();
+			Bitmap bmMapped = editor.getMappedBitmap();
+			Assert.Equal(new Size(60, 32), bmMapped.Size);
+			Assert.Equal(new HashSet<Color> { COLOR_BLUE }, Colours(bmMapped));
+			editor.Close();
+		}
+
+		[Fact]
+		public void FillIsUndoneByCtrlZAndAcceptedFillGoesToThePage()
+		{
+			MessageForm form = App.NewMessage(0);
+			PageEditor page = form.getSelectedPageEditor();
+			Bitmap bmLine = new Bitmap(60, 32);
+			clearBitmap(bmLine);
+			for (int y = 0; y < 32; y++)
+				bmLine.SetPixel(30, y, COLOR_GREEN);
+			form.acceptBackground(bmLine);
+			BackgroundEditor editor = form.createBackgroundEditor();
+			editor.Show();
+			Find<Button>(editor, "btnEditBitmap").PerformClick();
+			Find<Button>(editor, "btnFillBrush").PerformClick();
+			Panel pnlMapped = Find<Panel>(editor, "pnlMappedImage");
+			App.Mouse(pnlMapped, "Down", 20, 20);
+			App.Mouse(pnlMapped, "Up", 20, 20);
+			typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.Invoke(editor, new object[] { new KeyEventArgs(Keys.Control | Keys.Z) });
+			App.Mouse(pnlMapped, "Down", 200, 20);
+			App.Mouse(pnlMapped, "Up", 200, 20);
+			Find<Button>(editor, "btnOK").PerformClick();
+			form.acceptBackground(editor.getMappedBitmap());
+			editor.Close();
+			Bitmap bm = page.generateBitmap();
+			Assert.Equal(COLOR_BLACK.ToArgb(), bm.GetPixel(29, 5).ToArgb());
+			Assert.Equal(COLOR_GREEN.ToArgb(), bm.GetPixel(30, 5).ToArgb());
+			Assert.Equal(COLOR_AMBER.ToArgb(), bm.GetPixel(59, 31).ToArgb());
+			page.Undo();
+			Assert.Equal(COLOR_BLACK.ToArgb(), page.generateBitmap().GetPixel(59, 31).ToArgb());
+		}
+
+		[Fact]
+		public void CopiedBackgroundGoesToTheNextPageClicked()
+		{
+			MessageForm form = App.NewMessage(10);
+			PageEditor page1 = form.getSelectedPageEditor();
+			PageEditor page2 = form.pageEditors.addPage();
+			typeof(MessageForm).GetMethod("addPageEditor", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.Invoke(form, new object[] { page2 });
+			Bitmap bm = new Bitmap(40, 24);
+			clearBitmap(bm);
+			bm.SetPixel(3, 4, COLOR_BLUE);
+			form.acceptBackground(bm);
+			form.backGroundCopy();
+			Assert.NotEqual(Cursors.Default, page2.Cursor);
+			App.Mouse(page2, "Down", 10, 10);
+			App.Mouse(page2, "Up", 10, 10);
+			Assert.Same(page2, form.getSelectedPageEditor());
+			Assert.Equal(COLOR_BLUE.ToArgb(), page2.generateBitmap().GetPixel(3, 4).ToArgb());
+			Assert.Null(Singleton.TOOLBOX.getCopyBackground());
+			Assert.Equal(Cursors.Default, page1.Cursor);
+		}
+
+		[Fact]
+		public void ShapesGoIntoTheBackgroundAndComeBackOnUndo()
+		{
+			MessageForm form = App.NewMessage(0);
+			PageEditor page = form.getSelectedPageEditor();
+			int nScale = Singleton.TOOLBOX.getGraphicsScale();
+			Singleton.TOOLBOX.setCurrentTool(ToolSelector.ToolType.Rectangle);
+			App.Drag(page, 2 * nScale, 2 * nScale, 10 * nScale, 8 * nScale);
+			Singleton.TOOLBOX.setCurrentTool(ToolSelector.ToolType.Pointer);
+			Bitmap bmShapes = page.generateBitmap(false);
+			form.backGroundFromShapes();
+			Assert.Equal(0, page.GraphicsList.Count);
+			Assert.NotEqual(COLOR_BLACK.ToArgb(), page.getBackground().GetPixel(2, 2).ToArgb());
+			Assert.Equal(bmShapes.GetPixel(2, 2), page.generateBitmap().GetPixel(2, 2));
+			page.Undo();
+			Assert.Equal(1, page.GraphicsList.Count);
+			Assert.Equal(COLOR_BLACK.ToArgb(), page.getBackground().GetPixel(2, 2).ToArgb());
+		}
+
+		[Fact]
+		public void NearestSignColourIsTakenAndLowerContrastTurnsDimColoursBlack()
+		{
+			Bitmap bm = new Bitmap(60, 32);
+			using (Graphics g = Graphics.FromImage(bm))
+			{
+				g.Clear(Color.FromArgb(150, 120, 40));
+				g.FillRectangle(new SolidBrush(Color.FromArgb(40, 60, 200)), 30, 0, 30, 32);
+			}
+			string szFile = Path.Combine(Path.GetTempPath(), "dim.png");
+			bm.Save(szFile, System.Drawing.Imaging.ImageFormat.Png);
+			BackgroundEditor editor = OpenWithPhoto(App.NewMessage(0), szFile);
+			Assert.Equal(COLOR_AMBER.ToArgb(), editor.getMappedBitmap().GetPixel(5, 5).ToArgb());
+			Assert.Equal(COLOR_BLUE.ToArgb(), editor.getMappedBitmap().GetPixel(50, 5).ToArgb());
+			Find<TrackBar>(Find<PercentSelector>(editor, "contrastSelector"), "sliderScale").Value = 50;
+			Assert.Equal(COLOR_BLACK.ToArgb(), editor.getMappedBitmap().GetPixel(5, 5).ToArgb());
+			Assert.Equal(COLOR_BLUE.ToArgb(), editor.getMappedBitmap().GetPixel(50, 5).ToArgb());
+			editor.Close();
+		}
+
+		[Fact]
+		public void CIELabOfSRGBGreyAndWhiteAreTheStandardValues()
+		{
+			BackgroundEditor editor = new BackgroundEditor(60, 32, 5);
+			colortools.CIEXYZ grey = editor.RGBtoXYZ(119, 119, 119);
+			Assert.Equal(50.0, editor.XYZtoLab(grey.X, grey.Y, grey.Z).L, 1);
+			colortools.CIEXYZ white = editor.RGBtoXYZ(255, 255, 255);
+			colortools.CIELab lab = editor.XYZtoLab(white.X, white.Y, white.Z);
+			Assert.Equal(100.0, lab.L, 1);
+			Assert.Equal(0.0, lab.A, 1);
+			Assert.Equal(0.0, lab.B, 1);
+		}
+	}
+}
