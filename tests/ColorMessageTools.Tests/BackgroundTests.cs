@@ -28,9 +28,38 @@ namespace ColorMessageTools.Tests
 					Func<double, int> b = d => Math.Max(0, Math.Min(255, (int)(d * 255) + n));
 					bm.SetPixel(x, y, Color.FromArgb(b(c[i % 6]), b(c[(i + 4) % 6]), b(c[(i + 2) % 6])));
 				}
-			string szFile = Path.Combine(Path.GetTempPath(), "photo" + nWidth + ".png");
+			return Save(bm, "photo");
+		}
+
+		/// <summary>
+		/// Two colours side by side, the left one up to x = nSplit, saved as a PNG file.
+		/// </summary>
+		static string Halves(int nWidth, int nHeight, int nSplit, Color cLeft, Color cRight)
+		{
+			Bitmap bm = new Bitmap(nWidth, nHeight);
+			using (Graphics g = Graphics.FromImage(bm))
+			{
+				g.Clear(cLeft);
+				g.FillRectangle(new SolidBrush(cRight), nSplit, 0, nWidth - nSplit, nHeight);
+			}
+			return Save(bm, "halves" + nWidth);
+		}
+
+		static string Save(Bitmap bm, string szName)
+		{
+			string szFile = Path.Combine(Path.GetTempPath(), szName + ".png");
 			bm.Save(szFile, System.Drawing.Imaging.ImageFormat.Png);
 			return szFile;
+		}
+
+		static TrackBar Slider(BackgroundEditor editor, string szSelector)
+		{
+			return Find<TrackBar>(Find<PercentSelector>(editor, szSelector), "sliderScale");
+		}
+
+		static int Argb(Bitmap bm, int x, int y)
+		{
+			return bm.GetPixel(x, y).ToArgb();
 		}
 
 		static T Find<T>(Control c, string szName) where T : Control
@@ -65,7 +94,7 @@ namespace ColorMessageTools.Tests
 		{
 			MessageForm form = App.NewMessage(nModel);
 			BackgroundEditor editor = OpenWithPhoto(form, MakePhoto(400, 300));
-			Find<TrackBar>(Find<PercentSelector>(editor, "scaleSelector"), "sliderScale").Value = 20;
+			Slider(editor, "scaleSelector").Value = 20;
 			Find<Button>(editor, "btnOK").PerformClick();
 			form.acceptBackground(editor.getMappedBitmap());
 			editor.Close();
@@ -80,20 +109,12 @@ namespace ColorMessageTools.Tests
 		[Fact]
 		public void ScaleAndCropGiveTheSignSize()
 		{
-			Bitmap bm = new Bitmap(400, 200);
-			using (Graphics g = Graphics.FromImage(bm))
-			{
-				g.Clear(Color.FromArgb(200, 30, 20));
-				g.FillRectangle(new SolidBrush(Color.FromArgb(20, 40, 220)), 200, 0, 200, 200);
-			}
-			string szFile = Path.Combine(Path.GetTempPath(), "halves.png");
-			bm.Save(szFile, System.Drawing.Imaging.ImageFormat.Png);
-			MessageForm form = App.NewMessage(0);
-			BackgroundEditor editor = OpenWithPhoto(form, szFile);
+			BackgroundEditor editor = OpenWithPhoto(App.NewMessage(0), Halves(400, 200, 200, Color.FromArgb(200, 30, 20), Color.FromArgb(20, 40, 220)));
 			Assert.Equal(new HashSet<Color> { COLOR_RED }, Colours(editor.getMappedBitmap()));
-			Find<TrackBar>(Find<PercentSelector>(editor, "scaleSelector"), "sliderScale").Value = 50;
-			Panel pnlOriginal = Find<Panel>(editor, "pnlOriginalImage");
-			App.Drag(pnlOriginal, 10, 10, 100, 30);
+			Slider(editor, "scaleSelector").Value = 50;
+			// The 300 x 150 preview at 50 percent is 150 x 75, blue from x = 75; the crop box is
+			// dragged from (0, 0) to (90, 20).
+			App.Drag(Find<Panel>(editor, "pnlOriginalImage"), 10, 10, 100, 30);
 			Application.DoEvents();
 			Bitmap bmMapped = editor.getMappedBitmap();
 			Assert.Equal(new Size(60, 32), bmMapped.Size);
@@ -115,6 +136,7 @@ namespace ColorMessageTools.Tests
 			editor.Show();
 			Find<Button>(editor, "btnEditBitmap").PerformClick();
 			Find<Button>(editor, "btnFillBrush").PerformClick();
+			// Shown 5 times magnified: (20, 20) is left of the green line, (200, 20) right of it.
 			Panel pnlMapped = Find<Panel>(editor, "pnlMappedImage");
 			App.Mouse(pnlMapped, "Down", 20, 20);
 			App.Mouse(pnlMapped, "Up", 20, 20);
@@ -126,11 +148,11 @@ namespace ColorMessageTools.Tests
 			form.acceptBackground(editor.getMappedBitmap());
 			editor.Close();
 			Bitmap bm = page.generateBitmap();
-			Assert.Equal(COLOR_BLACK.ToArgb(), bm.GetPixel(29, 5).ToArgb());
-			Assert.Equal(COLOR_GREEN.ToArgb(), bm.GetPixel(30, 5).ToArgb());
-			Assert.Equal(COLOR_AMBER.ToArgb(), bm.GetPixel(59, 31).ToArgb());
+			Assert.Equal(COLOR_BLACK.ToArgb(), Argb(bm, 29, 5));
+			Assert.Equal(COLOR_GREEN.ToArgb(), Argb(bm, 30, 5));
+			Assert.Equal(COLOR_AMBER.ToArgb(), Argb(bm, 59, 31));
 			page.Undo();
-			Assert.Equal(COLOR_BLACK.ToArgb(), page.generateBitmap().GetPixel(59, 31).ToArgb());
+			Assert.Equal(COLOR_BLACK.ToArgb(), Argb(page.generateBitmap(), 59, 31));
 		}
 
 		[Fact]
@@ -150,7 +172,7 @@ namespace ColorMessageTools.Tests
 			App.Mouse(page2, "Down", 10, 10);
 			App.Mouse(page2, "Up", 10, 10);
 			Assert.Same(page2, form.getSelectedPageEditor());
-			Assert.Equal(COLOR_BLUE.ToArgb(), page2.generateBitmap().GetPixel(3, 4).ToArgb());
+			Assert.Equal(COLOR_BLUE.ToArgb(), Argb(page2.generateBitmap(), 3, 4));
 			Assert.Null(Singleton.TOOLBOX.getCopyBackground());
 			Assert.Equal(Cursors.Default, page1.Cursor);
 		}
@@ -167,30 +189,24 @@ namespace ColorMessageTools.Tests
 			Bitmap bmShapes = page.generateBitmap(false);
 			form.backGroundFromShapes();
 			Assert.Equal(0, page.GraphicsList.Count);
-			Assert.NotEqual(COLOR_BLACK.ToArgb(), page.getBackground().GetPixel(2, 2).ToArgb());
+			Assert.NotEqual(COLOR_BLACK.ToArgb(), Argb(page.getBackground(), 2, 2));
 			Assert.Equal(bmShapes.GetPixel(2, 2), page.generateBitmap().GetPixel(2, 2));
 			page.Undo();
 			Assert.Equal(1, page.GraphicsList.Count);
-			Assert.Equal(COLOR_BLACK.ToArgb(), page.getBackground().GetPixel(2, 2).ToArgb());
+			Assert.Equal(COLOR_BLACK.ToArgb(), Argb(page.getBackground(), 2, 2));
 		}
 
 		[Fact]
 		public void NearestSignColourIsTakenAndLowerContrastTurnsDimColoursBlack()
 		{
-			Bitmap bm = new Bitmap(60, 32);
-			using (Graphics g = Graphics.FromImage(bm))
-			{
-				g.Clear(Color.FromArgb(150, 120, 40));
-				g.FillRectangle(new SolidBrush(Color.FromArgb(40, 60, 200)), 30, 0, 30, 32);
-			}
-			string szFile = Path.Combine(Path.GetTempPath(), "dim.png");
-			bm.Save(szFile, System.Drawing.Imaging.ImageFormat.Png);
-			BackgroundEditor editor = OpenWithPhoto(App.NewMessage(0), szFile);
-			Assert.Equal(COLOR_AMBER.ToArgb(), editor.getMappedBitmap().GetPixel(5, 5).ToArgb());
-			Assert.Equal(COLOR_BLUE.ToArgb(), editor.getMappedBitmap().GetPixel(50, 5).ToArgb());
-			Find<TrackBar>(Find<PercentSelector>(editor, "contrastSelector"), "sliderScale").Value = 50;
-			Assert.Equal(COLOR_BLACK.ToArgb(), editor.getMappedBitmap().GetPixel(5, 5).ToArgb());
-			Assert.Equal(COLOR_BLUE.ToArgb(), editor.getMappedBitmap().GetPixel(50, 5).ToArgb());
+			// Nearest by RGB distance: amber for the dim orange, blue for the blue; at half contrast
+			// the distance to black counts half and the dim orange goes black.
+			BackgroundEditor editor = OpenWithPhoto(App.NewMessage(0), Halves(60, 32, 30, Color.FromArgb(150, 120, 40), Color.FromArgb(40, 60, 200)));
+			Assert.Equal(COLOR_AMBER.ToArgb(), Argb(editor.getMappedBitmap(), 5, 5));
+			Assert.Equal(COLOR_BLUE.ToArgb(), Argb(editor.getMappedBitmap(), 50, 5));
+			Slider(editor, "contrastSelector").Value = 50;
+			Assert.Equal(COLOR_BLACK.ToArgb(), Argb(editor.getMappedBitmap(), 5, 5));
+			Assert.Equal(COLOR_BLUE.ToArgb(), Argb(editor.getMappedBitmap(), 50, 5));
 			editor.Close();
 		}
 
