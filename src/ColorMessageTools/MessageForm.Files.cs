@@ -1,11 +1,94 @@
+using System.Collections.Generic;
+using System.Drawing;
 using System.Runtime.Serialization;
 
 namespace ColorMessageTools
 {
 	public partial class MessageForm
 	{
-		protected MessageForm(SerializationInfo info, StreamingContext context) { }
-		public virtual void GetObjectData(SerializationInfo info, StreamingContext context) { }
-		public void InsertTemplate() { }
+		private const string entryModel = "Model";
+		private const string entryColors = "Colors";
+		private const string entryScale = "Scale";
+
+		/// <summary>
+		/// Rebuilds the window for the saved sign model with the saved pages; the sign size is the
+		/// page list's own Width and Height entries. ToolBox.docManager_LoadEvent then makes it
+		/// active, shows its first page in the toolbox and gives it its DocManager.
+		/// </summary>
+		protected MessageForm(SerializationInfo info, StreamingContext context)
+			: this(new SignModel(info.GetString(entryModel), info.GetInt32("Width"), info.GetInt32("Height"), info.GetInt32(entryColors)))
+		{
+			setSignIndex(Singleton.TOOLBOX.getIndexFromSignModel(signModel.Model));
+			pageEditors.getByIndex(0).Dispose();
+			int nOrder = 0;
+			pageEditors.LoadFromStream(info, ref nOrder);
+			for (int i = 0; i < pageEditors.getCount(); i++)
+			{
+				addPageEditor(pageEditors.getByIndex(i));
+			}
+			// The pages come back at scale 1 with their shapes in the display pixels they were saved in.
+			pageEditors.reScale(info.GetInt32(entryScale), nGraphicsScale);
+			selectedPageEditor = pageEditors.getSelectedPageEditor();
+			fitToPages();
+		}
+
+		/// <summary>
+		/// Writes the sign model and the pages. While the toolbox saves a template
+		/// (saveOnlySelectedGraphics) only the selected shapes of the selected page are written,
+		/// on a blank page of their own.
+		/// </summary>
+		public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
+		{
+			info.AddValue(entryModel, signModel.Model);
+			info.AddValue(entryColors, signModel.Colors);
+			info.AddValue(entryScale, nGraphicsScale);
+			PageEditorList pages = pageEditors;
+			if (Singleton.TOOLBOX.saveOnlySelectedGraphics)
+			{
+				pages = new PageEditorList(signModel.PixWidth, signModel.PixHeight, signModel.Colors, 1, nMessagePanelSeparator);
+				PageEditor pe = pages.addPage();
+				List<DrawObject> selection = new List<DrawObject>(selectedPageEditor.GraphicsList.Selection);
+				selection.Reverse();
+				foreach (DrawObject o in selection)
+				{
+					pe.GraphicsList.Add(o);
+				}
+			}
+			pages.GetObjectData(info, context);
+		}
+
+		/// <summary>
+		/// Puts copies of the toolbox's template group, where ToolTemplate moved it, on the selected
+		/// page as the only selection, so CommandCreateGroup groups them; undo takes them off again.
+		/// </summary>
+		public void InsertTemplate()
+		{
+			DrawGroup template = Singleton.TOOLBOX.getTemplateGroup();
+			Point offset = template.getOffset();
+			DrawGroup inserted = new DrawGroup();
+			selectedPageEditor.clearSelection();
+			for (int i = template.NObjects - 1; i >= 0; i--)
+			{
+				DrawObject o = template.getObjectByIndex(i).Clone();
+				o.Move(offset.X, offset.Y);
+				o.ID = o.GetHashCode();
+				o.Selected = true;
+				selectedPageEditor.GraphicsList.Add(o);
+				inserted.Add(o);
+			}
+			selectedPageEditor.AddCommandToHistory(new CommandCopyPaste(inserted));
+			selectedPageEditor.SetDirty();
+			selectedPageEditor.Refresh();
+		}
+
+		partial void initializeMessageCommands()
+		{
+			menuMessage.DropDownItems.Add("Save Selection as &Template...", null, (o, e) =>
+			{
+				Singleton.TOOLBOX.saveOnlySelectedGraphics = true;
+				Singleton.TOOLBOX.saveAsActiveMessage();
+				Singleton.TOOLBOX.saveOnlySelectedGraphics = false;
+			});
+		}
 	}
 }
