@@ -83,6 +83,14 @@ namespace ColorMessageTools
 
 		partial void initializeMessageCommands()
 		{
+			// Closing the toolbox ends the program, so it asks first for this window's unsaved file.
+			Singleton.TOOLBOX.FormClosing += (o, e) =>
+			{
+				if (!e.Cancel && !IsDisposed && null != docManager && !docManager.CloseDocument())
+				{
+					e.Cancel = true;
+				}
+			};
 			menuMessage.DropDownItems.Add("Save Selection as &Template...", null, (o, e) =>
 			{
 				Singleton.TOOLBOX.saveOnlySelectedGraphics = true;

@@ -142,7 +142,8 @@ namespace DocToolkit
             {
                 SaveFileDialog dlg = new SaveFileDialog();
                 dlg.Filter = DialogFilter;
-                dlg.FileName = szFile == "" ? szNewDocName : Path.GetFileName(szFile);
+                // without its extension, so the dialog gives the name the extension of the filter in use
+                dlg.FileName = szFile == "" ? szNewDocName : Path.GetFileNameWithoutExtension(szFile);
                 if (dlg.ShowDialog(FormOwner) != DialogResult.OK)
                 {
                     return false;
