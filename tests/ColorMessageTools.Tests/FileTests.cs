@@ -114,7 +114,7 @@ namespace ColorMessageTools.Tests
 			Assert.Same(active, toolBox.getActiveForm());
 			Assert.Equal(nForms, Application.OpenForms.Count);
 		}
-	
+
 		[Fact]
 		public void TemplateHoldsSelectionAndInsertsWhereClickedUntilUndone()
 		{
