@@ -116,7 +116,7 @@ namespace ColorMessageTools.Tests
 		}
 
 		[Fact]
-		public void TemplateHoldsSelectionAndInsertsWhereClickedUntilUndone()
+		public void TemplateHoldsSelectionAndInsertsAsGroupUntilUndone()
 		{
 			ToolBox toolBox = App.Start();
 			MessageForm form = App.NewMessage(1);
@@ -138,22 +138,19 @@ namespace ColorMessageTools.Tests
 			Assert.Equal(2, list.Count);
 			Assert.Equal(page.GraphicsList[1].Bounds, list[0].Bounds);
 			Assert.Equal(page.GraphicsList[2].Bounds, list[1].Bounds);
-			// TemplateSelectionForm makes its group with MessageForm.addGroup (the editing job).
-			DrawGroup group = new DrawGroup();
-			group.Add(list[0]);
-			group.Add(list[1]);
-			toolBox.setTemplateGroup(group);
+			list.SelectAll();
+			toolBox.setTemplateGroup(MessageForm.addGroup(list));
 			toolBox.setCurrentTool(ToolSelector.ToolType.Template);
 			int nBefore = page.GraphicsList.Count;
 
 			App.Mouse(page, "Down", 61, 31);
 
-			Rectangle bounds = Rectangle.Empty;
-			for (int i = 0; i < page.GraphicsList.Count - nBefore; i++)
-				bounds = bounds.IsEmpty ? page.GraphicsList[i].Bounds : Rectangle.Union(bounds, page.GraphicsList[i].Bounds);
-			Assert.Equal(new Rectangle(60, 30, 27, 12), bounds);
-			while (page.CanUndo && page.GraphicsList.Count > nBefore)
-				page.Undo();
+			DrawGroup inserted = Assert.IsType<DrawGroup>(page.GraphicsList[0]);
+			Assert.Equal(nBefore + 1, page.GraphicsList.Count);
+			Assert.Equal(2, inserted.NObjects);
+			Assert.Equal(new Rectangle(60, 30, 27, 12), inserted.Bounds);
+			page.Undo();
+			page.Undo();
 			Assert.Equal(nBefore, page.GraphicsList.Count);
 		}
 	}
