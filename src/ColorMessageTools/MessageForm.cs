@@ -33,7 +33,7 @@ namespace ColorMessageTools
 			signModel = model;
 			nGraphicsScale = Singleton.TOOLBOX.getGraphicsScale();
 			InitializeComponent();
-			int nMaxPages = (model.PixWidth <= 48) ? 10 : 6;
+			nMaxPages = (model.PixWidth <= 48) ? 10 : 6;
 			pageEditors = new PageEditorList(model.PixWidth, model.PixHeight, model.Colors, nMaxPages, nMessagePanelSeparator);
 			pageEditors.reScale(1, nGraphicsScale);
 			addPageEditor(pageEditors.addPage());
@@ -87,7 +87,7 @@ namespace ColorMessageTools
 				nRight = Math.Max(nRight, pageEditors.getByIndex(i).Right);
 				nBottom = Math.Max(nBottom, pageEditors.getByIndex(i).Bottom);
 			}
-			ClientSize = new Size(Math.Max(nRight + nMessagePanelSeparator, 200), nBottom + nMessagePanelSeparator * 2 + menuStrip.Height);
+			ClientSize = new Size(Math.Max(nRight + nMessagePanelSeparator, 200), nBottom + nMessagePanelSeparator * 2 + menuStrip.Height + magnificationSelector.Height);
 		}
 
 		public SignModel getSignModel()
