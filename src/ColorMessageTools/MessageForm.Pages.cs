@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace ColorMessageTools
@@ -17,7 +18,10 @@ namespace ColorMessageTools
 			menuPage.DropDownItems.Add("Page &Properties...", null, (o, e) => editPageProperties());
 			magnificationSelector = new MagnificationSelector();
 			magnificationSelector.setMagnificationOrientationHorizontal();
-			magnificationSelector.Height = 78;
+			// The window is kept wide enough for the selector's row of buttons.
+			Control gb = magnificationSelector.Controls["gbMagnificationHorizontal"];
+			magnificationSelector.Height = gb.Bottom + gb.Top;
+			MinimumSize = SizeFromClientSize(new Size(gb.Right + gb.Left, 0));
 			magnificationSelector.Dock = DockStyle.Bottom;
 			magnificationSelector.setMagnification(nGraphicsScale);
 			magnificationSelector.setMagnificationSelectorCallback(magnificationChanged);
