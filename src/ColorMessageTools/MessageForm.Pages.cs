@@ -85,22 +85,24 @@ namespace ColorMessageTools
 		}
 
 		/// <summary>
-		/// Resizes the pages and moves their shapes from the current scale to nScale.
+		/// The scale the form's pages and shapes are drawn at. TemplateSelectionForm sets 1 on a
+		/// loaded template, whose shapes stay at the toolbox's scale like the page they go to.
 		/// </summary>
 		public void setGraphicsScale(int nScale)
 		{
-			pageEditors.reScale(nGraphicsScale, nScale);
 			nGraphicsScale = nScale;
 		}
 
 		/// <summary>
-		/// The selector reports the scale it starts with at once: nothing changes then.
+		/// Resizes the pages and moves their shapes to the new scale. The selector reports the
+		/// scale it starts with at once: nothing changes then.
 		/// </summary>
 		private void magnificationChanged(int nMagnification)
 		{
 			if (nMagnification != nGraphicsScale)
 			{
 				Singleton.TOOLBOX.setGraphicsScale(nMagnification);
+				pageEditors.reScale(nGraphicsScale, nMagnification);
 				setGraphicsScale(nMagnification);
 				fitToPages();
 			}

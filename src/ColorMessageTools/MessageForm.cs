@@ -63,7 +63,7 @@ namespace ColorMessageTools
 			initializePageCommands();
 			initializeMessageCommands();
 			initializeMessageExport();
-			Activated += (o, e) => Singleton.TOOLBOX.setActiveMessageForm(this);
+			Activated += (o, e) => { Singleton.TOOLBOX.setActiveMessageForm(this); setSelectedPageEditor(selectedPageEditor); };
 			KeyDown += (o, e) => { bShiftKeyPressed = e.Shift; Singleton.TOOLBOX.setShiftKeyState(e.Shift); };
 			KeyUp += (o, e) => { bShiftKeyPressed = e.Shift; Singleton.TOOLBOX.setShiftKeyState(e.Shift); };
 		}
@@ -138,12 +138,14 @@ namespace ColorMessageTools
 		}
 
 		/// <summary>
-		/// Selects the page and shows its number and times in the toolbox.
+		/// Selects the page and, in the active window, shows its number and times in the toolbox,
+		/// whose time boxes write to the active window's page.
 		/// </summary>
 		public void setSelectedPageEditor(PageEditor pe)
 		{
 			selectedPageEditor = pageEditors.setSelectedPageEditor(pe);
-			Singleton.TOOLBOX.setPageData(pageEditors.getSelectedEditorPageNumber(), pe.getPageOnTime(), pe.getPageOffTime());
+			if (this == Singleton.TOOLBOX.getActiveForm())
+				Singleton.TOOLBOX.setPageData(pageEditors.getSelectedEditorPageNumber(), pe.getPageOnTime(), pe.getPageOffTime());
 			pageEditors.refresh();
 		}
 

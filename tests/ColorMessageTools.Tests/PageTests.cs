@@ -98,6 +98,9 @@ namespace ColorMessageTools.Tests
 			Assert.Equal(2.6M, form.pageEditors.getByIndex(0).getPageOnTime());
 			form.setSelectedPageEditor(second);
 			Assert.Equal(5.0M, second.getPageOnTime());
+			// Another message window opening leaves this one's page times alone.
+			Singleton.TOOLBOX.newMessage(1, false);
+			Assert.Equal(5.0M, second.getPageOnTime());
 		}
 
 		[Fact]
