@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
@@ -138,9 +139,16 @@ namespace ColorMessageTools.Tests
 			Assert.Equal(2, list.Count);
 			Assert.Equal(page.GraphicsList[1].Bounds, list[0].Bounds);
 			Assert.Equal(page.GraphicsList[2].Bounds, list[1].Bounds);
-			list.SelectAll();
-			toolBox.setTemplateGroup(MessageForm.addGroup(list));
-			toolBox.setCurrentTool(ToolSelector.ToolType.Template);
+			string szDir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(szDir);
+			File.WriteAllBytes(Path.Combine(szDir, "two.wgt"), stream.ToArray());
+			TemplateSelectionForm.saveTemplateDirectory(szDir);
+			toolBox.showTemplateSelectionForm();
+			TemplateSelectionForm.Instance.refresh();
+			Assert.NotNull(TemplateSelectionForm.Instance.templateButtons[0].Image);
+			TemplateSelectionForm.Instance.templateButtons[0].PerformClick();
+			TemplateSelectionForm.Instance.Hide();
+			Assert.Equal(ToolSelector.ToolType.Template, toolBox.getCurrentTool());
 			int nBefore = page.GraphicsList.Count;
 
 			App.Mouse(page, "Down", 61, 31);
