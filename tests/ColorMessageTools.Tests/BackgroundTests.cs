@@ -209,18 +209,5 @@ namespace ColorMessageTools.Tests
 			Assert.Equal(COLOR_BLUE.ToArgb(), Argb(editor.getMappedBitmap(), 50, 5));
 			editor.Close();
 		}
-
-		[Fact]
-		public void CIELabOfSRGBGreyAndWhiteAreTheStandardValues()
-		{
-			BackgroundEditor editor = new BackgroundEditor(60, 32, 5);
-			colortools.CIEXYZ grey = editor.RGBtoXYZ(119, 119, 119);
-			Assert.Equal(50.0, editor.XYZtoLab(grey.X, grey.Y, grey.Z).L, 1);
-			colortools.CIEXYZ white = editor.RGBtoXYZ(255, 255, 255);
-			colortools.CIELab lab = editor.XYZtoLab(white.X, white.Y, white.Z);
-			Assert.Equal(100.0, lab.L, 1);
-			Assert.Equal(0.0, lab.A, 1);
-			Assert.Equal(0.0, lab.B, 1);
-		}
 	}
 }

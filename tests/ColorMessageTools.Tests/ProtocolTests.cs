@@ -101,7 +101,7 @@ namespace ColorMessageTools.Tests
 		}
 
 		[Fact]
-		public void PureRedInCieLab()
+		public void RedAndGreyInCieLab()
 		{
 			using (BackgroundEditor editor = new BackgroundEditor(60, 32, 5))
 			{
@@ -110,6 +110,8 @@ namespace ColorMessageTools.Tests
 				Assert.Equal(53.23, lab.L, 0.05);
 				Assert.Equal(80.11, lab.A, 0.05);
 				Assert.Equal(67.22, lab.B, 0.05);
+				CIEXYZ grey = editor.RGBtoXYZ(119, 119, 119);
+				Assert.Equal(50.0, editor.XYZtoLab(grey.X, grey.Y, grey.Z).L, 1);
 			}
 		}
 	}
