@@ -27,7 +27,7 @@ namespace ColorMessageTools
 			return newOctagon;
 		}
 
-		private static List<Point> getPointList(Rectangle r)
+		protected override List<Point> getOutline(Rectangle r)
 		{
 			int dx = r.Width / 3;
 			int dy = r.Height / 3;
@@ -38,28 +38,6 @@ namespace ColorMessageTools
 				new Point(r.Left, r.Bottom - dy), new Point(r.Left, r.Top + dy),
 				new Point(r.Left + dx, r.Top)
 			};
-		}
-
-		private Rectangle scaledRectangle(int nOffsetX, int nOffsetY, int nScale)
-		{
-			Rectangle r = Rectangle;
-			r.X /= nScale;
-			r.Y /= nScale;
-			r.Width /= nScale;
-			r.Height /= nScale;
-			r.X += nOffsetX;
-			r.Y += nOffsetY;
-			return GetNormalizedRectangle(r);
-		}
-
-		public override void Draw(Graphics g, int nOffsetX, int nOffsetY, int nScale)
-		{
-			drawPointArray(g, getPointList(scaledRectangle(nOffsetX, nOffsetY, nScale)), 0, 0, eBorderColor);
-		}
-
-		public override void Draw(byte[,] bm, int nOffsetX, int nOffsetY, int nScale)
-		{
-			drawPointArray(bm, getPointList(scaledRectangle(nOffsetX, nOffsetY, nScale)), 0, 0, eBorderColor);
 		}
 	}
 }

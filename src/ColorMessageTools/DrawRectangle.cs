@@ -59,7 +59,10 @@ namespace ColorMessageTools
 			rectangle.Height = rectangle.Height / nOldScale * nNewScale;
 		}
 
-		private static List<Point> getPointList(Rectangle r)
+		/// <summary>
+		/// The closed outline drawn inside the rectangle: here its four corners.
+		/// </summary>
+		protected virtual List<Point> getOutline(Rectangle r)
 		{
 			return new List<Point>() {
 				new Point(r.Left, r.Top),
@@ -84,12 +87,12 @@ namespace ColorMessageTools
 
 		public override void Draw(Graphics g, int nOffsetX, int nOffsetY, int nScale)
 		{
-			drawPointArray(g, getPointList(scaledRectangle(nOffsetX, nOffsetY, nScale)), 0, 0, eBorderColor);
+			drawPointArray(g, getOutline(scaledRectangle(nOffsetX, nOffsetY, nScale)), 0, 0, eBorderColor);
 		}
 
 		public override void Draw(byte[,] bm, int nOffsetX, int nOffsetY, int nScale)
 		{
-			drawPointArray(bm, getPointList(scaledRectangle(nOffsetX, nOffsetY, nScale)), 0, 0, eBorderColor);
+			drawPointArray(bm, getOutline(scaledRectangle(nOffsetX, nOffsetY, nScale)), 0, 0, eBorderColor);
 		}
 
 		public override int HandleCount
