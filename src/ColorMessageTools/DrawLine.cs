@@ -74,7 +74,7 @@ namespace ColorMessageTools
 		{
 			get
 			{
-				return DrawRectangle.GetNormalizedRectangle(startPoint.X, startPoint.Y, endPoint.X, endPoint.Y);
+				return DrawGroup.GetNormalizedRectangle(startPoint.X, startPoint.Y, endPoint.X, endPoint.Y);
 			}
 		}
 

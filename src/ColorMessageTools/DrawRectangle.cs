@@ -265,26 +265,9 @@ namespace ColorMessageTools
 			rectangle.Height = height;
 		}
 
-		public static Rectangle GetNormalizedRectangle(int x1, int y1, int x2, int y2)
-		{
-			if (x2 < x1)
-			{
-				int tmp = x2;
-				x2 = x1;
-				x1 = tmp;
-			}
-			if (y2 < y1)
-			{
-				int tmp = y2;
-				y2 = y1;
-				y1 = tmp;
-			}
-			return new Rectangle(x1, y1, x2 - x1, y2 - y1);
-		}
-
 		public static Rectangle GetNormalizedRectangle(Rectangle r)
 		{
-			return GetNormalizedRectangle(r.X, r.Y, r.X + r.Width, r.Y + r.Height);
+			return DrawGroup.GetNormalizedRectangle(r);
 		}
 	}
 }

@@ -50,7 +50,7 @@ namespace ColorMessageTools
 			addEditItem("&Redo", Keys.Control | Keys.Y, () => { selectedPageEditor.Redo(); selectionChanged(); });
 			menuEdit.DropDownItems.Add(new ToolStripSeparator());
 			addEditItem("&Copy", Keys.Control | Keys.C, copySelection);
-			addEditItem("&Paste", Keys.Control | Keys.V, paste);
+			addEditItem("&Paste", Keys.Control | Keys.V, () => pasteGroup(Singleton.TOOLBOX.getCopyGroup()));
 			addEditItem("&Delete", Keys.Delete, () => deleteSelection(false));
 			addEditItem("Delete A&ll", Keys.None, () => deleteSelection(true));
 			addEditItem("Select &All", Keys.Control | Keys.A, () => { selectedPageEditor.GraphicsList.SelectAll(); selectedPageEditor.Refresh(); selectionChanged(); });
@@ -258,18 +258,14 @@ namespace ColorMessageTools
 		}
 
 		/// <summary>
-		/// Pastes the copied objects where they were, under new IDs so undo removes only them.
+		/// Pastes copies of the group's objects where they were, moved by its offset, under new IDs
+		/// so undo removes only them: the copied objects, or a template (InsertTemplate).
 		/// </summary>
-		private void paste()
+		private void pasteGroup(DrawGroup source)
 		{
-			DrawGroup copyGroup = Singleton.TOOLBOX.getCopyGroup();
-			if (null == copyGroup)
+			if (null == source)
 				return;
-			DrawGroup group = new DrawGroup();
-			for (int i = 0; i < copyGroup.NObjects; i++)
-			{
-				group.Add(copyWithNewIDs(copyGroup.getObjectByIndex(i)));
-			}
+			DrawGroup group = (DrawGroup)copyWithNewIDs(source);
 			GraphicsList list = selectedPageEditor.GraphicsList;
 			list.UnselectAll();
 			pasteObjects(group, list);
@@ -322,7 +318,6 @@ namespace ColorMessageTools
 			bShowingSelection = true;
 			if (o is DrawText)
 			{
-				toolBox.showTextData();
 				toolBox.getColorSelector().setSelectedColor(o.getColor());
 			}
 			else if (null == o || o is DrawGroup)

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Drawing;
 using System.Runtime.Serialization;
 
 namespace ColorMessageTools
@@ -63,22 +62,7 @@ namespace ColorMessageTools
 		/// </summary>
 		public void InsertTemplate()
 		{
-			DrawGroup template = Singleton.TOOLBOX.getTemplateGroup();
-			Point offset = template.getOffset();
-			DrawGroup inserted = new DrawGroup();
-			selectedPageEditor.clearSelection();
-			for (int i = template.NObjects - 1; i >= 0; i--)
-			{
-				DrawObject o = template.getObjectByIndex(i).Clone();
-				o.Move(offset.X, offset.Y);
-				o.ID = o.GetHashCode();
-				o.Selected = true;
-				selectedPageEditor.GraphicsList.Add(o);
-				inserted.Add(o);
-			}
-			selectedPageEditor.AddCommandToHistory(new CommandCopyPaste(inserted));
-			selectedPageEditor.SetDirty();
-			selectedPageEditor.Refresh();
+			pasteGroup(Singleton.TOOLBOX.getTemplateGroup());
 		}
 
 		partial void initializeMessageCommands()

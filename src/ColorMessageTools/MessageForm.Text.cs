@@ -5,12 +5,6 @@ namespace ColorMessageTools
 {
 	public partial class MessageForm
 	{
-		/// <summary>
-		/// Set while the toolbox's text panel is filled from a DrawText, so the panel's change
-		/// events do not write back into it.
-		/// </summary>
-		private bool bShowingText = false;
-
 		public void fontSelectionChanged(int nFontIndex) { changeText(t => t.setFont(nFontIndex)); }
 		public void justificationSelectionChanged(int nJustification) { changeText(t => t.setJustification(nJustification)); }
 		public void lineSpacingChanged(int nLineSpacing) { changeText(t => t.setLineSpacing(nLineSpacing)); }
@@ -45,7 +39,7 @@ namespace ColorMessageTools
 		private void changeText(Action<DrawText> change)
 		{
 			DrawText text = getSelectedText();
-			if (bShowingText || null == text)
+			if (bShowingSelection || null == text)
 				return;
 			change(text);
 			selectedPageEditor.Refresh();
@@ -54,26 +48,24 @@ namespace ColorMessageTools
 
 		/// <summary>
 		/// Fills the toolbox's text panel from a selected DrawText, or disables the text entry for
-		/// any other selection. True when a DrawText is shown.
+		/// any other selection. Called by selectionChanged, whose bShowingSelection keeps the
+		/// panel's change events from writing back.
 		/// </summary>
-		private bool selectionChangedText()
+		private void selectionChangedText()
 		{
 			DrawText text = getSelectedText();
 			if (null == text)
 			{
 				Singleton.TOOLBOX.selectNonTextEntry();
-				return false;
+				return;
 			}
-			bShowingText = true;
 			Singleton.TOOLBOX.setUpperCase(text.isUpperCase());
 			Singleton.TOOLBOX.setText(text.getText());
 			Singleton.TOOLBOX.setFontIndex(text.getFont());
 			Singleton.TOOLBOX.setJustificationIndex(text.getJustification());
 			Singleton.TOOLBOX.setLineSpacing(text.getLineSpacing());
-			bShowingText = false;
 			Singleton.TOOLBOX.showTextData();
 			Singleton.TOOLBOX.selectTextEntry();
-			return true;
 		}
 	}
 }

@@ -20,7 +20,7 @@ namespace ColorMessageTools
 		private GraphicsList graphicsList;
 		private PageProperties pageProperties;
 		private Bitmap bmBackground;
-		private int nSignWidth, nSignHeight, nColors, nPageIndex;
+		private int nSignWidth, nSignHeight;
 		private List<Command> historyList;
 		private int nNextUndo;
 		private bool bMouseDown = false;
@@ -40,8 +40,6 @@ namespace ColorMessageTools
 		{
 			this.nSignWidth = nSignWidth;
 			this.nSignHeight = nSignHeight;
-			this.nColors = nColors;
-			this.nPageIndex = nPageIndex;
 			graphicsList = new GraphicsList();
 			pageProperties = new PageProperties();
 			bmBackground = new Bitmap(nSignWidth, nSignHeight);
@@ -87,11 +85,6 @@ namespace ColorMessageTools
 			Invalidate();
 		}
 
-		public int getPageIndex()
-		{
-			return nPageIndex;
-		}
-
 		public void reSize(int nWidth, int nHeight)
 		{
 			Width = nWidth;
@@ -134,19 +127,9 @@ namespace ColorMessageTools
 			nNextUndo = historyList.Count;
 		}
 
-		public bool CanUndo
-		{
-			get { return nNextUndo > 0; }
-		}
-
-		public bool CanRedo
-		{
-			get { return nNextUndo < historyList.Count; }
-		}
-
 		public void Undo()
 		{
-			if (!CanUndo)
+			if (0 == nNextUndo)
 				return;
 			historyList[--nNextUndo].Undo(graphicsList);
 			SetDirty();
@@ -155,7 +138,7 @@ namespace ColorMessageTools
 
 		public void Redo()
 		{
-			if (!CanRedo)
+			if (historyList.Count == nNextUndo)
 				return;
 			historyList[nNextUndo++].Redo(graphicsList);
 			SetDirty();

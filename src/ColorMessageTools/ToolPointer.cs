@@ -127,7 +127,7 @@ namespace ColorMessageTools
           bChanged = true;
           break;
         case SelectionMode.NetSelection:
-          drawArea.NetRectangle = DrawRectangle.GetNormalizedRectangle(startPoint.X, startPoint.Y, point.X, point.Y);
+          drawArea.NetRectangle = DrawGroup.GetNormalizedRectangle(startPoint.X, startPoint.Y, point.X, point.Y);
           break;
       }
       drawArea.Refresh();
