@@ -83,21 +83,6 @@ namespace ColorMessageTools
 			return (1 == handleNumber) ? startPoint : endPoint;
 		}
 
-		public override int HitTest(Point point)
-		{
-			if (Selected)
-			{
-				for (int i = 1; i <= HandleCount; i++)
-				{
-					if (GetHandleRectangle(i).Contains(point))
-						return i;
-				}
-			}
-			if (PointInObject(point))
-				return 0;
-			return -1;
-		}
-
 		/// <summary>
 		/// Within the pen width (at least one sign pixel) of the segment.
 		/// </summary>

@@ -179,9 +179,20 @@ namespace ColorMessageTools
 		public virtual void DrawTracker(byte[,] bm)
 		{
 		}
+		/// <summary>
+		/// -1 no hit, 0 the body, otherwise the handle number (handles only while selected).
+		/// </summary>
 		public virtual int HitTest(Point point)
 		{
-			return -1;
+			if (Selected)
+			{
+				for (int i = 1; i <= HandleCount; i++)
+				{
+					if (GetHandleRectangle(i).Contains(point))
+						return i;
+				}
+			}
+			return PointInObject(point) ? 0 : -1;
 		}
 		protected virtual bool PointInObject(Point point)
 		{

@@ -99,21 +99,6 @@ namespace ColorMessageTools
 			return (0 == pointArray.Count) ? new Point(0, 0) : pointArray[handleNumber - 1];
 		}
 
-		public override int HitTest(Point point)
-		{
-			if (Selected)
-			{
-				for (int i = 1; i <= HandleCount; i++)
-				{
-					if (GetHandleRectangle(i).Contains(point))
-						return i;
-				}
-			}
-			if (PointInObject(point))
-				return 0;
-			return -1;
-		}
-
 		protected override bool PointInObject(Point point)
 		{
 			Rectangle r = Bounds;

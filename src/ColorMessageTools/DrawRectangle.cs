@@ -132,24 +132,6 @@ namespace ColorMessageTools
 			return new Point(x, y);
 		}
 
-		/// <summary>
-		/// -1 no hit, 0 the body, otherwise the handle number (handles only while selected).
-		/// </summary>
-		public override int HitTest(Point point)
-		{
-			if (Selected)
-			{
-				for (int i = 1; i <= HandleCount; i++)
-				{
-					if (GetHandleRectangle(i).Contains(point))
-						return i;
-				}
-			}
-			if (PointInObject(point))
-				return 0;
-			return -1;
-		}
-
 		protected override bool PointInObject(Point point)
 		{
 			Rectangle r = GetNormalizedRectangle(rectangle);
