@@ -24,7 +24,7 @@ namespace SignStandIn
         static readonly Dictionary<string, string> s_dNames = new Dictionary<string, string>
         {
             { "5.8.1.3", "dmsMessageMultiString" }, { "5.8.1.5", "dmsMessageCRC" }, { "5.8.1.9", "dmsMessageStatus" },
-            { "6.1.0", "dmsControlMode" }, { "6.3.0", "dmsActivateMessage" },
+            { "6.1.0", "dmsControlMode" }, { "6.3.0", "dmsActivateMessage" }, { "6.5.0", "dmsMsgTableSource" },
             { "6.17.0", "dmsActivateMsgError" }, { "6.18.0", "dmsMultiSyntaxError" }, { "6.19.0", "dmsMultiSyntaxErrorPosition" }
         };
         // Integer scalars by OID tail. The control mode starts local (2): activating needs it set.
@@ -193,10 +193,11 @@ namespace SignStandIn
                 sText += " " + Label(nMem, int.Parse(aP[5]));
             if (!bSet)
             {
-                if ("5.8.1.3" == sKey || "6.3.0" == sKey)
+                if ("5.8.1.3" == sKey || "6.3.0" == sKey || "6.5.0" == sKey)
                 {
                     nTag = 4;
-                    aVal = bRow ? oMsg.aMulti : s_aActivate;
+                    // The message table source is the active message's memory type, number and CRC.
+                    aVal = bRow ? oMsg.aMulti : "6.3.0" == sKey ? s_aActivate : s_aActivate.Skip(3).Take(5).ToArray();
                 }
                 else
                 {
@@ -262,7 +263,10 @@ namespace SignStandIn
             s_dInts["6.18.0"] = 2;
             s_dInts["6.19.0"] = 0;
             if (2 == nErr)
+            {
                 s_aActivate = a;
+                s_dMsgs["5.1"] = new CMsg { nStatus = 4, aMulti = oMsg.aMulti };   // the current buffer
+            }
             sText += " " + Label(nMem, nNum) + (2 == nErr ? " ok" : " error " + nErr) + " duration " + (a[0] << 8 | a[1])
                 + " priority " + a[2] + " CRC " + nCrc + " source " + string.Join(".", a.Skip(8));
             return 2 == nErr ? 0 : 5;

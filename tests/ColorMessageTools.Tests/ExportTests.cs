@@ -1,9 +1,14 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.IO.Pipes;
 using System.Text;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using ColorMessageTools;
+using NorviTra.NTCIP;
 using Xunit;
 
 namespace ColorMessageTools.Tests
@@ -11,7 +16,7 @@ namespace ColorMessageTools.Tests
 	public class ExportTests
 	{
 		[Fact]
-		public void ExportGivesMultiOfEachPage()
+		public void ExportedMultiParsesBackToPagesAndTimes()
 		{
 			MessageForm form = App.NewMessage(1);
 			PageEditor page = form.getSelectedPageEditor();
@@ -20,14 +25,87 @@ namespace ColorMessageTools.Tests
 			rectangle.setColor(LanteniaGraphics.ColorSelection.eCOLOR_AMBER);
 			page.GraphicsList.Add(rectangle);
 			form.pageEditors.addPage().getPageProperties().PageOffTime = 1.2M;
-			string szMulti = Encoding.GetEncoding(28591).GetString(form.exportMessage().ToArray());
-			Assert.StartsWith("[pt35o6][ms5870,B", szMulti);
-			Assert.Contains("[np][pt26o12][ms5870,B", szMulti);
-			// Page 1's first row: the rectangle's top edge lights pixels 0 to 10 of 48.
-			int nBitmap = szMulti.IndexOf("[ms5870,B") + 13;
-			Assert.Equal(new[] { 0xFF, 0xE0, 0, 0, 0, 0 }, Array.ConvertAll(szMulti.Substring(nBitmap, 6).ToCharArray(), c => (int)c));
+			byte[] aMulti = form.exportMessage().ToArray();
+			Assert.StartsWith("[pt35o6][ms5870,B", Encoding.GetEncoding(28591).GetString(aMulti));
+
+			N_MULTI multi = new N_MULTI(aMulti, new TMIB.MStatus(1), TMIB.MType.CHANGE, 1);
+			Assert.Equal(2, multi.m_aPgs.Count);
+			multi.PgFirst();
+			Assert.Equal(35000000, multi.m_oPgCur.iT1);
+			// Each sign pixel shows 2 by 2 on the page image, lit where the page's own bitmap is.
+			Bitmap bmpPage = page.generateBitmap(false), bmpShown = multi.GetCurrentPageImage(2);
+			for (int x = 0; x < bmpPage.Width; x++)
+				for (int y = 0; y < bmpPage.Height; y++)
+					Assert.Equal(Color.Black.ToArgb() != bmpPage.GetPixel(x, y).ToArgb(), 1 == MultiTests.LitPixels(bmpShown, new Rectangle(2 * x, 2 * y, 1, 1)));
+			multi.PgNext();
+			Assert.Equal(12000000, multi.m_oPgCur.iT0);
 		}
-	
+
+		[Fact]
+		public void ExportToFileWritesCMessageAndPageImages()
+		{
+			MessageForm form = App.NewMessage(0);
+			form.pageEditors.addPage();
+			ExportToFileDialog dialog = new ExportToFileDialog();
+			dialog.Show();
+			((NumericUpDown)dialog.Controls["numericUpDownMessageNumber"]).Value = 7;
+			((CheckBox)dialog.Controls["cbSaveToJPEG"]).Checked = true;
+			((Button)dialog.Controls["butIPAddressOK"]).PerformClick();
+			string szFolder = Path.Combine(Path.GetTempPath(), "export" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(szFolder);
+			form.exportToFile(szFolder, dialog.getMessageNum(), dialog.getSaveAsCMessage(), dialog.bSaveAsJPEG());
+			Assert.Equal(form.exportMessage().ToArray(), File.ReadAllBytes(Path.Combine(szFolder, "C007.multi")));
+			Assert.Equal(new Size(60, 32), Image.FromFile(Path.Combine(szFolder, "C007_2.jpg")).Size);
+		}
+
+		/// <summary>
+		/// Fills in the Export via IP dialog as a user does, sends as message 7 and waits for the connection state.
+		/// </summary>
+		private static ExportViaIPDialog SendThroughDialog(List<byte> message, int nPort, string szConnection)
+		{
+			ExportViaIPDialog dialog = new ExportViaIPDialog("", 5102, message);
+			dialog.Show();
+			dialog.Controls["textBoxIPAddress"].Text = "127.0.0.1";
+			dialog.Controls["textBoxTCPPort"].Text = nPort.ToString();
+			dialog.Controls["textBoxMessageNum"].Text = "7";
+			((Button)dialog.Controls["butSendMessage"]).PerformClick();
+			DateTime dtEnd = DateTime.Now.AddSeconds(60);
+			while (!dialog.Controls["lblConnectionStatus"].Text.EndsWith(szConnection) && DateTime.Now < dtEnd)
+				Application.DoEvents();
+			return dialog;
+		}
+
+		[Fact]
+		public void ExportViaIpStoresAndActivatesOnSign()
+		{
+			List<byte> message = App.NewMessage(0).exportMessage();
+			int nPort;
+			Process sign = ProtocolTests.StartSign(out nPort);
+			ExportViaIPDialog dialog;
+			try
+			{
+				dialog = SendThroughDialog(message, nPort, "Connection closed");
+			}
+			finally
+			{
+				sign.Kill();
+			}
+			Assert.Equal("Status: Message C007 Activated", dialog.Controls["lblMessageStatus"].Text);
+			string szLines = sign.StandardOutput.ReadToEnd();
+			Assert.Contains("SET dmsMessageMultiString C007 " + BitConverter.ToString(message.ToArray()), szLines);
+			Assert.Contains("ACTIVATE C007 ok", szLines);
+		}
+
+		[Fact]
+		public void ExportViaIpShowsConnectionFailure()
+		{
+			int nPort = ProtocolTests.FreePort();
+			ExportViaIPDialog dialog = SendThroughDialog(App.NewMessage(0).exportMessage(), nPort, "Failed");
+			Assert.Equal("Connection: Connection to 127.0.0.1:" + nPort + " Failed", dialog.Controls["lblConnectionStatus"].Text);
+			Assert.True(dialog.Controls["lblError"].Visible);
+			Assert.Contains("refused", dialog.Controls["lblError"].Text);
+		}
+
 		[Fact]
 		public void ExportToPipeWritesTheMessage()
 		{

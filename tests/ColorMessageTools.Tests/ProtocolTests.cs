@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using colortools;
 using NorviTra.API;
 using NorviTra.Comm;
@@ -15,13 +16,25 @@ namespace ColorMessageTools.Tests
 {
 	public class ProtocolTests
 	{
-		private static int FreePort()
+		internal static int FreePort()
 		{
 			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 			listener.Start();
 			int nPort = ((IPEndPoint)listener.LocalEndpoint).Port;
 			listener.Stop();
 			return nPort;
+		}
+
+		/// <summary>
+		/// The sign stand-in on a free loopback port, once it is listening.
+		/// </summary>
+		internal static Process StartSign(out int nPort)
+		{
+			nPort = FreePort();
+			string szExe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/SignStandIn/bin/Debug/net48/SignStandIn.exe");
+			Process sign = Process.Start(new ProcessStartInfo(szExe, nPort.ToString()) { UseShellExecute = false, RedirectStandardOutput = true });
+			Assert.Equal("READY " + nPort, sign.StandardOutput.ReadLine());
+			return sign;
 		}
 
 		[Fact]
@@ -65,15 +78,13 @@ namespace ColorMessageTools.Tests
 		[Fact]
 		public void MessageIsStoredAndActivatedOnSign()
 		{
-			int nPort = FreePort();
-			string szExe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/SignStandIn/bin/Debug/net48/SignStandIn.exe");
-			Process sign = Process.Start(new ProcessStartInfo(szExe, nPort.ToString()) { UseShellExecute = false, RedirectStandardOutput = true });
+			int nPort;
+			Process sign = StartSign(out nPort);
 			MessageBoard_Comm comm = new MessageBoard_Comm();
 			string szError;
 			bool bActive;
 			try
 			{
-				Assert.Equal("READY " + nPort, sign.StandardOutput.ReadLine());
 				Assert.True(comm.openSignConnection("127.0.0.1", nPort, out szError), szError);
 				// The sign refuses an unknown tag when the message is validated.
 				Assert.False(comm.sendCMessage("C002", Encoding.ASCII.GetBytes("[zz]X"), out szError));
@@ -90,6 +101,64 @@ namespace ColorMessageTools.Tests
 			Assert.True(bActive, szError + "\n" + szLines);
 			Assert.Contains("SET dmsMessageMultiString C001 \"[jp3]STOP[nl]AHEAD\"", szLines);
 			Assert.Contains("ACTIVATE C001 ok", szLines);
+		}
+
+		[Fact]
+		public void OneCallSendAndActivateShowInSignStatus()
+		{
+			int nPort;
+			Process sign = StartSign(out nPort);
+			MessageBoard_Comm comm = new MessageBoard_Comm();
+			TMIB.MStatus status;
+			string szSent, szNew, szAgain, szError;
+			byte nActivErr = 0, nMultiErr = 0;
+			ushort wPos = 0;
+			try
+			{
+				comm.sendCustomMessage("127.0.0.1", nPort, "C007", Encoding.ASCII.GetBytes("[jp3]SLOW"), true);
+				Assert.True(comm.openSignConnection("127.0.0.1", nPort, out szError), szError);
+				comm.StatGetMsg(out status, out szSent);
+				Assert.Equal("Valid", status.ToString());
+				C_Packet packet = MessageBoard_Comm.s_oPkt;
+				Assert.True(packet.ActivateNewMsg(TMIB.MType.CHANGE, 8, Encoding.ASCII.GetBytes("FOG"), ref nActivErr, ref nMultiErr, ref wPos));
+				Assert.Equal(TMIB.ActivErr.NONE, nActivErr);
+				comm.StatGetMsg(out status, out szNew);
+				// A message the caller put back into modifying is validated on its own.
+				packet.Reset();
+				packet.SetOID(TMIB.OID.dmsMsgStatus, TMIB.MType.CHANGE, 8, new C_VAR((byte)EVarType.eINT8, (byte)TMIB.EMsgStatus.eModifyReq));
+				Assert.True(packet.TxRx());
+				Assert.True(packet.ValidateMSG(true, 8));
+				comm.closeSignConnection(out szError);
+				comm.activateMessage("127.0.0.1", nPort, "C007");
+				Assert.True(comm.openSignConnection("127.0.0.1", nPort, out szError), szError);
+				comm.StatGetMsg(out status, out szAgain);
+			}
+			finally
+			{
+				sign.Kill();
+			}
+			Assert.Equal(new[] { "C007", "C008", "C007" }, new[] { szSent, szNew, szAgain });
+		}
+
+		[Fact]
+		public void AsynchronousConnectReachesSign()
+		{
+			int nPort;
+			Process sign = StartSign(out nPort);
+			MessageBoard_Comm comm = new MessageBoard_Comm();
+			ManualResetEvent connected = new ManualResetEvent(false);
+			string szError;
+			try
+			{
+				Assert.True(comm.beginSignConnection("127.0.0.1", nPort, ar => { comm.endSignConnection(ar); connected.Set(); }, out szError), szError);
+				Assert.True(connected.WaitOne(10000));
+				Assert.True(comm.isSignConnected());
+				Assert.True(comm.sendCMessage("C003", Encoding.ASCII.GetBytes("ICE"), out szError), szError);
+			}
+			finally
+			{
+				sign.Kill();
+			}
 		}
 
 		[Fact]

@@ -457,7 +457,7 @@ namespace NorviTra.NTCIP{
                 int womp = nFontBBWidth;
 
                 int nNdx = calculateNdx(cCharNum);
-                if ((0 <= nNdx) && (nNdx < Characters.GetUpperBound(0))){
+                if ((0 <= nNdx) && (nNdx <= Characters.GetUpperBound(0))){
                     if (null != Characters[nNdx]){
                         womp = Characters[nNdx].nWidth;
                     }
@@ -468,7 +468,7 @@ namespace NorviTra.NTCIP{
                 int womp = nFontBBHeight;
 
                 int nNdx = calculateNdx(cCharNum);
-                if ((0 <= nNdx) && (nNdx < Characters.GetUpperBound(0))){
+                if ((0 <= nNdx) && (nNdx <= Characters.GetUpperBound(0))){
                     if (null != Characters[nNdx]){
                         int Hx = Characters[nNdx].nHeight;
                         // A zero height in the BDF entry falls back to the font's bounding-box
@@ -483,7 +483,7 @@ namespace NorviTra.NTCIP{
             public override int Char_GetAscent(char cCharNum) {
                 int womp = 0;
                 int nNdx = calculateNdx(cCharNum);
-                if ((0 <= nNdx) && (nNdx < Characters.GetUpperBound(0))){
+                if ((0 <= nNdx) && (nNdx <= Characters.GetUpperBound(0))){
                     if (null != Characters[nNdx]){
                         womp = Characters[nNdx].nAscent;
                     }
@@ -493,7 +493,7 @@ namespace NorviTra.NTCIP{
             public override int Char_GetAdvance(char cCharNum) {
                 int womp = 0;
                 int nNdx = calculateNdx(cCharNum);
-                if ((0 <= nNdx) && (nNdx < Characters.GetUpperBound(0))){
+                if ((0 <= nNdx) && (nNdx <= Characters.GetUpperBound(0))){
                     if (null != Characters[nNdx]){
                         womp = Characters[nNdx].nAdvance;
                     }
@@ -502,7 +502,7 @@ namespace NorviTra.NTCIP{
             }
             public override byte[] Char_GetBMP(char cCharNum) {
                 int nNdx = calculateNdx(cCharNum);
-                if ((0 <= nNdx) && (nNdx < Characters.GetUpperBound(0))){
+                if ((0 <= nNdx) && (nNdx <= Characters.GetUpperBound(0))){
                     if (null != Characters[nNdx]){
                         int i;
                         int upperBound = Characters[nNdx].aBMP.GetUpperBound(0);
