@@ -16,7 +16,7 @@ namespace PipeStandIn
             string sPipe = "multi" + Guid.NewGuid().ToString("N");
             using (NamedPipeServerStream oPipe = new NamedPipeServerStream(sPipe, PipeDirection.In))
             {
-                Process oEditor = Process.Start(new ProcessStartInfo(args[0], "\"" + args[1] + "\" " + sPipe) { UseShellExecute = false });
+                Process oEditor = Process.Start(new ProcessStartInfo(Path.GetFullPath(args[0]), "\"" + args[1] + "\" " + sPipe) { UseShellExecute = false });
                 oPipe.WaitForConnection();
                 MemoryStream oMsg = new MemoryStream();
                 oPipe.CopyTo(oMsg);
