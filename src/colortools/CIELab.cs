@@ -26,13 +26,6 @@ namespace colortools
 			get { return b ; }
 		}
 
-		public CIELab(double l, double a, double b)
-		{
-			this.l = l ;
-			this.a = a ;
-			this.b = b ;
-		}
-
 		public static readonly CIELab Empty = new CIELab() ;
 	}
 }

@@ -10,19 +10,16 @@ namespace colortools
 
 		public double X
 		{
-			set { x = value ; }
 			get { return x ; }
 		}
 
 		public double Y
 		{
-			set { y = value ; }
 			get { return y ; }
 		}
 
 		public double Z
 		{
-			set { z = value ; }
 			get { return z ; }
 		}
 
@@ -32,8 +29,6 @@ namespace colortools
 			this.y = y ;
 			this.z = z ;
 		}
-
-		public static readonly CIEXYZ Empty = new CIEXYZ() ;
 
 		/// <summary>
 		/// D65 reference white, with Y = 1 like the values RGBtoXYZ gives.
