@@ -122,6 +122,7 @@ namespace ColorMessageTools
 			Stream fromStream = new FileStream (templateFileNames [i], FileMode.Open, FileAccess.Read);
 			IFormatter formatter = new BinaryFormatter ();
 			MessageForm template = (MessageForm) formatter.Deserialize (fromStream);
+			fromStream.Close ();
 			template.setGraphicsScale (1);
 			template.selectedPageEditor.GraphicsList.SelectAll ();
 			DrawGroup group = MessageForm.addGroup (template.selectedPageEditor.GraphicsList);

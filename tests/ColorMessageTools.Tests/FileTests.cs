@@ -146,6 +146,9 @@ namespace ColorMessageTools.Tests
 			toolBox.showTemplateSelectionForm();
 			TemplateSelectionForm.Instance.refresh();
 			Assert.NotNull(TemplateSelectionForm.Instance.templateButtons[0].Image);
+			File.WriteAllBytes(Path.Combine(szDir, "two.wgt"), stream.ToArray());
+			TemplateSelectionForm.Instance.refresh();
+			Assert.NotNull(TemplateSelectionForm.Instance.templateButtons[0].Image);
 			TemplateSelectionForm.Instance.templateButtons[0].PerformClick();
 			TemplateSelectionForm.Instance.Hide();
 			Assert.Equal(ToolSelector.ToolType.Template, toolBox.getCurrentTool());
