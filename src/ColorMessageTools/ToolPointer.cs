@@ -19,6 +19,7 @@ namespace ColorMessageTools
     private Point startPoint = new Point(0, 0);
     private CommandChangeState commandChangeState;
     private bool bChanged;
+    private bool bShowProperties;
 
     public override ToolSelector.ToolType getTypeEnum() => ToolSelector.ToolType.Pointer;
 
@@ -29,13 +30,11 @@ namespace ColorMessageTools
       commandChangeState = null;
       bChanged = false;
 
-      if (2 == e.Clicks && drawArea.GraphicsList.SelectionCount > 0)
-      {
-        if (drawArea.GraphicsList.ShowPropertiesDialog(drawArea))
-          drawArea.SetDirty();
-        drawArea.Refresh();
+      // The properties dialog waits for the release: a modal dialog shown while the button is
+      // down keeps the page from seeing the release, and Mono then counts every later click as 2.
+      bShowProperties = 2 == e.Clicks && drawArea.GraphicsList.SelectionCount > 0;
+      if (bShowProperties)
         return;
-      }
 
       foreach (DrawObject o in drawArea.GraphicsList.Selection)
       {
@@ -135,6 +134,14 @@ namespace ColorMessageTools
 
     public override void OnMouseUp(PageEditor drawArea, MouseEventArgs e)
     {
+      if (bShowProperties)
+      {
+        bShowProperties = false;
+        if (drawArea.GraphicsList.ShowPropertiesDialog(drawArea))
+          drawArea.SetDirty();
+        drawArea.Refresh();
+        return;
+      }
       if (SelectionMode.NetSelection == selectMode)
       {
         drawArea.GraphicsList.SelectInRectangle(drawArea.NetRectangle);

@@ -127,6 +127,44 @@ namespace ColorMessageTools.Tests
 			Assert.Equal(nID, List[0].ID);
 		}
 
+		/// <summary>
+		/// The dialog opens once the double click's button is up; the timer picks red and presses OK.
+		/// </summary>
+		[Fact]
+		public void DoubleClickOpensPropertiesOnReleaseAndOkAppliesWithUndo()
+		{
+			toolBox.getColorSelector().setSelectedColor(ColorSelection.eCOLOR_AMBER);
+			Draw(Tools.Rectangle, 9, 9, 30, 30);
+			string szEvent = null;
+			string szOpenedIn = null;
+			Timer timer = new Timer { Interval = 100 };
+			timer.Tick += (o, e) =>
+			{
+				ImagePropertiesDialog dlg = Application.OpenForms.OfType<ImagePropertiesDialog>().FirstOrDefault();
+				if (null == dlg)
+					return;
+				szOpenedIn = szEvent;
+				((ComboBox)Field(dlg, "cmbColor")).SelectedIndex = 4;
+				((Button)Field(dlg, "btnOK")).PerformClick();
+			};
+			timer.Start();
+			foreach (int nClicks in new[] { 1, 2 })
+			{
+				szEvent = "Down" + nClicks;
+				App.Mouse(Page, "Down", 15, 15, nClicks);
+				szEvent = "Up" + nClicks;
+				App.Mouse(Page, "Up", 15, 15, nClicks);
+			}
+			timer.Stop();
+			Assert.Equal("Up2", szOpenedIn);
+			Assert.Equal(ColorSelection.eCOLOR_RED, List[0].getColor());
+			Edit("&Undo");
+			Assert.Equal(ColorSelection.eCOLOR_AMBER, List[0].getColor());
+		}
+
+		private static object Field(Form dlg, string szName) =>
+			dlg.GetType().GetField(szName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(dlg);
+
 		[Fact]
 		public void DeleteAndDeleteAllUndo()
 		{
