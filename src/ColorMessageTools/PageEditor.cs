@@ -231,8 +231,10 @@ namespace ColorMessageTools
 			base.OnMouseDown(e);
 			Focus();
 			MessageForm form = FindForm() as MessageForm;
-			if (null != form && this != form.getSelectedPageEditor())
+			// Without a window manager no Activated event tells the toolbox which window is in use.
+			if (null != form && (this != form.getSelectedPageEditor() || form != Singleton.TOOLBOX.getActiveForm()))
 			{
+				Singleton.TOOLBOX.setActiveMessageForm(form);
 				form.setSelectedPageEditor(this);
 			}
 			// A background taken by the copy-background button goes to the next page clicked.

@@ -1807,10 +1807,11 @@ namespace ColorMessageTools
 
             openFormList.Add(newForm);
 
-            currentActiveForm = newForm;
-            nCurrentGraphicsScale = newForm.getGraphicsScale();
+            setActiveMessageForm(newForm);
+            newForm.setSelectedPageEditor(newForm.getSelectedPageEditor());
             if (bVisible)
             {
+                PositionForm(newForm);
                 currentActiveForm.Show();
             }
             return newForm;
@@ -1923,6 +1924,7 @@ namespace ColorMessageTools
 
                 initializeDocManager();
 
+                PositionForm(openedForm);
                 openedForm.Show();
 
             }

@@ -72,6 +72,7 @@ namespace ColorMessageTools.Tests
 			Assert.Equal("WMMB", opened.getSignModel().Model);
 			Assert.Equal(1, opened.getSignIndex());
 			Assert.Equal("FileTests.wgr", opened.Text);
+			Assert.False(opened.Bounds.IntersectsWith(toolBox.Bounds));
 			Assert.Same(opened.pageEditors.getByIndex(0), opened.getSelectedPageEditor());
 			Assert.Equal(2, opened.pageEditors.getCount());
 			for (int i = 0; i < 2; i++)

@@ -86,6 +86,31 @@ namespace ColorMessageTools.Tests
 			Assert.Equal("WSPDT", spdt.Text);
 		}
 
+		/// <summary>
+		/// No window manager here, so no window is activated: the toolbox follows new windows and clicks.
+		/// </summary>
+		[Fact]
+		public void ToolboxFollowsNewWindowAndClickedPageAndPlacesWindowsBesideIt()
+		{
+			ToolBox toolBox = App.Start();
+			MessageForm five = toolBox.newMessage(0);
+			toolBox.setPageData(1, 4.5M, 0.6M);
+			MessageForm one = toolBox.newMessage(1);
+			Assert.Same(one, toolBox.getActiveForm());
+			Assert.Equal(2.6M, ((NumericUpDown)Field(toolBox, "numericUpDownPageOnTime")).Value);
+			Assert.False(((Button)Field(toolBox.getColorSelector(), "btRedSelect")).Enabled);
+			Assert.Equal(toolBox.Top, one.Top);
+			Assert.False(one.Bounds.IntersectsWith(toolBox.Bounds));
+			App.Mouse(five.getSelectedPageEditor(), "Down", 3, 3);
+			App.Mouse(five.getSelectedPageEditor(), "Up", 3, 3);
+			Assert.Same(five, toolBox.getActiveForm());
+			Assert.Equal(4.5M, ((NumericUpDown)Field(toolBox, "numericUpDownPageOnTime")).Value);
+			Assert.True(((Button)Field(toolBox.getColorSelector(), "btRedSelect")).Enabled);
+		}
+
+		private static object Field(object o, string szName) =>
+			o.GetType().GetField(szName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
+
 		[Fact]
 		public void IntensityPerColorSelectorReportsChangedChoice()
 		{
