@@ -144,8 +144,8 @@ namespace ColorMessageTools.Tests
 				if (null == dlg)
 					return;
 				szOpenedIn = szEvent;
-				((ComboBox)Field(dlg, "cmbColor")).SelectedIndex = 4;
-				((Button)Field(dlg, "btnOK")).PerformClick();
+				((ComboBox)App.Field(dlg, "cmbColor")).SelectedIndex = 4;
+				((Button)App.Field(dlg, "btnOK")).PerformClick();
 			};
 			timer.Start();
 			foreach (int nClicks in new[] { 1, 2 })
@@ -161,9 +161,6 @@ namespace ColorMessageTools.Tests
 			Edit("&Undo");
 			Assert.Equal(ColorSelection.eCOLOR_AMBER, List[0].getColor());
 		}
-
-		private static object Field(Form dlg, string szName) =>
-			dlg.GetType().GetField(szName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(dlg);
 
 		[Fact]
 		public void DeleteAndDeleteAllUndo()

@@ -16,11 +16,6 @@ namespace ColorMessageTools.Tests
 			menu.DropDownItems.Cast<ToolStripItem>().First(i => szText == i.Text).PerformClick();
 		}
 
-		private static object Field(object o, string szName)
-		{
-			return o.GetType().GetField(szName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-		}
-
 		/// <summary>
 		/// A WVMBM-10 (48 wide) message of three pages, a rectangle on each page at a different place.
 		/// </summary>
@@ -85,9 +80,9 @@ namespace ColorMessageTools.Tests
 				Form dlg = Application.OpenForms.OfType<PagePropertiesDialog>().FirstOrDefault();
 				if (null == dlg) return;
 				timer.Stop();
-				((Control)Field(dlg, "textBoxPageOn")).Text = "4.5";
-				((Control)Field(dlg, "textBoxPageOff")).Text = "0";
-				((Button)Field(dlg, "btPagePropertiesOK")).PerformClick();
+				((Control)App.Field(dlg, "textBoxPageOn")).Text = "4.5";
+				((Control)App.Field(dlg, "textBoxPageOff")).Text = "0";
+				((Button)App.Field(dlg, "btPagePropertiesOK")).PerformClick();
 			};
 			timer.Start();
 			Command(form, "Page &Properties...");
@@ -110,7 +105,7 @@ namespace ColorMessageTools.Tests
 			form.pageEditors.getByIndex(1).getPageProperties().PageOnTime = 5.0M;
 			typeof(ToolBox).GetMethod("btnPlay_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Singleton.TOOLBOX, new object[] { null, null });
 			PlaybackDialog dlg = Application.OpenForms.OfType<PlaybackDialog>().Last();
-			ArrayList bmPages = (ArrayList)Field(dlg, "bmPages");
+			ArrayList bmPages = (ArrayList)App.Field(dlg, "bmPages");
 			Assert.Equal(3, bmPages.Count);
 			for (int i = 0; i < 3; i++)
 			{
@@ -119,12 +114,12 @@ namespace ColorMessageTools.Tests
 				Assert.NotEqual(Color.Black.ToArgb(), bm.GetPixel(9 + 30 * i, 9).ToArgb());
 				Assert.Equal(Color.Black.ToArgb(), bm.GetPixel(9 + 30 * ((i + 1) % 3), 9).ToArgb());
 			}
-			Assert.Equal(new[] { 2.6M, 5.0M, 2.6M }, (decimal[])Field(dlg, "nOnTimes"));
-			Assert.Equal(new[] { 0.6M, 0.6M, 0.6M }, (decimal[])Field(dlg, "nOffTimes"));
-			((Button)Field(dlg, "btnBackStep")).PerformClick();
-			Assert.Same(bmPages[2], Field(dlg, "bmCurrentPage"));
-			((Button)Field(dlg, "btnSingleStep")).PerformClick();
-			Assert.Same(bmPages[0], Field(dlg, "bmCurrentPage"));
+			Assert.Equal(new[] { 2.6M, 5.0M, 2.6M }, (decimal[])App.Field(dlg, "nOnTimes"));
+			Assert.Equal(new[] { 0.6M, 0.6M, 0.6M }, (decimal[])App.Field(dlg, "nOffTimes"));
+			((Button)App.Field(dlg, "btnBackStep")).PerformClick();
+			Assert.Same(bmPages[2], App.Field(dlg, "bmCurrentPage"));
+			((Button)App.Field(dlg, "btnSingleStep")).PerformClick();
+			Assert.Same(bmPages[0], App.Field(dlg, "bmCurrentPage"));
 			dlg.Close();
 		}
 

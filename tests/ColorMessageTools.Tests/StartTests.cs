@@ -48,6 +48,14 @@ namespace ColorMessageTools.Tests
 			Mouse(control, "Up", x2, y2);
 		}
 
+		/// <summary>
+		/// A private field of a form, such as a control that a user clicks or reads.
+		/// </summary>
+		public static object Field(object o, string szName)
+		{
+			return o.GetType().GetField(szName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
+		}
+
 		public static MessageForm NewMessage(int nModel)
 		{
 			MessageForm form = Start().newMessage(nModel, false);
@@ -97,19 +105,16 @@ namespace ColorMessageTools.Tests
 			toolBox.setPageData(1, 4.5M, 0.6M);
 			MessageForm one = toolBox.newMessage(1);
 			Assert.Same(one, toolBox.getActiveForm());
-			Assert.Equal(2.6M, ((NumericUpDown)Field(toolBox, "numericUpDownPageOnTime")).Value);
-			Assert.False(((Button)Field(toolBox.getColorSelector(), "btRedSelect")).Enabled);
+			Assert.Equal(2.6M, ((NumericUpDown)App.Field(toolBox, "numericUpDownPageOnTime")).Value);
+			Assert.False(((Button)App.Field(toolBox.getColorSelector(), "btRedSelect")).Enabled);
 			Assert.Equal(toolBox.Top, one.Top);
 			Assert.False(one.Bounds.IntersectsWith(toolBox.Bounds));
 			App.Mouse(five.getSelectedPageEditor(), "Down", 3, 3);
 			App.Mouse(five.getSelectedPageEditor(), "Up", 3, 3);
 			Assert.Same(five, toolBox.getActiveForm());
-			Assert.Equal(4.5M, ((NumericUpDown)Field(toolBox, "numericUpDownPageOnTime")).Value);
-			Assert.True(((Button)Field(toolBox.getColorSelector(), "btRedSelect")).Enabled);
+			Assert.Equal(4.5M, ((NumericUpDown)App.Field(toolBox, "numericUpDownPageOnTime")).Value);
+			Assert.True(((Button)App.Field(toolBox.getColorSelector(), "btRedSelect")).Enabled);
 		}
-
-		private static object Field(object o, string szName) =>
-			o.GetType().GetField(szName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
 
 		[Fact]
 		public void IntensityPerColorSelectorReportsChangedChoice()
