@@ -82,7 +82,7 @@ namespace NorviTra.API
 		// Cmd = AppProgram, Args = StartArguments
 		public static string ReadCmd(string sApp, string sArgs)
 		{
-			Process p;
+			Process p = null;
 			string sOutput;
 
 			try
@@ -105,6 +105,10 @@ namespace NorviTra.API
 				Debug.WriteLine(e.ToString());
 				// Any failure to start or read returns empty rather than throwing.
 				sOutput = "";			// Error
+			}
+			finally
+			{
+				if (null != p) p.Dispose();
 			}
 
 			return(sOutput);	// Cutoff handled by caller

@@ -384,8 +384,8 @@ namespace NorviTra.API
 		#region [public void SVal]
 		/// <summary>
 		/// Characters of 128 and above are replaced by the text N_Utils.unicodeToMULTIHex returns.
-		/// Each resulting character is then cut to its low byte, and sVal is sized to the expanded
-		/// text. A null i_str throws.
+		/// Each resulting character is then cut to its low byte, and sVal and wLen are sized to the
+		/// expanded text. A null i_str throws.
 		/// </summary>
 		public void SVal(string i_str)
 		{
@@ -408,6 +408,7 @@ namespace NorviTra.API
 			{
 				this.sVal[wNdx++] = (byte)c;
 			}
+			this.wLen = (ushort)wNdx;
 		}
 		#endregion
 
@@ -657,7 +658,7 @@ namespace NorviTra.API
 			// Replaces every object, so no OID or value carries over from the previous message.
 			for (int i = m_Objects.GetLowerBound(0); i <= m_Objects.GetUpperBound(0); ++i)
 				m_Objects[i] = new CObj();
-			m_aPDU.Initialize();
+			Array.Clear(m_aPDU, 0, m_aPDU.Length);
 		}
 		#endregion
 	}

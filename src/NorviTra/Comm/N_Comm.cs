@@ -184,8 +184,8 @@ namespace NorviTra.Comm
             try
             {
                 return (System.Windows.Forms.SystemInformation.Network
-                    && !Dns.GetHostEntry(Dns.GetHostName()).AddressList[0].Equals(0)
-                    && !Dns.GetHostEntry("localhost").AddressList[0].Equals(0));
+                    && !Dns.GetHostEntry(Dns.GetHostName()).AddressList[0].Equals(IPAddress.Any)
+                    && !Dns.GetHostEntry("localhost").AddressList[0].Equals(IPAddress.Any));
             }
             catch { }
             return false;
@@ -203,7 +203,8 @@ namespace NorviTra.Comm
 
         /// <summary>
         /// Callback for beginIPConnect. The stream can only be taken after EndConnect finishes; on
-        /// failure the connection-lost notice is sent and the exception is rethrown.
+        /// failure the connection-lost notice is sent, and isIPConnected stays false. Nothing is
+        /// thrown, since this runs on the callback's thread, where an exception ends the program.
         /// </summary>
         public void endIPConnect(IAsyncResult ar)
         {
@@ -224,7 +225,6 @@ namespace NorviTra.Comm
             {
                 m_IComm.ConnLost();
                 Console.WriteLine(ex.ToString());
-                throw ex;
             }
         }
 
@@ -451,7 +451,8 @@ namespace NorviTra.Comm
         }
 
         /// <summary>
-        /// Sends without waiting for a reply. Over IP it writes to the TCP stream in both modes.
+        /// Sends without waiting for a reply. Over IP it writes to the TCP stream, or sends a UDP
+        /// datagram in UDP mode.
         /// </summary>
         public bool TxOnly()
         {
@@ -485,7 +486,10 @@ namespace NorviTra.Comm
                         throw new Exception("UDP Not Connected");
                     }
                 }
-                m_streamNet.Write(m_hdTx.m_aBuf, 0, m_hdTx.m_wLen);
+                if (s_bUseTCP)
+                    m_streamNet.Write(m_hdTx.m_aBuf, 0, m_hdTx.m_wLen);
+                else
+                    m_udpClient.Send(m_hdTx.m_aBuf, m_hdTx.m_wLen);
 
                 Application.DoEvents();
                         

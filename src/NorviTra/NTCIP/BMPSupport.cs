@@ -65,6 +65,7 @@
       public CChar(CChar ch)
         : this()
       {
+        eFL = ch.eFL;
         iT1 = ch.iT1;
         iT0 = ch.iT0;
         iTT = ch.iTT;
@@ -106,6 +107,7 @@
       public CChar( CChar ch, bool bConvert)
         : this() {
 
+          eFL = ch.eFL;
           iT1 = ch.iT1;
           iT0 = ch.iT0;
           iTT = ch.iTT;
@@ -360,9 +362,11 @@
         } /* for */
       ChExit:;
         if (!bRTL) {
-          // The cast to byte wraps positions past 255. In right-to-left mode the move already
-          // happened before drawing.
+          // The cast to byte wraps positions past 255. In right-to-left mode the width came off
+          // before drawing, and the spacing to the next char comes off here.
           nLft += (byte)(nXX + nSCx);                // Move onto the next character
+        } else {
+          nLft -= nSCx;
         }
         return true;
       } /* DoBMP */
@@ -533,6 +537,7 @@
 
         if (!bJP && PgIn.bJP) {             // Set Page Justification
           bJP = true;
+          nJP = PgIn.nJP;
         }
 
         // For those lines which do not have Justification, copy it over ...

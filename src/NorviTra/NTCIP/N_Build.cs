@@ -165,7 +165,7 @@ namespace NorviTra.NTCIP
 		protected UInt16 Build_VAR(C_VAR i_Var, bool bPost)
 		{
 			UInt16 wLen, wNdxBuf;
-			// Unless the command type is 163, every value is encoded as NULL.
+			// Unless the command type is 163, every value is encoded as NULL, with the NULL tag.
 			switch(163 != m_oFrm.m_CmdType ? (byte) ASN1_TAG.NULL : i_Var.DType)
 			{
 				case (byte) ASN1_TAG.INTEGER:
@@ -202,12 +202,12 @@ namespace NorviTra.NTCIP
 				case (byte) ASN1_TAG.NULL:
 					if (bPost)
 					{
-						wLen = N_Utils.EncodeNUL(i_Var.DType, ref m_oFrm.m_aPDU, ref m_wNdx);
+						wLen = N_Utils.EncodeNUL((byte) ASN1_TAG.NULL, ref m_oFrm.m_aPDU, ref m_wNdx);
 					}
 					else
 					{
 						wNdxBuf = 0;
-						wLen = N_Utils.EncodeNUL(i_Var.DType, ref m_aBuf, ref wNdxBuf);
+						wLen = N_Utils.EncodeNUL((byte) ASN1_TAG.NULL, ref m_aBuf, ref wNdxBuf);
 					}
 					break;
 				default:

@@ -306,6 +306,7 @@ namespace NorviTra.NTCIP{
                 int nNumLoadedChars = 0;
                 int nMaxValue = 0;
                 nChar1st = -1;
+                try{
                 while (null != nextLine){
                     #region Header Parsing
                     String[] parts = nextLine.Split(' ');
@@ -334,9 +335,8 @@ namespace NorviTra.NTCIP{
                             #region Body Parsing
                             while (null != nextLine){
                                 parts = nextLine.Split(' ');
-                                // Compared case-sensitively here, while the bitmap loop compares
-                                // ENDCHAR in upper case.
-                                if ("ENDCHAR" == parts[0]) break;
+                                // Compared in upper case, as the bitmap loop does.
+                                if ("ENDCHAR" == parts[0].ToUpper()) break;
                                 switch (parts[0].ToUpper()){
                                     case "ENCODING":
                                         int parseValue;
@@ -417,7 +417,9 @@ namespace NorviTra.NTCIP{
                                         }
                                         break;
                                 }
-                                nextLine = fileReader.ReadLine();
+                                // An ENDCHAR that ended the bitmap early, as for a glyph with
+                                // no rows, ends this character at the top of the loop.
+                                if (null == nextLine || "ENDCHAR" != nextLine.ToUpper()) nextLine = fileReader.ReadLine();
                             }//Loop through the lines of this character
                             #endregion
                             // Relies on the CHARS header having sized tLoadedCharacters before the
@@ -429,6 +431,9 @@ namespace NorviTra.NTCIP{
                     #endregion
                     nextLine = fileReader.ReadLine();
                 }//While there are lines in the file to parse
+                } finally{
+                    fileReader.Close();
+                }
               #endregion
                 #region Create Font Structure
                 // The table spans from the first encoding seen to the highest encoding. Encodings
@@ -444,9 +449,9 @@ namespace NorviTra.NTCIP{
 
                     int calcNdx = tLoadedCharacters[i].nIndex;
                     Characters[calcNdx - nChar1st] = new LoadableCharacter(tLoadedCharacters[i]);
-                    // After the loop, nCharCnt holds the encoding of the last character in file
-                    // order, and this value is returned as the count.
-                    nCharCnt = calcNdx;
+                    // nCharCnt is the table's size, from the first encoding to the highest, the
+                    // range calculateNdx checks.
+                    nCharCnt = Characters.Length;
                 }//for all the characters in the BDF file that are valid
                 #endregion
                 return nCharCnt;

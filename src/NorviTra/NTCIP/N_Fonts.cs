@@ -200,8 +200,8 @@ namespace NorviTra.NTCIP
                 case 13:
                     s_nFontCnt = nFontCnt;
                     // s_nSmallestFont holds a font number, not an index, and GetChCnt passes it to
-                    // Font_GetInfo.
-                    s_nSmallestFont = 10;
+                    // Font_GetInfo: here font 11, the 04x05.
+                    s_nSmallestFont = 11;
                     s_aFonts = new SFont[13];
                     s_aFonts[0] = new SFont_Static(1, 7, 1, 4, x0507F_1st, x0507FN_CNT, ref a0507FN, x0507FN_BYT, "05x07 Fixed Spacing", 5, 2);
                     s_aFonts[1] = new SFont_Static(2, 8, 1, 4, x0508F_1st, x0508F_CNT, ref a0508F, x0508F_BYT, "05x08 12 Inch", 5, 3);
@@ -264,7 +264,7 @@ namespace NorviTra.NTCIP
         {
             DirectoryInfo di = new DirectoryInfo(packagePath);
             FileInfo[] aFilesInfo = di.GetFiles("*.fnt");
-            // The font count is the number of *.fnt files found, stored as a byte.
+            // The table has room for every *.fnt file found; the count is set to the fonts added.
             s_nFontCnt = (byte)aFilesInfo.Length;
             s_aFonts = new SFont[s_nFontCnt];
 
@@ -289,6 +289,8 @@ namespace NorviTra.NTCIP
                     s_aFonts[i++] = new SFont_Loadable(sName, nFontNumber, nCharSpacing, nLineSpacing, nRelativeSize, nLanguageSupport, packagePath + "\\" + bdfPath);
                 }
             }
+            // Only the fonts added count, so no empty slot is searched.
+            s_nFontCnt = (byte)i;
         }
         private static void loadFntFile(string fileName
             , ref int nFontNumber, ref int nCharSpacing, ref int nLineSpacing, ref int nRelativeSize, ref int nLanguageSupport, ref string sName, ref string bdfPath)
@@ -296,6 +298,8 @@ namespace NorviTra.NTCIP
             // Each line holds a keyword followed by values separated by single spaces. The keyword
             // is matched without regard to case.
             StreamReader sr = new StreamReader(fileName);
+            try
+            {
             // These defaults stay in place when a keyword is absent or its number does not parse.
             // Char and line spacing default to 1, everything else to 0 or empty.
             nFontNumber = 0;
@@ -309,8 +313,8 @@ namespace NorviTra.NTCIP
             while (null != line)
             {
                 // Only the first field after the keyword is read, and any later fields are
-                // ignored.
-                string[] fields = line.Split(' ');
+                // ignored. A keyword with no value reads an empty one.
+                string[] fields = (line + " ").Split(' ');
                 switch (fields[0].ToUpper())
                 {
                     case "COMMENT":
@@ -372,6 +376,11 @@ namespace NorviTra.NTCIP
                         break;
                 }
                 line = sr.ReadLine();
+            }
+            }
+            finally
+            {
+                sr.Close();
             }
         }
         public static int Char_GetWidth(int nFontNdx, char cCharNum)

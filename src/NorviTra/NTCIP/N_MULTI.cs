@@ -388,14 +388,14 @@ namespace NorviTra.NTCIP
             int ySize = (bmpIn.Height <= N_MULTI.s_iSignPy) ? bmpIn.Height : N_MULTI.s_iSignPy;
             int xSize = (bmpIn.Width <= N_MULTI.s_iSignPx) ? bmpIn.Width : N_MULTI.s_iSignPx;
 
-            // Shrinks by the larger whole-number ratio, so the aspect ratio is kept. For example,
-            // a 200x50 image on a 47x23 sign divides by max(4, 2) = 4, giving 50x12; width 50 is
-            // still wider than the sign.
+            // Shrinks by the larger whole-number ratio, rounded up, so the aspect ratio is kept and
+            // the image fits. For example, a 200x50 image on a 47x23 sign divides by max(5, 3) = 5,
+            // giving 40x10.
             if (ySize < bmpIn.Height || xSize < bmpIn.Width)
             {
                 // scale down the image
-                int colorYDiv = bmpIn.Height / N_MULTI.s_iSignPy;
-                int colorXDiv = bmpIn.Width / N_MULTI.s_iSignPx;
+                int colorYDiv = (bmpIn.Height + N_MULTI.s_iSignPy - 1) / N_MULTI.s_iSignPy;
+                int colorXDiv = (bmpIn.Width + N_MULTI.s_iSignPx - 1) / N_MULTI.s_iSignPx;
 
                 int minDiv = colorYDiv;
                 if (colorXDiv > minDiv)
@@ -420,7 +420,7 @@ namespace NorviTra.NTCIP
 
             ushort nLength;
             if (ColorMessageTools.Singleton.TOOLBOX.getActiveForm().getSignColors() > 2)
-                nLength = (ushort)(ySize * (xSize / 2));
+                nLength = (ushort)(ySize * ((xSize + 1) / 2));
             else
             {
                 // Each row is padded to whole bytes, (x + 7) / 8 per row; for example 47 wide × 23
@@ -459,8 +459,9 @@ namespace NorviTra.NTCIP
                     if (0 != dotNdx)
                     {
                         // A row's last partial byte is shifted left so its pixels start at the top
-                        // bit; for example, 47 pixels leave 7 bits, shifted left by 1.
-                        dot <<= (8 - dotNdx);
+                        // bit; the loop already shifted once after the last pixel, so 47 pixels
+                        // leave 7 bits, shifted left by 0 more.
+                        dot <<= (7 - dotNdx);
                         ch.aBMP[n++] = dot;
                     }
                 }
@@ -476,10 +477,13 @@ namespace NorviTra.NTCIP
                             mapColorRGB(bmpIn.GetPixel(i, j), 5);
                         byte dot = (byte)GetColor(c1);
                         // Within each byte the left pixel goes in the high 4 bits and the right
-                        // pixel in the low 4 bits.
+                        // pixel in the low 4 bits; an odd width leaves the last low half black.
                         dot <<= 4;
-                        c1 = mapColorRGB(bmpIn.GetPixel(i + 1, j), 5);
-                        dot |= (byte)GetColor(c1);
+                        if (i + 1 < xSize)
+                        {
+                            c1 = mapColorRGB(bmpIn.GetPixel(i + 1, j), 5);
+                            dot |= (byte)GetColor(c1);
+                        }
                         ch.aBMP[n++] = dot;
                     }
                 }
@@ -1118,10 +1122,9 @@ namespace NorviTra.NTCIP
                     // Only chars at nCndx and after are recoloured; the ones before it keep their
                     // colour.
                     if (i++ < nCndx) continue;
-                    // IncColor is applied to cf, which has already been incremented once, so the
-                    // chars from nCndx onward move two steps from the first char's colour. For
-                    // example, red (1) ends up blue (5).
-                    ch1.nCF = (byte)IncColor(cf);
+                    // cf is already the next colour after the char at nCndx, so the chars from
+                    // nCndx onward all take that one colour.
+                    ch1.nCF = cf;
                 }
                 m_oPgCur.BMPInit();
             }

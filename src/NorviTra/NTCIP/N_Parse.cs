@@ -93,6 +93,13 @@ namespace NorviTra.NTCIP
 				o_wLen = 0;
 				return false;
 			}
+			// A long-form length names its byte count first; those bytes must lie in the frame
+			// before they are read.
+			if (0 != (m_oFrm.m_aPDU[m_wNdx] & 0x80) && Parse_Limit() < m_wNdx + 1 + (m_oFrm.m_aPDU[m_wNdx] & 0x7F))
+			{
+				o_wLen = 0;
+				return false;
+			}
 			ushort nDataLen = N_Utils.DecodeLEN(m_oFrm.m_aPDU, (ushort)m_wNdx, out nBytesUsed);
 
 			o_wLen = nDataLen;
@@ -208,7 +215,7 @@ namespace NorviTra.NTCIP
 				case (byte) ASN1_TAG.OID:
 				case (byte) VAR_TAG.OPAQUE:
 					pObj.Var.sVal = new byte[wLen];
-					Buffer.BlockCopy(m_oFrm.m_aPDU, m_wNdx, (byte[]) pObj, 0, wLen);
+					Buffer.BlockCopy(m_oFrm.m_aPDU, m_wNdx, pObj.Var.sVal, 0, wLen);
 					break;
 				case (byte) ASN1_TAG.NULL:
 					if (0 != wLen) return false;

@@ -108,6 +108,10 @@ namespace NorviTra.NTCIP
       return num;
     }
 
+    /// <summary>
+    /// Integers go out in two's complement, so a positive value whose top encoded bit is set, such
+    /// as 200, gets a leading zero byte whether or not it is marked unsigned.
+    /// </summary>
     public static ushort EncodeINT(byte nDataType, int in_lVal, ref byte[] aBuf, ref ushort wBufNdx, bool bIsUnsigned)
     {
       byte[] aBytes = new byte[4];
@@ -116,7 +120,7 @@ namespace NorviTra.NTCIP
       if (0 == lVal >> 8)
       {
         aBuf[(int) wBufNdx] = nDataType;
-        if (bIsUnsigned && 0 != (lVal & 128))
+        if (0 != (lVal & 128))
         {
           aBuf[(int) wBufNdx + 1] = (byte) 2;
           aBuf[(int) wBufNdx + 2] = (byte) 0;
@@ -142,7 +146,7 @@ namespace NorviTra.NTCIP
           ushort lenBytes = (ushort) (4 - nFirst);
           aBuf[(int) wBufNdx] = nDataType;
           ushort wCount;
-          if (bIsUnsigned && ((int) aBytes[nFirst] & 128) != 0 && 4 > (int) lenBytes)
+          if (((int) aBytes[nFirst] & 128) != 0 && 4 > (int) lenBytes)
           {
             wCount = (ushort) ((uint) N_Utils.EncodeLEN((ushort) (1 + (int) lenBytes), ref aBuf, ref wLenNdx) + 1U);
             aBuf[(int) wBufNdx + (int) wCount] = (byte) 0;

@@ -360,8 +360,7 @@ namespace NorviTra.NTCIP
                     case MSGSTATUS: return "Status";
                     case MEMTYPE: return "Mem Type";
                     case MSGCRC: return "Wrong CRC";
-                    // Note that this case returns the "Msg CRC" label for the MSGNUM code.
-                    case MSGNUM: return "Msg CRC";
+                    case MSGNUM: return "Msg Num";
                     case SYNMULT: return "MULTI Syntax";
 
                     case LOCAL: return "Local In-Use";
