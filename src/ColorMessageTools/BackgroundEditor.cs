@@ -367,7 +367,7 @@ namespace ColorMessageTools
         private void highlightCropRegion()
         {
             // The original panel is only highlighted once an image is loaded.
-            gbMappedToSign.BackColor = prevOriginalPanelColor;
+            gbMappedToSign.BackColor = prevMappedPanelColor;
             if (null != bmOriginal)
                 gbOriginalImage.BackColor = colorActivePanel;
         }
@@ -1415,18 +1415,18 @@ namespace ColorMessageTools
                                 // ends in JPG, BMP or PNG, in any case. Other files are ignored.
                                 if (Files[0].ToUpper().EndsWith("JPG"))
                                 {
-                                    System.Drawing.Image newImage = Image.FromFile(Files[0]);
-                                    initImage(new Bitmap(newImage));
+                                    using (System.Drawing.Image newImage = Image.FromFile(Files[0]))
+                                        initImage(new Bitmap(newImage));
                                 }
                                 else if (Files[0].ToUpper().EndsWith("BMP"))
                                 {
-                                    System.Drawing.Image newImage = Image.FromFile(Files[0]);
-                                    initImage(new Bitmap(newImage));
+                                    using (System.Drawing.Image newImage = Image.FromFile(Files[0]))
+                                        initImage(new Bitmap(newImage));
                                 }
                                 else if (Files[0].ToUpper().EndsWith("PNG"))
                                 {
-                                    System.Drawing.Image newImage = Image.FromFile(Files[0]);
-                                    initImage(new Bitmap(newImage));
+                                    using (System.Drawing.Image newImage = Image.FromFile(Files[0]))
+                                        initImage(new Bitmap(newImage));
                                 }
                             }
                         }
@@ -1673,6 +1673,8 @@ namespace ColorMessageTools
             Brush myBrush = new SolidBrush(LanteniaGraphics.COLOR_BLACK);
             Graphics gg = Graphics.FromImage(bmEdit);
             gg.FillRectangle(myBrush, 0, 0, nWidth, nHeight);
+            gg.Dispose();
+            myBrush.Dispose();
             pnlMappedImage.Invalidate();
         }
 

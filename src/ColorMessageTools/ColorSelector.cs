@@ -226,6 +226,8 @@ namespace ColorMessageTools
 			Bitmap bg = new Bitmap (nWidth, nHeight);
 			Graphics gr = Graphics.FromImage (bg);
 			gr.FillRectangle (brush, 0, 0, nWidth, nHeight);
+			gr.Dispose ();
+			brush.Dispose ();
 			return bg;
 		}
 

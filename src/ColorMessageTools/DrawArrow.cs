@@ -188,6 +188,7 @@ namespace ColorMessageTools
             endPoint.Y = endPoint.Y * nNewScale;
 
             genArrow(startPoint.X, startPoint.Y, endPoint.X, endPoint.Y);
+            Invalidate();
         }
 		/// <summary>
 		/// Draw the arrow.
@@ -380,10 +381,12 @@ namespace ColorMessageTools
 		}
         private void keepSquare(int handleNumber)
         {
-            // The eight directions from 0 to 315 degrees in 45-degree steps.
+            // The eight directions from 0 to 315 degrees in 45-degree steps, and the full turn, so
+            // angles above 337.5 degrees snap back to horizontal.
             double[] compass = { 0, RADIANS_45, RADIANS_90, RADIANS_45 + RADIANS_90,
                                 RADIANS_180, RADIANS_180 + RADIANS_45,
-                                RADIANS_180 + RADIANS_90, RADIANS_180 + RADIANS_45 + RADIANS_90};
+                                RADIANS_180 + RADIANS_90, RADIANS_180 + RADIANS_45 + RADIANS_90,
+                                RADIANS_180 + RADIANS_180};
             int x1, y1, x2, y2;
             x1 = startPoint.X;
             y1 = startPoint.Y;

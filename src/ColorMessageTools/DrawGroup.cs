@@ -52,6 +52,13 @@ namespace ColorMessageTools
             {
                 dObj.reScale(nOldScale, nNewScale);
             }
+            // The offset moves to the new scale like the children's points, and the bounds are
+            // taken again from the rescaled children.
+            nXOffset = nXOffset / nOldScale * nNewScale;
+            nYOffset = nYOffset / nOldScale * nNewScale;
+            rectBounds = new Rectangle(nullCoordinate, nullCoordinate, 0, 0);
+            updateBounds();
+            rectBounds.Offset(nXOffset, nYOffset);
         }
 
         public override Rectangle Bounds
@@ -68,8 +75,8 @@ namespace ColorMessageTools
         }
 
         /// <summary>
-        /// Only ever grows the bounds and never shrinks them, so removing a child leaves the bounds
-        /// unchanged. Example: empty bounds, child (10,20,30,40) gives X=10, width 0, then width 30
+        /// Only ever grows the bounds and never shrinks them, so Remove starts them again from the
+        /// sentinel. Example: empty bounds, child (10,20,30,40) gives X=10, width 0, then width 30
         /// from the right-edge check.
         /// </summary>
         private void updateBounds()
@@ -124,7 +131,9 @@ namespace ColorMessageTools
         public void Remove(DrawObject dObj)
         {
             groupList.Remove(dObj);
+            rectBounds = new Rectangle(nullCoordinate, nullCoordinate, 0, 0);
             updateBounds();
+            rectBounds.Offset(nXOffset, nYOffset);
         }
 
         // returns the DrawObject at the specified index, or null if the index is past the end of the list

@@ -42,6 +42,7 @@ namespace ColorMessageTools
         string sMessageNum;
         string sURL;
         int nPort;
+        bool bActivateMessage;
         int nMaxXFerTime;
         long nStartedXFerTime;
         private Thread sendThread;
@@ -81,9 +82,9 @@ namespace ColorMessageTools
             Comm = null;
             setMessageStatusMessage("");
             setErrorMessage(sErrorMessage);
-            // Only the IP address is checked here; the message number box starts empty, so the
-            // text-changed handlers later require all three fields to be valid.
-            if (validateIPAddress())
+            // All three fields must be valid, as in the text-changed handlers; the message number
+            // box starts empty, so Send waits for a slot number.
+            if (validateIPAddress() && validateMessageNum() && validateTCPPort())
             {
                 butSendMessage.Enabled = true;
             }
@@ -237,9 +238,12 @@ namespace ColorMessageTools
         /// </summary>
         private void butSendMessage_Click(object sender, EventArgs e)
         {
+            // A click while a send is still running is ignored, so that send keeps its connection.
+            if (null != sendThread && sendThread.IsAlive) return;
             sURL = getIPAddress();
             nPort = getPort();
             sMessageNum = "C" + getMessageNum();
+            bActivateMessage = isActivateMessage();
             butCancel.Text = "Cancel";
             setMessageStatusMessage("");
             setErrorMessage("");
@@ -251,31 +255,21 @@ namespace ColorMessageTools
         }
 
         /// <summary>
-        /// These handlers only ever enable Send. Making a field invalid again does not disable the
-        /// button.
+        /// These handlers enable Send while all three fields are valid and disable it otherwise.
         /// </summary>
         private void textBoxIPAddress_TextChanged(object sender, EventArgs e)
         {
-            if (validateIPAddress() && validateMessageNum() && validateTCPPort())
-            {
-                butSendMessage.Enabled = true;
-            }
+            butSendMessage.Enabled = validateIPAddress() && validateMessageNum() && validateTCPPort();
         }
 
         private void textBoxMessageNum_TextChanged(object sender, EventArgs e)
         {
-            if (validateIPAddress() && validateMessageNum() && validateTCPPort())
-            {
-                butSendMessage.Enabled = true;
-            }
+            butSendMessage.Enabled = validateIPAddress() && validateMessageNum() && validateTCPPort();
         }
 
         private void textBoxTCPPort_TextChanged(object sender, EventArgs e)
         {
-            if (validateIPAddress() && validateMessageNum() && validateTCPPort())
-            {
-                butSendMessage.Enabled = true;
-            }
+            butSendMessage.Enabled = validateIPAddress() && validateMessageNum() && validateTCPPort();
         }
 
         /// <summary>
@@ -441,7 +435,7 @@ namespace ColorMessageTools
                     if (Comm.sendCMessage(sMessageNum, exportedMessage.ToArray(), out sErrorMessage))
                     {
                         eSendState = MessageSendState.eSENT_OK;
-                        if (isActivateMessage())
+                        if (bActivateMessage)
                         {
                             eSendState = MessageSendState.eACTIVATING;
                             if (!Comm.activateMessage(sMessageNum, out sErrorMessage))

@@ -77,7 +77,8 @@ namespace ColorMessageTools
 			{
 				DrawObject gfxObj = graphicsList[i].Clone();
 				gfxObj.Selected = false;
-				newList.Add(gfxObj);
+				// Appended, not put in front by Add, so the copy keeps this list's drawing order.
+				newList.graphicsList.Add(gfxObj);
 			}
 
 			return newList;
@@ -398,7 +399,9 @@ namespace ColorMessageTools
 			// Captured before the dialog so it holds the state before the change.
 			var prop = new CommandChangeState(this);
 
-			if(dlg.ShowDialog(parent) != DialogResult.OK) return false;
+			DialogResult result = dlg.ShowDialog(parent);
+			dlg.Dispose();
+			if(result != DialogResult.OK) return false;
 
 			if (ApplyProperties(dlg))
 			{

@@ -57,6 +57,7 @@ namespace ColorMessageTools
 				// The index equals the width because item 0 is blank. A width above maxWidth (5)
 				// throws ArgumentOutOfRangeException.
 				cmbPenWidth.SelectedIndex = selectedObject.getPenWidth();
+				checkFilled.Checked = selectedObject.isFilled();
 
 				if (typeof(DrawText) == selectedObject.GetType())
 				{
@@ -187,9 +188,10 @@ namespace ColorMessageTools
 			}
 			cmbFont.SelectedIndex = 0;
 
-			if (null != currentText)
+			// currentText is not set yet, so the text's font is read from the selected object.
+			if (selectedObject is DrawText)
 			{
-				cmbFont.SelectedIndex = (int)currentText.getFont();
+				cmbFont.SelectedIndex = ((DrawText)selectedObject).getFont();
 			}
 
 			//Add pen width options
@@ -325,14 +327,9 @@ namespace ColorMessageTools
 
 			if (null != currentText)
 			{
-				String newText = previousText;
-				// The restored text follows the current case setting, so with the box ticked the
-				// original text comes back in upper case.
-				if (bUpperCase)
-				{
-					newText = newText.ToUpper();
-				}
-				currentText.Replace(newText);
+				// The original text and font come back as they were, whatever the box's case setting.
+				currentText.Replace(previousText);
+				currentText.setFont(((DrawText)previousObjectState).getFont());
 			}
 			pageEditor.Invalidate();
 			pageEditor.Update();

@@ -132,8 +132,9 @@ namespace ColorMessageTools
         /// <summary>
         /// Each handler is wired to both the vertical and the horizontal button of its level.
         /// CheckedChanged fires when a button is checked and again when it is unchecked, so only a
-        /// checked button in the visible group counts. This way setMagnification, which checks
-        /// buttons in both groups, gives at most one report.
+        /// checked button in the visible group counts, and in the horizontal group only when it
+        /// sent the change: unchecking a vertical button, as setMagnification(6) does, reports
+        /// nothing while the horizontal group shows.
         /// </summary>
         private void radioButtonMagnify1X_CheckedChanged(object sender, EventArgs e)
         {
@@ -143,7 +144,7 @@ namespace ColorMessageTools
             // before that are stored by setMagnification but are not reported here.
             if (gbMagnificationHorizontal.Visible == true)
             {
-                if (radioButtonMagnifyHorz1X.Checked == true)
+                if (radioButtonMagnifyHorz1X.Checked == true && sender == radioButtonMagnifyHorz1X)
                 {
                     changeMagnification = true;
                 }
@@ -166,7 +167,7 @@ namespace ColorMessageTools
             bool changeMagnification = false;
             if (gbMagnificationHorizontal.Visible == true)
             {
-                if (radioButtonMagnifyHorz2X.Checked == true)
+                if (radioButtonMagnifyHorz2X.Checked == true && sender == radioButtonMagnifyHorz2X)
                 {
                     changeMagnification = true;
                 }
@@ -190,7 +191,7 @@ namespace ColorMessageTools
 
             if (gbMagnificationHorizontal.Visible == true)
             {
-                if (radioButtonMagnifyHorz3X.Checked == true)
+                if (radioButtonMagnifyHorz3X.Checked == true && sender == radioButtonMagnifyHorz3X)
                 {
                     changeMagnification = true;
                 }
@@ -214,7 +215,7 @@ namespace ColorMessageTools
 
             if (gbMagnificationHorizontal.Visible == true)
             {
-                if (radioButtonMagnifyHorz4X.Checked == true)
+                if (radioButtonMagnifyHorz4X.Checked == true && sender == radioButtonMagnifyHorz4X)
                 {
                     changeMagnification = true;
                 }
@@ -238,7 +239,7 @@ namespace ColorMessageTools
 
             if (gbMagnificationHorizontal.Visible == true)
             {
-                if (radioButtonMagnifyHorz5X.Checked == true)
+                if (radioButtonMagnifyHorz5X.Checked == true && sender == radioButtonMagnifyHorz5X)
                 {
                     changeMagnification = true;
                 }

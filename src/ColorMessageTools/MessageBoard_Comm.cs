@@ -257,8 +257,8 @@ namespace ColorMessageTools
 
         /// <summary>
         /// Connects, uploads, optionally activates and disconnects in a single call. Connect
-        /// failures are rethrown to the caller. Errors the sign reports while creating or
-        /// activating are not checked here.
+        /// failures are rethrown to the caller; a later exception is thrown after the disconnect.
+        /// Errors the sign reports while creating or activating are not checked here.
         /// </summary>
         public void sendCustomMessage(string sURL, int nPort, string sMessageName, byte[] sMessageString, bool bActivateMessage)
         {
@@ -279,6 +279,9 @@ namespace ColorMessageTools
                 // "throw ex" restarts the stack trace at this line.
                 throw ex;
             }
+            // The connection is closed also when the name or the sign's answer throws.
+            try
+            {
             ConnDoStart();
             s_oPkt.m_sCmty = "public";
             s_oPkt.Reset();
@@ -309,9 +312,11 @@ namespace ColorMessageTools
                 s_oPkt.ActivateMsg(l_i1Type, l_i2I2rp, true, 255, 0xFFFF, l_ucsMsgBytes[0], l_ucsMsgBytes[1], l_ucsMsgBytes[2], l_ucsMsgBytes[3], ref  p_i1MemTy, ref  p_i1ErrIx, ref  p_i2ErrNm);
             }
             //end, activate message operation
-
-
-            s_oPkt.IPDisconnect(true);
+            }
+            finally
+            {
+                s_oPkt.IPDisconnect(true);
+            }
         }
 
         /// <summary>
@@ -335,6 +340,9 @@ namespace ColorMessageTools
                 this.ConnDoStop();
                 throw ex;
             }
+            // The connection is closed also when the name or the sign's answer throws.
+            try
+            {
             ConnDoStart();
             s_oPkt.m_sCmty = "public";
             s_oPkt.Reset();
@@ -361,9 +369,11 @@ namespace ColorMessageTools
             l_i2I2rp = (ushort)Int16.Parse((sMessageName).Substring(1));
             s_oPkt.ActivateMsg(l_i1Type, l_i2I2rp, ref p_i1MemTy, ref p_i1ErrIx, ref p_i2ErrNm);
             //end, activate message operation
-
-
-            s_oPkt.IPDisconnect(true);
+            }
+            finally
+            {
+                s_oPkt.IPDisconnect(true);
+            }
         }
 
         /// <summary>

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Runtime.Serialization;
 
 namespace ColorMessageTools
@@ -81,6 +83,24 @@ namespace ColorMessageTools
 				Singleton.TOOLBOX.saveAsActiveMessage();
 				Singleton.TOOLBOX.saveOnlySelectedGraphics = false;
 			});
+		}
+	}
+
+	/// <summary>
+	/// Lets a message or template file make only what a message window saves: the window itself,
+	/// enums, points, rectangles and primitives. Any other type stops the load before it is made.
+	/// </summary>
+	internal sealed class MessageBinder : SerializationBinder
+	{
+		public override Type BindToType(string szAssembly, string szType)
+		{
+			Type type = Type.GetType(szType + ", " + szAssembly);
+			if (typeof(MessageForm) == type || typeof(Point) == type || typeof(Rectangle) == type
+				|| (null != type && (type.IsEnum || type.IsPrimitive)))
+			{
+				return type;
+			}
+			throw new SerializationException("Not a message file: " + szType);
 		}
 	}
 }

@@ -18,6 +18,8 @@ namespace ColorMessageTools {
         private const string entryCount = "PageCount";
         private const string entryWidth = "Width";
         private const string entryHeight = "Height";
+        private const string entryColors = "PageColors";
+        private const string entryMaxPages = "MaxPages";
         private System.Collections.ArrayList pageEditors;
         private PageEditor selectedPageEditor;
         private int nMessagePanelSeparator;
@@ -263,14 +265,16 @@ namespace ColorMessageTools {
             }
         }
         /// <summary>
-        /// Deserialization constructor. It follows the same steps as LoadFromStream, but nColors is
-        /// never assigned here, so it stays at the int default of 0.
+        /// Deserialization constructor. It follows the same steps as LoadFromStream, and also reads
+        /// the colours and the page grid that LoadFromStream keeps from its own list.
         /// </summary>
         protected PageEditorList(SerializationInfo info, StreamingContext context) {
             int ordinal = 0;
             nScale = 1;
             nWidth = info.GetInt32(entryWidth);
             nHeight = info.GetInt32(entryHeight);
+            nColors = info.GetInt32(entryColors);
+            nMaxPages = info.GetInt32(entryMaxPages);
             int pageCount = info.GetInt32(entryCount);
             pageEditors = new System.Collections.ArrayList();
             selectedPageEditor = null;
@@ -283,13 +287,15 @@ namespace ColorMessageTools {
             }
         } // PageEditorList( SerializationInfo)
         /// <summary>
-        /// Writes width, height and page count, then each page in list order with a shared running
-        /// ordinal. Both load paths read the pages back in this same order.
+        /// Writes width, height, colours, page grid and page count, then each page in list order
+        /// with a shared running ordinal. Both load paths read the pages back in this same order.
         /// </summary>
         [SecurityPermissionAttribute(SecurityAction.Demand, SerializationFormatter = true)]
         public virtual void GetObjectData(SerializationInfo info, StreamingContext context) {
             info.AddValue(entryWidth, nWidth);
             info.AddValue(entryHeight, nHeight);
+            info.AddValue(entryColors, nColors);
+            info.AddValue(entryMaxPages, nMaxPages);
             info.AddValue(entryCount, pageEditors.Count);
             int ordinal = 0;
             foreach (PageEditor pageEditor in pageEditors) {

@@ -61,6 +61,15 @@ public partial class PlaybackDialog : Form
 
         nPageCount = pEList.getCount();
 
+        // Pressing Play again renders the pages anew, so the earlier renderings are released.
+        if (null != bmPages)
+        {
+            foreach (Bitmap bmOld in bmPages)
+            {
+                bmOld.Dispose();
+            }
+            bmBlankPage.Dispose();
+        }
         bmPages = new ArrayList();
         nOnTimes = new decimal[nPageCount];
         nOffTimes = new decimal[nPageCount];
@@ -76,6 +85,7 @@ public partial class PlaybackDialog : Form
             PageEditor pGfx = pEList.getByIndex(i);
             Bitmap bm = pGfx.generateBitmap();
             bmPages.Add(LanteniaGraphics.resizeImage(bm, nDisplayWidth, nDisplayHeight, false));
+            bm.Dispose();
             LanteniaGraphics.scaleForDisplay();
 
             nOnTimes[i] = pGfx.getPageOnTime();
@@ -143,9 +153,9 @@ public partial class PlaybackDialog : Form
         pnlPlayback.Invalidate();
 
         // The times are in seconds and the timer takes milliseconds; for example, 2.5 becomes
-        // 2500. The Timer throws if the interval is zero or less, so an on time of zero cannot
-        // start playback.
-        pageTimer.Interval = (int)(nOnTimes[nCurrentPage] * 1000);
+        // 2500. The Timer throws if the interval is zero or less, so an on time of zero plays for
+        // one millisecond.
+        pageTimer.Interval = Math.Max(1, (int)(nOnTimes[nCurrentPage] * 1000));
 
         bPlayOffPage = false;
         // The off phase is entered only when the off time is positive; with zero the next tick
@@ -171,11 +181,10 @@ public partial class PlaybackDialog : Form
     /// <param name="e"></param>
     private void btnStop_Click(object sender, EventArgs e)
     {
-        bmCurrentPage = null;
+        bmCurrentPage = (Bitmap)bmPages[nCurrentPage];
         pageTimer.Stop();
 
-        // Stopping during the blank phase restores the current page; bmCurrentPage was set to null
-        // above, so otherwise the panel stays empty.
+        // Stopping during the blank phase shows the current page again and updates its label.
         if (true == bPlayingBlank)
         {
             showCurrentPage();
@@ -268,7 +277,7 @@ public partial class PlaybackDialog : Form
             }
             showCurrentPage();
 
-            pageTimer.Interval = (int)(nOnTimes[nCurrentPage] * 1000);
+            pageTimer.Interval = Math.Max(1, (int)(nOnTimes[nCurrentPage] * 1000));
             // bPlayOffPage is only set here, never cleared, but it is already false, because it
             // was false on entering this branch.
             if (0 < nOffTimes[nCurrentPage])
@@ -285,7 +294,7 @@ public partial class PlaybackDialog : Form
             lblPageNumber.Text = lblPageNumber.Text + " Page Off";
             pnlPlayback.Invalidate();
 
-            pageTimer.Interval = (int)(nOffTimes[nCurrentPage] * 1000);
+            pageTimer.Interval = Math.Max(1, (int)(nOffTimes[nCurrentPage] * 1000));
             bPlayOffPage = false;
         }
     }    // private void pageTimer_Tick(object sender, EventArgs e)

@@ -27,6 +27,7 @@ namespace ColorMessageTools
 			if (key != null)
 			{
 				string path = (string) key.GetValue ("Path");
+				key.Close ();
 				if (path != null)
 				{
 					templateDirectory = path;
@@ -119,10 +120,13 @@ namespace ColorMessageTools
 
 		private void loadTemplate (int i)
 		{
-			Stream fromStream = new FileStream (templateFileNames [i], FileMode.Open, FileAccess.Read);
-			IFormatter formatter = new BinaryFormatter ();
-			MessageForm template = (MessageForm) formatter.Deserialize (fromStream);
-			fromStream.Close ();
+			MessageForm template;
+			using (Stream fromStream = new FileStream (templateFileNames [i], FileMode.Open, FileAccess.Read))
+			{
+				IFormatter formatter = new BinaryFormatter ();
+				formatter.Binder = new MessageBinder ();
+				template = (MessageForm) formatter.Deserialize (fromStream);
+			}
 			template.setGraphicsScale (1);
 			template.selectedPageEditor.GraphicsList.SelectAll ();
 			DrawGroup group = MessageForm.addGroup (template.selectedPageEditor.GraphicsList);

@@ -1601,8 +1601,11 @@ namespace ColorMessageTools
 
         private void btnPlay_Click(object sender, EventArgs e)
         {
-            PlaybackDialog playDlg = new PlaybackDialog(currentActiveForm.pageEditors);
-            playDlg.Show();
+            if (null != currentActiveForm)
+            {
+                PlaybackDialog playDlg = new PlaybackDialog(currentActiveForm.pageEditors);
+                playDlg.Show();
+            }
         }
 
         private void btnBackground_Click(object sender, EventArgs e)
@@ -1910,7 +1913,8 @@ namespace ColorMessageTools
             // file operation is initiated by the user.
             try
             {
-                // Perform the deserialization.
+                // Perform the deserialization, of a message window only.
+                e.Formatter.Binder = new MessageBinder();
                 MessageForm openedForm = (MessageForm)(e.Formatter.Deserialize(e.SerializationStream));
 
                 this.openFormList.Add(openedForm);
@@ -2159,6 +2163,7 @@ namespace ColorMessageTools
             try
             {
                 RegistryKey settingsKey = Registry.CurrentUser.CreateSubKey(registryPath);
+                settingsKey.Close();
             }
             catch (ArgumentNullException exc)
             {
@@ -2187,6 +2192,7 @@ namespace ColorMessageTools
             try
             {
                 RegistryKey settingsKey = Registry.CurrentUser.CreateSubKey(registryPath);
+                settingsKey.Close();
             }
             catch (SecurityException exc)
             {

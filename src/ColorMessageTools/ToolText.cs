@@ -21,8 +21,10 @@ namespace ColorMessageTools
 
         public override void OnKeyPress(PageEditor drawArea, KeyPressEventArgs e)
         {
-                // Needs a prior mouse down; after mouse up newText is null and a key press throws.
-                newText.Add(e.KeyChar);
+                // Keys reach the text only while it is being placed; after mouse up newText is null
+                // and the text is typed in the toolbox.
+                if (null != newText)
+                    newText.Add(e.KeyChar);
         }
 
         public override void OnMouseDown(PageEditor drawArea, MouseEventArgs e)

@@ -33,6 +33,12 @@ namespace ColorMessageTools.Tests
 
 		private Rectangle RectangleOf(int nIndex) => ((DrawRectangle)List[nIndex]).Rectangle;
 
+		private void Key(string szEvent, Keys keys)
+		{
+			typeof(Control).GetMethod("OnKey" + szEvent, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.Invoke(form, new object[] { new KeyEventArgs(keys) });
+		}
+
 		[Fact]
 		public void EachToolAddsItsShapeWithToolboxSettings()
 		{
@@ -60,9 +66,29 @@ namespace ColorMessageTools.Tests
 				Edit("Delete A&ll");
 			}
 			toolBox.setCurrentTool(Tools.Rectangle);
-			typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-				.Invoke(form, new object[] { new KeyEventArgs(Keys.Escape) });
+			Key("Down", Keys.Escape);
 			Assert.Equal(Tools.Pointer, toolBox.getCurrentTool());
+		}
+
+		/// <summary>
+		/// With Shift an arrow snaps to the nearest of the eight directions: just above horizontal
+		/// to horizontal, steeply up to straight up. At a new scale it is hit where it is now.
+		/// </summary>
+		[Fact]
+		public void ArrowSnapsToCompassWithShiftAndIsHitAtNewScale()
+		{
+			Key("Down", Keys.ShiftKey | Keys.Shift);
+			Draw(Tools.Arrow, 30, 60, 120, 51);
+			Draw(Tools.Arrow, 150, 90, 153, 3);
+			Key("Up", Keys.ShiftKey);
+			Assert.Equal(new Point(120, 60), List[1].GetHandle(2));
+			Assert.Equal(new Point(150, 3), List[0].GetHandle(2));
+			// Drawn as the page paints it, then hit.
+			using (Graphics g = Graphics.FromImage(new Bitmap(Page.Width, Page.Height)))
+				List.Draw(g);
+			Assert.Equal(0, List[1].HitTest(new Point(60, 60)));
+			List.reScale(3, 6);
+			Assert.Equal(0, List[1].HitTest(new Point(200, 120)));
 		}
 
 		[Fact]
@@ -197,6 +223,37 @@ namespace ColorMessageTools.Tests
 			App.Mouse(Page, "Up", 125, 15);
 			Edit("Send to &Back");
 			Assert.Equal(aOrder[0], List[2].ID);
+			GraphicsList copy = List.clone();
+			Assert.Equal(new[] { List[0].ID, List[1].ID, List[2].ID }, new[] { copy[0].ID, copy[1].ID, copy[2].ID });
+		}
+
+		/// <summary>
+		/// The dialog shows the text's font and a shape's fill as they are; Cancel brings back the
+		/// font and the text as typed, in mixed case.
+		/// </summary>
+		[Fact]
+		public void PropertiesDialogShowsObjectAsItIsAndCancelRestoresIt()
+		{
+			DrawText text = new DrawText("", 7, 9, 9);
+			text.setUpperCase(false);
+			text.Replace("Mixed");
+			List.Add(text);
+			ImagePropertiesDialog dlg = new ImagePropertiesDialog(text, Page);
+			dlg.Show();
+			ComboBox cmbFont = (ComboBox)App.Field(dlg, "cmbFont");
+			Assert.Equal(7, cmbFont.SelectedIndex);
+			cmbFont.SelectedIndex = 2;
+			Assert.Equal(2, text.getFont());
+			((Button)App.Field(dlg, "btnCancel")).PerformClick();
+			dlg.Close();
+			Assert.Equal(7, text.getFont());
+			Assert.Equal("Mixed", text.getText());
+			DrawRectangle rect = new DrawRectangle(30, 9, 15, 15);
+			rect.setFilled(false);
+			dlg = new ImagePropertiesDialog(rect, Page);
+			Assert.False(((CheckBox)App.Field(dlg, "checkFilled")).Checked);
+			Assert.False(dlg.isFilled());
+			dlg.Dispose();
 		}
 
 		[Fact]

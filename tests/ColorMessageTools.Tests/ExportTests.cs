@@ -18,12 +18,16 @@ namespace ColorMessageTools.Tests
 		[Fact]
 		public void ExportedMultiParsesBackToPagesAndTimes()
 		{
-			MessageForm form = App.NewMessage(1);
+			// A sign 60 wide: each row ends in a byte of only 4 pixels, lit here on the right.
+			MessageForm form = App.NewMessage(6);
 			PageEditor page = form.getSelectedPageEditor();
 			page.getPageProperties().PageOnTime = 3.5M;
-			DrawRectangle rectangle = new DrawRectangle(0, 0, 30, 15);
-			rectangle.setColor(LanteniaGraphics.ColorSelection.eCOLOR_AMBER);
-			page.GraphicsList.Add(rectangle);
+			foreach (int x in new[] { 0, 156 })
+			{
+				DrawRectangle rectangle = new DrawRectangle(x, 0, 30, 15);
+				rectangle.setColor(LanteniaGraphics.ColorSelection.eCOLOR_AMBER);
+				page.GraphicsList.Add(rectangle);
+			}
 			form.pageEditors.addPage().getPageProperties().PageOffTime = 1.2M;
 			byte[] aMulti = form.exportMessage().ToArray();
 			Assert.StartsWith("[pt35o6][ms5870,B", Encoding.GetEncoding(28591).GetString(aMulti));
@@ -99,6 +103,8 @@ namespace ColorMessageTools.Tests
 		[Fact]
 		public void ExportViaIpShowsConnectionFailure()
 		{
+			// An address alone does not make Send ready; it waits for a slot number.
+			Assert.False(new ExportViaIPDialog("127.0.0.1", 5102, new List<byte>()).Controls["butSendMessage"].Enabled);
 			int nPort = ProtocolTests.FreePort();
 			ExportViaIPDialog dialog = SendThroughDialog(App.NewMessage(0).exportMessage(), nPort, "Failed");
 			Assert.Equal("Connection: Connection to 127.0.0.1:" + nPort + " Failed", dialog.Controls["lblConnectionStatus"].Text);

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Windows.Forms;
@@ -80,6 +81,14 @@ namespace ColorMessageTools.Tests
 				Assert.Equal(Describe(form.pageEditors.getByIndex(i)), Describe(opened.pageEditors.getByIndex(i)));
 			}
 			opened.Close();
+
+			// The page list alone comes back through its own constructor with its colours and grid.
+			MemoryStream pages = new MemoryStream();
+			new BinaryFormatter().Serialize(pages, form.pageEditors);
+			pages.Position = 0;
+			PageEditorList list = (PageEditorList)new BinaryFormatter().Deserialize(pages);
+			Assert.Equal(form.pageEditors.getByIndex(1).Location, list.getByIndex(1).Location);
+			Assert.Equal(1, App.Field(list, "nColors"));
 		}
 
 		/// <summary>
@@ -164,6 +173,21 @@ namespace ColorMessageTools.Tests
 			page.Undo();
 			page.Undo();
 			Assert.Equal(nBefore, page.GraphicsList.Count);
+
+			// A file in the folder that holds anything but a message window is refused unread.
+			string szOther = Path.Combine(szDir, "other.wgt");
+			using (Stream other = File.Create(szOther))
+			{
+				new BinaryFormatter().Serialize(other, new StringBuilder("not a template"));
+			}
+			try
+			{
+				Assert.Throws<SerializationException>(() => TemplateSelectionForm.Instance.refresh());
+			}
+			finally
+			{
+				File.Delete(szOther);
+			}
 		}
 	}
 }

@@ -120,6 +120,11 @@ namespace ColorMessageTools.Tests
 			Assert.Same(bmPages[2], App.Field(dlg, "bmCurrentPage"));
 			((Button)App.Field(dlg, "btnSingleStep")).PerformClick();
 			Assert.Same(bmPages[0], App.Field(dlg, "bmCurrentPage"));
+			// A page shown for no time at all still plays.
+			form.pageEditors.getByIndex(0).getPageProperties().PageOnTime = 0M;
+			((Button)App.Field(dlg, "btnPlay")).PerformClick();
+			Assert.True(((Button)App.Field(dlg, "btnStop")).Enabled);
+			((Button)App.Field(dlg, "btnStop")).PerformClick();
 			dlg.Close();
 		}
 
@@ -130,8 +135,16 @@ namespace ColorMessageTools.Tests
 			form.Show();
 			MagnificationSelector selector = form.Controls.OfType<MagnificationSelector>().Single();
 			PageEditor third = form.pageEditors.getByIndex(2);
+			PageEditor first = form.pageEditors.getByIndex(0);
+			form.setSelectedPageEditor(first);
+			first.GraphicsList.SelectAll();
+			DrawGroup group = form.CommandCreateGroup();
+			Singleton.TOOLBOX.setCurrentTool(ToolSelector.ToolType.Pointer);
+			App.Drag(first, 12, 12, 42, 12);
+			Assert.Equal(new Rectangle(39, 9, 15, 15), group.Bounds);
 			int nHeight = form.ClientSize.Height;
 			selector.setMagnification(2);
+			Assert.Equal(new Rectangle(26, 6, 10, 10), group.Bounds);
 			Assert.Equal(2, Singleton.TOOLBOX.getGraphicsScale());
 			Assert.Equal(2, form.getGraphicsScale());
 			Assert.Equal(new Rectangle(4 * 48 + 9, 18, 2 * 48, 2 * 30), third.Bounds);
@@ -140,6 +153,10 @@ namespace ColorMessageTools.Tests
 			selector.setMagnification(3);
 			Assert.Equal(new Rectangle(69, 9, 15, 15), ((DrawRectangle)third.GraphicsList[0]).Rectangle);
 			Assert.Equal(3 * 48, third.Width);
+			// The row of buttons shown has no 6X: the value is kept, the scale stays.
+			selector.setMagnification(6);
+			Assert.Equal(6, selector.getMagnification());
+			Assert.Equal(3, form.getGraphicsScale());
 			form.Hide();
 		}
 	}

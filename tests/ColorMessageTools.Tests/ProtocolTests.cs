@@ -49,7 +49,12 @@ namespace ColorMessageTools.Tests
 			frTx.m_Objects[0].Var = new C_VAR((byte)EVarType.eOCTETSTR, aMulti);
 			frTx.m_Objects[1].OID.SetNEMA(TMIB.OID.dmsControlMode);
 			frTx.m_Objects[1].Var = new C_VAR((byte)EVarType.eINT8, 300);
-			frTx.m_nObjCnt = 2;
+			// Positive values whose top encoded bit is set.
+			frTx.m_Objects[2].OID.SetNEMA(TMIB.OID.dmsControlMode);
+			frTx.m_Objects[2].Var = new C_VAR((byte)EVarType.eINT8, 200);
+			frTx.m_Objects[3].OID.SetNEMA(TMIB.OID.dmsControlMode);
+			frTx.m_Objects[3].Var = new C_VAR((byte)EVarType.eINT8, 40000);
+			frTx.m_nObjCnt = 4;
 			Assert.True(new N_Build().DoWork(frTx));
 			// The sign answers with a GetResponse of the same objects: the PDU tag after the message
 			// head (4), version (3) and community (2 + length) becomes RESP, the only tag N_Parse takes.
@@ -66,13 +71,70 @@ namespace ColorMessageTools.Tests
 			Assert.True(hdRx.HDLC2PDU(frRx));
 			Assert.True(new N_Parse().DoWork(frRx));
 			Assert.Equal(frTx.m_ID, frRx.m_ID);
-			Assert.Equal(2, frRx.m_nObjCnt);
+			Assert.Equal(4, frRx.m_nObjCnt);
 			Assert.Equal(aMulti, (byte[])frRx.m_Objects[0]);
 			Assert.Equal(300, (int)frRx.m_Objects[1]);
+			Assert.Equal(200, (int)frRx.m_Objects[2]);
+			Assert.Equal(40000, (int)frRx.m_Objects[3]);
 			Assert.Equal(frTx.m_aPDU.Take(frTx.m_wLen), frRx.m_aPDU.Take(frRx.m_wLen));
 
 			aWire[6] ^= 0x01;
 			Assert.False(hdRx.HDLC2PDU(new CFrame()));
+
+			// A value made from a string reads back as that string.
+			Assert.Equal("AB", (string)new C_VAR((byte)EVarType.eOCTETSTR, "AB"));
+			// A GET carries each value as a NULL, tag and zero length.
+			CFrame frGet = new CFrame();
+			frGet.Init();
+			frGet.m_CmdType = STMP.Cmd.GET;
+			frGet.m_Objects[0].OID.SetNEMA(TMIB.OID.dmsControlMode);
+			frGet.m_Objects[0].Var = new C_VAR((byte)EVarType.eINT8, 4);
+			frGet.m_nObjCnt = 1;
+			Assert.True(new N_Build().DoWork(frGet));
+			Assert.Equal(new byte[] { STMP.DType.NULL, 0 }, frGet.m_aPDU.Skip(frGet.m_wLen - 2).Take(2));
+		}
+
+		/// <summary>
+		/// A GetResponse holding an OPAQUE value parses, and one cut off after a long-form length
+		/// byte is refused.
+		/// </summary>
+		[Fact]
+		public void ReceivedFramesParseOpaqueAndRefuseACutLength()
+		{
+			byte[] aFrame = { 0x30, 0x22, 0x02, 0x01, 0x00, 0x04, 0x06, (byte)'p', (byte)'u', (byte)'b', (byte)'l', (byte)'i', (byte)'c',
+				0xA2, 0x15, 0x02, 0x01, 0x01, 0x02, 0x01, 0x00, 0x02, 0x01, 0x00,
+				0x30, 0x0A, 0x30, 0x08, 0x06, 0x02, 0x2B, 0x06, 0x44, 0x02, 0x01, 0x02 };
+			CFrame frRx = new CFrame { m_aPDU = aFrame, m_wLen = (ushort)aFrame.Length };
+			Assert.True(new N_Parse().DoWork(frRx));
+			Assert.Equal(new byte[] { 1, 2 }, frRx.m_Objects[0].Var.sVal);
+			Assert.False(new N_Parse().DoWork(new CFrame { m_aPDU = new byte[] { 0x30, 0x82 }, m_wLen = 2 }));
+		}
+
+		[Fact]
+		public void TxOnlySendsADatagramInUdpMode()
+		{
+			using (UdpClient listener = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+			{
+				listener.Client.ReceiveTimeout = 5000;
+				C_Packet.s_bUseTCP = false;
+				try
+				{
+					C_Packet packet = new C_Packet(new MessageBoard_Comm());
+					packet.SetTO(true, 5);
+					packet.SetIP("127.0.0.1", ((IPEndPoint)listener.Client.LocalEndPoint).Port);
+					string szExc = "";
+					packet.IPConnect(ref szExc);
+					Assert.True(packet.TxOnly());
+					IPEndPoint from = null;
+					byte[] aDatagram = listener.Receive(ref from);
+					Assert.Equal(C_HDLC.FLAG, aDatagram[aDatagram.Length - 1]);
+					packet.IPDisconnect(true);
+				}
+				finally
+				{
+					C_Packet.s_bUseTCP = true;
+				}
+			}
 		}
 
 		[Fact]
@@ -132,6 +194,12 @@ namespace ColorMessageTools.Tests
 				comm.activateMessage("127.0.0.1", nPort, "C007");
 				Assert.True(comm.openSignConnection("127.0.0.1", nPort, out szError), szError);
 				comm.StatGetMsg(out status, out szAgain);
+				comm.closeSignConnection(out szError);
+				// A name without a slot number throws after connecting; the connection is closed.
+				Assert.Throws<FormatException>(() => comm.sendCustomMessage("127.0.0.1", nPort, "CX", new byte[0], false));
+				Assert.False(comm.isSignConnected());
+				Assert.Throws<FormatException>(() => comm.activateMessage("127.0.0.1", nPort, "CX"));
+				Assert.False(comm.isSignConnected());
 			}
 			finally
 			{
@@ -167,6 +235,12 @@ namespace ColorMessageTools.Tests
 			string szError;
 			Assert.False(new MessageBoard_Comm().openSignConnection("127.0.0.1", FreePort(), out szError));
 			Assert.NotEqual("", szError);
+			// The asynchronous connect reports the refusal to its callback and stays unconnected.
+			MessageBoard_Comm comm = new MessageBoard_Comm();
+			ManualResetEvent done = new ManualResetEvent(false);
+			Assert.True(comm.beginSignConnection("127.0.0.1", FreePort(), ar => { comm.endSignConnection(ar); done.Set(); }, out szError));
+			Assert.True(done.WaitOne(10000));
+			Assert.False(comm.isSignConnected());
 		}
 
 		[Fact]

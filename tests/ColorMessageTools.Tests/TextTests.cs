@@ -21,6 +21,11 @@ namespace ColorMessageTools.Tests
 		{
 			int nScale = App.Start().getGraphicsScale();
 			Assert.Equal(13, N_Fonts.Font_GetCnt());
+			// The smallest font, 04x05 with line spacing 2, fits 4 lines on a sign 32 high.
+			N_MULTI.s_iSignPy = 32;
+			byte nChrHorz, nChrVert;
+			N_Fonts.GetChCnt(true, out nChrHorz, out nChrVert);
+			Assert.Equal(4, nChrVert);
 			for (int nFont = 0; nFont < 13; nFont++)
 			{
 				byte nNdx, nWid, nHgt, nCharSp, nLineSp;
@@ -92,6 +97,10 @@ namespace ColorMessageTools.Tests
 			App.Mouse(page, "Down", 10, 10);
 			App.Mouse(page, "Up", 10, 10);
 			DrawText first = (DrawText)page.GraphicsList[0];
+			// A key on the page after the click is not the text's: the toolbox's text box takes it.
+			typeof(System.Windows.Forms.Control).GetMethod("OnKeyPress", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.Invoke(page, new object[] { new System.Windows.Forms.KeyPressEventArgs('x') });
+			Assert.Equal("", first.getText());
 			toolBox.setText("open");
 			toolBox.setFontIndex(7);
 			Assert.Equal("OPEN", first.getText());
