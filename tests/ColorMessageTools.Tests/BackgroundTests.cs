@@ -155,6 +155,32 @@ namespace ColorMessageTools.Tests
 			Assert.Equal(COLOR_BLACK.ToArgb(), Argb(page.generateBitmap(), 59, 31));
 		}
 
+		/// <summary>
+		/// Fills in an edit that is then discarded are not brought back by Ctrl-Z in the next edit.
+		/// </summary>
+		[Fact]
+		public void DiscardedEditIsNotUndoneIntoTheNextEdit()
+		{
+			MessageForm form = App.NewMessage(0);
+			BackgroundEditor editor = form.createBackgroundEditor();
+			editor.Show();
+			Panel pnlMapped = Find<Panel>(editor, "pnlMappedImage");
+			Find<Button>(editor, "btnEditBitmap").PerformClick();
+			Find<Button>(editor, "btnFillBrush").PerformClick();
+			for (int i = 0; i < 2; i++)
+			{
+				App.Mouse(pnlMapped, "Down", 20, 20);
+				App.Mouse(pnlMapped, "Up", 20, 20);
+			}
+			Find<Button>(editor, "btnDiscardEdits").PerformClick();
+			Find<Button>(editor, "btnEditBitmap").PerformClick();
+			typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.Invoke(editor, new object[] { new KeyEventArgs(Keys.Control | Keys.Z) });
+			Find<Button>(editor, "btnOK").PerformClick();
+			Assert.Equal(COLOR_BLACK.ToArgb(), Argb(editor.getMappedBitmap(), 5, 5));
+			editor.Close();
+		}
+
 		[Fact]
 		public void CopiedBackgroundGoesToTheNextPageClicked()
 		{
