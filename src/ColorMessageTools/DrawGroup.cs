@@ -56,9 +56,7 @@ namespace ColorMessageTools
             // taken again from the rescaled children.
             nXOffset = nXOffset / nOldScale * nNewScale;
             nYOffset = nYOffset / nOldScale * nNewScale;
-            rectBounds = new Rectangle(nullCoordinate, nullCoordinate, 0, 0);
-            updateBounds();
-            rectBounds.Offset(nXOffset, nYOffset);
+            rebuildBounds();
         }
 
         public override Rectangle Bounds
@@ -72,6 +70,16 @@ namespace ColorMessageTools
         public Point getOffset()
         {
             return new Point(nXOffset, nYOffset);
+        }
+
+        /// <summary>
+        /// The bounds of the children as they are now, moved by the group's offset.
+        /// </summary>
+        private void rebuildBounds()
+        {
+            rectBounds = new Rectangle(nullCoordinate, nullCoordinate, 0, 0);
+            updateBounds();
+            rectBounds.Offset(nXOffset, nYOffset);
         }
 
         /// <summary>
@@ -131,9 +139,7 @@ namespace ColorMessageTools
         public void Remove(DrawObject dObj)
         {
             groupList.Remove(dObj);
-            rectBounds = new Rectangle(nullCoordinate, nullCoordinate, 0, 0);
-            updateBounds();
-            rectBounds.Offset(nXOffset, nYOffset);
+            rebuildBounds();
         }
 
         // returns the DrawObject at the specified index, or null if the index is past the end of the list

@@ -140,8 +140,7 @@ namespace ColorMessageTools.Tests
 			Panel pnlMapped = Find<Panel>(editor, "pnlMappedImage");
 			App.Mouse(pnlMapped, "Down", 20, 20);
 			App.Mouse(pnlMapped, "Up", 20, 20);
-			typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-				.Invoke(editor, new object[] { new KeyEventArgs(Keys.Control | Keys.Z) });
+			App.Key(editor, "Down", new KeyEventArgs(Keys.Control | Keys.Z));
 			App.Mouse(pnlMapped, "Down", 200, 20);
 			App.Mouse(pnlMapped, "Up", 200, 20);
 			Find<Button>(editor, "btnOK").PerformClick();
@@ -174,8 +173,7 @@ namespace ColorMessageTools.Tests
 			}
 			Find<Button>(editor, "btnDiscardEdits").PerformClick();
 			Find<Button>(editor, "btnEditBitmap").PerformClick();
-			typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-				.Invoke(editor, new object[] { new KeyEventArgs(Keys.Control | Keys.Z) });
+			App.Key(editor, "Down", new KeyEventArgs(Keys.Control | Keys.Z));
 			Find<Button>(editor, "btnOK").PerformClick();
 			Assert.Equal(COLOR_BLACK.ToArgb(), Argb(editor.getMappedBitmap(), 5, 5));
 			editor.Close();

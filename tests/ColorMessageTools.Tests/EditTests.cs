@@ -33,12 +33,6 @@ namespace ColorMessageTools.Tests
 
 		private Rectangle RectangleOf(int nIndex) => ((DrawRectangle)List[nIndex]).Rectangle;
 
-		private void Key(string szEvent, Keys keys)
-		{
-			typeof(Control).GetMethod("OnKey" + szEvent, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-				.Invoke(form, new object[] { new KeyEventArgs(keys) });
-		}
-
 		[Fact]
 		public void EachToolAddsItsShapeWithToolboxSettings()
 		{
@@ -66,7 +60,7 @@ namespace ColorMessageTools.Tests
 				Edit("Delete A&ll");
 			}
 			toolBox.setCurrentTool(Tools.Rectangle);
-			Key("Down", Keys.Escape);
+			App.Key(form, "Down", new KeyEventArgs(Keys.Escape));
 			Assert.Equal(Tools.Pointer, toolBox.getCurrentTool());
 		}
 
@@ -77,10 +71,10 @@ namespace ColorMessageTools.Tests
 		[Fact]
 		public void ArrowSnapsToCompassWithShiftAndIsHitAtNewScale()
 		{
-			Key("Down", Keys.ShiftKey | Keys.Shift);
+			App.Key(form, "Down", new KeyEventArgs(Keys.ShiftKey | Keys.Shift));
 			Draw(Tools.Arrow, 30, 60, 120, 51);
 			Draw(Tools.Arrow, 150, 90, 153, 3);
-			Key("Up", Keys.ShiftKey);
+			App.Key(form, "Up", new KeyEventArgs(Keys.ShiftKey));
 			Assert.Equal(new Point(120, 60), List[1].GetHandle(2));
 			Assert.Equal(new Point(150, 3), List[0].GetHandle(2));
 			// Drawn as the page paints it, then hit.

@@ -38,6 +38,15 @@ namespace ColorMessageTools.Tests
 		}
 
 		/// <summary>
+		/// Sends a key event ("Down", "Up", "Press") to a control as the keyboard would.
+		/// </summary>
+		public static void Key(Control control, string szEvent, EventArgs e)
+		{
+			typeof(Control).GetMethod("OnKey" + szEvent, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.Invoke(control, new object[] { e });
+		}
+
+		/// <summary>
 		/// A drag with the left button from one point to another, as the current tool sees it.
 		/// </summary>
 		public static void Drag(Control control, int x1, int y1, int x2, int y2)

@@ -98,8 +98,7 @@ namespace ColorMessageTools.Tests
 			App.Mouse(page, "Up", 10, 10);
 			DrawText first = (DrawText)page.GraphicsList[0];
 			// A key on the page after the click is not the text's: the toolbox's text box takes it.
-			typeof(System.Windows.Forms.Control).GetMethod("OnKeyPress", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-				.Invoke(page, new object[] { new System.Windows.Forms.KeyPressEventArgs('x') });
+			App.Key(page, "Press", new System.Windows.Forms.KeyPressEventArgs('x'));
 			Assert.Equal("", first.getText());
 			toolBox.setText("open");
 			toolBox.setFontIndex(7);
