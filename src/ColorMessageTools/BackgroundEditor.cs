@@ -1400,35 +1400,43 @@ namespace ColorMessageTools
                     case "Z":
                         unDoBMEdit(); break;
                     case "V":
-                        if (Clipboard.ContainsImage())
+                        try
                         {
-                            // Pasting an image replaces the original picture and restarts scaling
-                            // and cropping.
-                            initImage(new Bitmap(Clipboard.GetImage()));
-                        }
-                        else
-                        {
-                            if (Clipboard.ContainsFileDropList())
+                            if (Clipboard.ContainsImage())
                             {
-                                System.Collections.Specialized.StringCollection Files = Clipboard.GetFileDropList();
-                                // Only the first file in the list is used, and only if its name
-                                // ends in JPG, BMP or PNG, in any case. Other files are ignored.
-                                if (Files[0].ToUpper().EndsWith("JPG"))
+                                // Pasting an image replaces the original picture and restarts scaling
+                                // and cropping.
+                                initImage(new Bitmap(Clipboard.GetImage()));
+                            }
+                            else
+                            {
+                                if (Clipboard.ContainsFileDropList())
                                 {
-                                    using (System.Drawing.Image newImage = Image.FromFile(Files[0]))
-                                        initImage(new Bitmap(newImage));
-                                }
-                                else if (Files[0].ToUpper().EndsWith("BMP"))
-                                {
-                                    using (System.Drawing.Image newImage = Image.FromFile(Files[0]))
-                                        initImage(new Bitmap(newImage));
-                                }
-                                else if (Files[0].ToUpper().EndsWith("PNG"))
-                                {
-                                    using (System.Drawing.Image newImage = Image.FromFile(Files[0]))
-                                        initImage(new Bitmap(newImage));
+                                    System.Collections.Specialized.StringCollection Files = Clipboard.GetFileDropList();
+                                    // Only the first file in the list is used, and only if its name
+                                    // ends in JPG, BMP or PNG, in any case. Other files are ignored.
+                                    if (Files[0].ToUpper().EndsWith("JPG"))
+                                    {
+                                        using (System.Drawing.Image newImage = Image.FromFile(Files[0]))
+                                            initImage(new Bitmap(newImage));
+                                    }
+                                    else if (Files[0].ToUpper().EndsWith("BMP"))
+                                    {
+                                        using (System.Drawing.Image newImage = Image.FromFile(Files[0]))
+                                            initImage(new Bitmap(newImage));
+                                    }
+                                    else if (Files[0].ToUpper().EndsWith("PNG"))
+                                    {
+                                        using (System.Drawing.Image newImage = Image.FromFile(Files[0]))
+                                            initImage(new Bitmap(newImage));
+                                    }
                                 }
                             }
+                        }
+                        catch (Exception ex)
+                        {
+                            // A paste that gives no readable image is shown to the user, and the picture stays.
+                            MessageBox.Show(this, ex.Message, "Error");
                         }
                         break;
                     case "C":
