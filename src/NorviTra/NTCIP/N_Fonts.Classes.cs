@@ -256,13 +256,13 @@ namespace NorviTra.NTCIP{
             #endregion
             #region Access
             public override int Char_GetWidth(char cCharNum) {
-				int womp = nFontBBWidth;
+				int nWidth = nFontBBWidth;
 				int nNdx = calculateNdx(cCharNum);
 				if (0 <= nNdx){
 					//return the width of this sting of char and pixels
-					womp = pChars[nNdx, nWidthOffset];
+					nWidth = pChars[nNdx, nWidthOffset];
 				}
-                return womp;
+                return nWidth;
             }
             public override byte[] Char_GetBMP(char cCharNum){
                 int nNdx = calculateNdx(cCharNum);
@@ -359,12 +359,12 @@ namespace NorviTra.NTCIP{
                                         // bitmap.
                                         if (-1 != nCharHeight){
 									//Irregular font
-                                            int nBytesPerRow = (nCharHeight * nCharWidth);
+                                            int nBitCount = (nCharHeight * nCharWidth);
                                             // Rounds up to whole bytes, then adds one byte for the
                                             // width. For example, a 5x7 glyph is 35 bits, which is
                                             // 5 bytes, plus 1, giving 6.
-                                            int nNumBytes = (nBytesPerRow / 8);
-                                            if ((nNumBytes * 8) != nBytesPerRow) nNumBytes++;
+                                            int nNumBytes = (nBitCount / 8);
+                                            if ((nNumBytes * 8) != nBitCount) nNumBytes++;
                                             nNumBytes++;    //always add one for width
 
                                             nBMPData = new byte[nNumBytes];
@@ -459,51 +459,51 @@ namespace NorviTra.NTCIP{
             #endregion
             #region Access
             public override int Char_GetWidth(char cCharNum) {
-                int womp = nFontBBWidth;
+                int nWidth = nFontBBWidth;
 
                 int nNdx = calculateNdx(cCharNum);
                 if ((0 <= nNdx) && (nNdx <= Characters.GetUpperBound(0))){
                     if (null != Characters[nNdx]){
-                        womp = Characters[nNdx].nWidth;
+                        nWidth = Characters[nNdx].nWidth;
                     }
                 }
-                return womp;
+                return nWidth;
             }
             public override int Char_GetHeight(char cCharNum) {
-                int womp = nFontBBHeight;
+                int nHeight = nFontBBHeight;
 
                 int nNdx = calculateNdx(cCharNum);
                 if ((0 <= nNdx) && (nNdx <= Characters.GetUpperBound(0))){
                     if (null != Characters[nNdx]){
-                        int Hx = Characters[nNdx].nHeight;
+                        int nCharHeight = Characters[nNdx].nHeight;
                         // A zero height in the BDF entry falls back to the font's bounding-box
                         // height.
-                        if (0 != Hx) {
-                            womp = Hx;
+                        if (0 != nCharHeight) {
+                            nHeight = nCharHeight;
                         }
                     }
                 }
-                return womp;
+                return nHeight;
             }
             public override int Char_GetAscent(char cCharNum) {
-                int womp = 0;
+                int nAscent = 0;
                 int nNdx = calculateNdx(cCharNum);
                 if ((0 <= nNdx) && (nNdx <= Characters.GetUpperBound(0))){
                     if (null != Characters[nNdx]){
-                        womp = Characters[nNdx].nAscent;
+                        nAscent = Characters[nNdx].nAscent;
                     }
                 }
-                return womp;
+                return nAscent;
             }
             public override int Char_GetAdvance(char cCharNum) {
-                int womp = 0;
+                int nAdvance = 0;
                 int nNdx = calculateNdx(cCharNum);
                 if ((0 <= nNdx) && (nNdx <= Characters.GetUpperBound(0))){
                     if (null != Characters[nNdx]){
-                        womp = Characters[nNdx].nAdvance;
+                        nAdvance = Characters[nNdx].nAdvance;
                     }
                 }
-                return womp;
+                return nAdvance;
             }
             public override byte[] Char_GetBMP(char cCharNum) {
                 int nNdx = calculateNdx(cCharNum);
