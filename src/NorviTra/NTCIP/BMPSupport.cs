@@ -146,7 +146,7 @@
         // Successive chars have nX = upper left. When they have (CChar)nXX set to nSCx
         // nSCx is for spacing - otherwise char width is sufficient.
 
-        int nX, nY, nXX_Temp, nYY_Temp, nYA, nC1, nMask;
+        int nX, nY, nXX_Temp, nYY_Temp, nGlyphs, nC1, nMask;
         int ii, jj, kk;
         int nXAdj = 0;           /* Advance of the glyph */
         int nTopAdj = 0;         /* TopAdj is ASCent of VMToolKit Fonts. */
@@ -178,57 +178,58 @@
 
         // The scaled box must lie wholly inside the bitmap, because SetPixel throws outside it.
         // Layout in CPage.BMPInit is meant to keep this from failing.
-        bool flagSize = nY < oBMP.Height && (nY + nYY_Temp) <= oBMP.Height && nX < oBMP.Width && (nX + nXX_Temp) <= oBMP.Width;
-        if ( !flagSize ) throw new System.Exception("ch too big, can't get here");
+        bool bFits = nY < oBMP.Height && (nY + nYY_Temp) <= oBMP.Height && nX < oBMP.Width && (nX + nXX_Temp) <= oBMP.Width;
+        if ( !bFits ) throw new System.Exception("ch too big, can't get here");
  
         /* OK to flash the placeholder line of space */
         if (0 != eFL) {
-          long Stuff,Stuff2;
-          bool Flash;
-          // Stuff is the position inside the flash cycle and Stuff2 is the start of that cycle.
+          long tInCycle,tChange;
+          bool bHide;
+          // tInCycle is the position inside the flash cycle and tChange is the start of that
+          // cycle.
           // iTT must be non-zero here or the modulo throws. For example, with T0=300, T1=200,
-          // TT=500 and tPg=1200: Stuff=200 and Stuff2=1000.
-          Stuff = tPg % iTT;
-          Stuff2 = tPg - Stuff;
-          Flash = true;
+          // TT=500 and tPg=1200: tInCycle=200 and tChange=1000.
+          tInCycle = tPg % iTT;
+          tChange = tPg - tInCycle;
+          bHide = true;
           switch ( eFL ) {
-            // During the first iT0 of the cycle Flash stays true and the next change is at the
+            // During the first iT0 of the cycle bHide stays true and the next change is at the
             // cycle start plus iT0. After that it is the next cycle start. In the example above
             // the next change is 1300.
-            case FlashTyp.FL_OFF_ON: if ( Stuff < iT0 ) { Flash = true;  Stuff2 += iT0; }
-                                     else               { Flash = false; Stuff2 += iTT; }
+            case FlashTyp.FL_OFF_ON: if ( tInCycle < iT0 ) { bHide = true;  tChange += iT0; }
+                                     else                  { bHide = false; tChange += iTT; }
                                      break;
-            case FlashTyp.FL_ON_OFF: if ( Stuff < iT1 ) { Flash = false; Stuff2 += iT1; }
-                                     else               { Flash = true;  Stuff2 += iTT; }
+            case FlashTyp.FL_ON_OFF: if ( tInCycle < iT1 ) { bHide = false; tChange += iT1; }
+                                     else                  { bHide = true;  tChange += iTT; }
                                      break;
           }
           // If wrong phase, skip draw and schedule update.
-          if (0 == tNext || Stuff2 < tNext) tNext = Stuff2;
-          // When Flash is true the glyph is skipped for this phase. nLft still moves on at ChExit,
+          if (0 == tNext || tChange < tNext) tNext = tChange;
+          // When bHide is true the glyph is skipped for this phase. nLft still moves on at ChExit,
           // so the rest of the line keeps its spacing.
-          if (Flash) goto ChExit;
+          if (bHide) goto ChExit;
         }
 
         // Generate bitmap for this character
         switch (nTyp) {
             case 0xFE:              /* User Defined Graphic */
                              cTyp            = null;
-                             nYA             = 1;
+                             nGlyphs         = 1;
                              break;
             case 0: cTyp = null;
-                    nYA = 1;        /* Loop Once */
+                    nGlyphs = 1;    /* Loop Once */
                     break;
             default:
               {
                 // A field code draws as its display string, one glyph per char. The loop runs nLen
                 // times and indexes cTyp, so that string must hold at least nLen chars.
                 cTyp = TMIB.FieldCode.GetDisp(nTyp, nLen);
-                nYA = nLen;     /* Loop the Code Length */
+                nGlyphs = nLen; /* Loop the Code Length */
                 break;
               }
         };
         cFG = N_MULTI.GetColor(nCF);
-        for ( int n = (int)0; n < nYA; n++ ) {
+        for ( int n = 0; n < nGlyphs; n++ ) {
 
           /* get glyphmap */
           int nFl = 0;
@@ -250,19 +251,19 @@
                         nXAdj = nScale * N_Fonts.Char_GetAdvance(nFl, cVal);    /* Advance for Horiz position */
                         break;
             default:    nFl  = nF0i;
-                        char cc1 = cTyp[n];
-                        aGLYP = N_Fonts.Char_GetBMP(nFl, cc1);
+                        char cGlyph = cTyp[n];
+                        aGLYP = N_Fonts.Char_GetBMP(nFl, cGlyph);
                         if ( null == aGLYP ) {
                           /* Unsupported char */
                           /* gave up on question marks ! */
-                          cc1 = (char)'?';
+                          cGlyph = '?';
                           nFl = 0;
                           aGLYP = N_Fonts.Char_GetBMP(nFl, '?');
                         }
-                        nXX_Temp = nScale * N_Fonts.Char_GetWidth(nFl, cc1);    /* Character width - proportional */
-                        nYY_Temp = nScale * N_Fonts.Char_GetHeight(nFl, cc1);    /* Character height */
-                        nTopAdj = nScale * N_Fonts.Char_GetAscent(nFl, cc1);   /* Ascent for Vert Top */ 
-                        nXAdj = nScale * N_Fonts.Char_GetAdvance(nFl, cc1);     /* Advance for Horiz position */
+                        nXX_Temp = nScale * N_Fonts.Char_GetWidth(nFl, cGlyph);    /* Character width - proportional */
+                        nYY_Temp = nScale * N_Fonts.Char_GetHeight(nFl, cGlyph);    /* Character height */
+                        nTopAdj = nScale * N_Fonts.Char_GetAscent(nFl, cGlyph);   /* Ascent for Vert Top */ 
+                        nXAdj = nScale * N_Fonts.Char_GetAdvance(nFl, cGlyph);     /* Advance for Horiz position */
                         break;
           }
 
@@ -421,21 +422,21 @@
         // tNext is updated so calling routine schedules an update
         // at next text transition time.
 
-        int nLft = (byte)(nTop       + nYY);
-        int nBtm = nX0;
+        int nBtm = (byte)(nTop       + nYY);
+        int nLft = nX0;
         // right to left -------------------------------
         int charcount = 0;
         bool bFinalized;
         foreach (CChar ch in aChars) {
           // right to left
           try {
-            CChar d = new CChar(ch, true);
+            CChar chShaped = new CChar(ch, true);
             // Arabic shaping needs the char's position in the line, so charcount counts every
             // char, the drawn ones included.
-            d.cVal = cTranslator.translate(ch.cVal, this, charcount++, out bFinalized);
-            if (!d.DoBMP(
-                ref nBtm,
+            chShaped.cVal = cTranslator.translate(ch.cVal, this, charcount++, out bFinalized);
+            if (!chShaped.DoBMP(
                 ref nLft,
+                ref nBtm,
                 ref oBMP,
                 tPg,
                 ref tNext,
@@ -582,13 +583,13 @@
             // nSig tracks the content kind seen on the page: 0xFF for none yet, 254 for an image,
             // 0 for text. Text and images mixed on one page fail the layout.
             nSig = 0xFF;                 // 模式未定
-            bool flag1 = true;          // 适合显示
+            bool bFits = true;          // 适合显示
 
             if (0 < (i = aLines.Count)) {
               nLine = 0;
               foreach (CLine aLine in aLines) {
                                        // do not bother if will not work
-                if (!flag1) { aLine.bOK = false; continue; }
+                if (!bFits) { aLine.bOK = false; continue; }
 
                 aLine.nYY =
                 aLine.nXX =
@@ -621,22 +622,22 @@
                                              // mixed simple Characters and image Maps
                                              // on same line. can't handle this !!
                              ch.bOK =
-                             flag1 = false;  goto NextCh;
+                             bFits = false;  goto NextCh;
                        }; /* switch */
                        break;
                      case 0:   /* Single Ordinary Character with format */
                        switch (nSig) {
                          case 255: nSig = 0; break;
                        case 254: ch.bOK =
-                                   flag1 = false;   goto NextCh;
+                                   bFits = false;   goto NextCh;
                        }; /* switch */
 
                        try {
-                         CChar d = new CChar(ch, true);
-                         d.cVal = cTranslator.translate(ch.cVal, aLine, charCounter, out bFinalized);
+                         CChar chShaped = new CChar(ch, true);
+                         chShaped.cVal = cTranslator.translate(ch.cVal, aLine, charCounter, out bFinalized);
                          // The width is measured on the shaped form, because Arabic contextual
                          // forms can differ in width.
-                         ch.nXX = (byte)N_Fonts.Char_GetWidth(ch.nF0i, d.cVal);
+                         ch.nXX = (byte)N_Fonts.Char_GetWidth(ch.nF0i, chShaped.cVal);
                        } catch (System.Exception e) {
                          System.Console.WriteLine(e.ToString());
                        } // Ph.2 Prop Spcg
@@ -650,7 +651,7 @@
                        switch( nSig ) {
                        case 255: nSig =   0; break;
                        case 254: ch.bOK =
-                                   flag1 = false;   goto NextCh;
+                                   bFits = false;   goto NextCh;
                        } /* switch */
                        ch.nXX = (byte)0;
                        string sFieldCode = TMIB.FieldCode.GetDisp( ch.nTyp, ch.nLen );
@@ -774,12 +775,12 @@ NextCh:;
 
     void
     DoBMP() {
-      byte nBtm = nY0;
+      byte nTop = nY0;
 
       _tNext = 0;                  // Clock on next update
       BMPClear( false);
       foreach (CLine aLine in aLines) {
-        if (!aLine.DoBMP(ref nBtm, ref oBMP, _tPage, ref _tNext)) {
+        if (!aLine.DoBMP(ref nTop, ref oBMP, _tPage, ref _tNext)) {
           break;
         }
       }
