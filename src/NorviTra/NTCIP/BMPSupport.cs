@@ -32,7 +32,7 @@
       // data
       public byte[] aBMP;                       // user defined bitmap
 
-      public char cVal = (char)' ';               // the character
+      public char cVal = ' ';                     // the character
       public bool bHC = false;                   // Upper (vs Lower) case
 
       public Byte eFL = FlashTyp.FL_NONE;         // Flashing code
@@ -241,7 +241,7 @@
                         if (null == aGLYP)
                         { /* Unsupported char */
                           /* gave up on question marks ! */
-                          cVal = (char)'?';
+                          cVal = '?';
                           nFl = 0;
                           aGLYP = N_Fonts.Char_GetBMP(nFl, cVal);
                         }
@@ -275,13 +275,13 @@
           nY = 2 * (nBtm - nYY);
 
           /* Calculate char top left pixel value */
-          nY += (int)(nScale * N_Fonts.Font_GetAscent(nF0i));
+          nY += nScale * N_Fonts.Font_GetAscent(nF0i);
           // Aligns glyphs of different heights by their ascent so that the baselines line up
           // inside the nYY cell.
-          nY += (int)(nScale * nYY) - nYY_Temp;
+          nY += nScale * nYY - nYY_Temp;
           nY -= nTopAdj;
 
-          nX += (int)(nScale * N_Fonts.Font_GetAdvance(nF0i));
+          nX += nScale * N_Fonts.Font_GetAdvance(nF0i);
           nX += nXAdj;
           if (0 > nX) {
             nX = 0;
@@ -359,7 +359,7 @@
           }
           // Moves past each glyph of a multi-char field code, by the glyph width plus the spacing,
           // both scaled.
-          nX += (int)(nScale * nSCx + nXX_Temp); // Move onto the next character
+          nX += nScale * nSCx + nXX_Temp; // Move onto the next character
         } /* for */
       ChExit:;
         if (!bRTL) {
@@ -462,7 +462,7 @@
           ac[n++] = ch.cVal;
         }
         // The terminator is written but left out of the string, which has exactly nSize chars.
-        ac[nSize] = (char)'\0';
+        ac[nSize] = '\0';
         return new string(ac, 0, nSize);
       }
     }; /* CLine */
@@ -477,7 +477,7 @@
 
       // Data
       public ArrayList aLines = new ArrayList();                  // List of CLines
-      public Bitmap oBMP = (Bitmap)null;                         // new ...
+      public Bitmap oBMP = null;                                 // new ...
 
       public bool bOn = false;                    // This is for Phase 2; do not use yet
 
@@ -554,10 +554,10 @@
 
       public void
       BMPInit() {
-        byte nQtrX = (byte) 5;                  /* Defaults for Larger Signs */
-        byte nQtrY = (byte) 7;
-        byte nSpcX = (byte) 1;                  /* Intercharacter spacing 1 pixel. */
-        byte nSpcY = (byte) 1;                  /* Interline Spacing 1 pixel */
+        byte nQtrX = 5;                         /* Defaults for Larger Signs */
+        byte nQtrY = 7;
+        byte nSpcX = 1;                         /* Intercharacter spacing 1 pixel. */
+        byte nSpcY = 1;                         /* Interline Spacing 1 pixel */
 
         // Always resets the global scale to 2, and the glyph y maths in CChar.DoBMP relies on
         // that.
@@ -644,7 +644,7 @@
                        break;
                      // 空行 ----------------------------------------------------
                      case 255:  /* Blank Line */
-                       ch.nXX = (byte)0;
+                       ch.nXX = 0;
                        ch.bOK = true;
                      continue;
                      default:  /* Non-Zero Field Code */
@@ -653,7 +653,7 @@
                        case 254: ch.bOK =
                                    bFits = false;   goto NextCh;
                        } /* switch */
-                       ch.nXX = (byte)0;
+                       ch.nXX = 0;
                        string sFieldCode = TMIB.FieldCode.GetDisp( ch.nTyp, ch.nLen );
                        foreach( char cg in sFieldCode ) {
                          char charTouse = cg;
