@@ -1376,8 +1376,8 @@ namespace NorviTra.NTCIP
         }	// end Colors
 
 		/// <summary>
-		/// Reads hex digits up to the closing marker and skips any other chars. PAGES_MAX (10)
-		/// stands for the value of 'a'; for example "1F" gives 31.
+		/// Reads hex digits up to the closing marker and skips any other chars; for example "1F"
+		/// gives 31.
 		/// </summary>
 		private char GetHex(string sIn, ref int ndx)
 		{
@@ -1408,7 +1408,7 @@ namespace NorviTra.NTCIP
 				case 'e':
 				case 'f':
 					t = (char)
-						((t * 16) + (c - 'a' + PAGES_MAX));
+						((t * 16) + (c - 'a' + 10));
 					break;
 				case 'A':
 				case 'B':
@@ -1417,7 +1417,7 @@ namespace NorviTra.NTCIP
 				case 'E':
 				case 'F':
 					t = (char)
-						((t * 16) + (c - 'A' + PAGES_MAX));
+						((t * 16) + (c - 'A' + 10));
 					break;
 				}
 			}
@@ -1449,7 +1449,7 @@ namespace NorviTra.NTCIP
 				case '7':
 				case '8':
 				case '9':
-					t = (byte) ((t * PAGES_MAX) + (c - '0'));
+					t = (byte) ((t * 10) + (c - '0'));
 					nNum = t;
                     _bNL = true;
 					break;
@@ -1531,9 +1531,8 @@ namespace NorviTra.NTCIP
                     case '7':
                     case '8':
                     case '9':
-                        // PAGES_MAX (10) is used here as the decimal base. Values over 255 wrap
-                        // because nNum is a byte.
-                        nNum = (byte)((nNum * PAGES_MAX) + (c - '0'));
+                        // Values over 255 wrap because nNum is a byte.
+                        nNum = (byte)((nNum * 10) + (c - '0'));
                         if (b) _nPT1 = nNum;
                         else _nPT0 = nNum;
                         break;
@@ -1576,7 +1575,7 @@ namespace NorviTra.NTCIP
 				case '7':
 				case '8':
 				case '9':
-					nNum = (byte) ((nNum * PAGES_MAX) + (c - '0'));
+					nNum = (byte) ((nNum * 10) + (c - '0'));
 					if(bF1) _nFL1 = nNum;
 					if(bF0) _nFL0 = nNum;
 					break;
@@ -1605,7 +1604,7 @@ namespace NorviTra.NTCIP
 			while(true)
 			{
 				c = sIn[++ndx];
-				if(264 == c) // [f]
+				if(cFF == c) // [f]
 				{
 					NorviTra.NTCIP.TMIB.CMFld oM = 
 						bFld2 ? TMIB.FieldCode.GetMFld(nT, nL) 
@@ -1631,7 +1630,7 @@ namespace NorviTra.NTCIP
 				case '7':
 				case '8':
 				case '9':
-					nCh = (byte) ((nCh * PAGES_MAX) + (c - '0'));
+					nCh = (byte) ((nCh * 10) + (c - '0'));
 					if(bFld2) nL = nCh; else nT = nCh;
 					break;
 				case ',': //field 2 next
@@ -1699,7 +1698,7 @@ namespace NorviTra.NTCIP
 			while(true)
 			{
 				c = sIn[++ndx];
-				if(279 == c) return;
+				if(cMSH == c) return;
 				if(j < nLen1) ch.aBMP[j++] = (byte)c;
 			}
 		}	// end SaveCBMP
@@ -1742,10 +1741,10 @@ namespace NorviTra.NTCIP
 			while(true)
 			{
 				c = sIn[++ndx];
-				if(280 == c) return;
+				if(cMSB == c) return;
 				// The B form ends at cMSB (280) and the C form at cMSC (286); either delimiter
 				// ends the data.
-				if(286 == c) return;
+				if(cMSC == c) return;
 				if(j < nLen1) ch.aBMP[j++] = (byte)c;
 			}
 		}	// end SaveWBMP
@@ -1908,9 +1907,9 @@ namespace NorviTra.NTCIP
                         if (255 == ch.nTyp) continue;
                         if (254 == ch.nTyp)
                         {
-                            // PAGES_MAX is passed here as a font number; the bitmap header form
-                            // depends on what Font_Valid returns for it.
-                            if (N_Fonts.Font_Valid(PAGES_MAX))
+                            // Font number 10 is valid only on a sign with 10 fonts or more; the
+                            // bitmap header form depends on it.
+                            if (N_Fonts.Font_Valid(10))
                             {
                                 if (!ch.bColorBMP)
                                 {
