@@ -616,13 +616,13 @@ namespace NorviTra.NTCIP
         /// line's spacing changes only when the range reaches the end of the line. An unknown font
         /// falls back to font 1 with the default sizes.
         /// </summary>
-        private void LnHght(CLine ln, byte _nF0n, int iPos, int iLen)
+        private void LnHght(CLine ln, byte nF0n, int iPos, int iLen)
         {
             try
             {
                 byte nF0i, nF0w, nF0y, nSCx, nNLy;
                 string sName;
-                if (!N_Fonts.Font_GetInfo(_nF0n,  //font number
+                if (!N_Fonts.Font_GetInfo(nF0n,  //font number
                     out nF0i,		//extra pixels to insert
                     out nF0w,		//proportional font
                     out nF0y,		//height
@@ -630,7 +630,7 @@ namespace NorviTra.NTCIP
                     out nNLy,		//new line multiple
                     out sName))	//font info string
                 {	//on error use system default font
-                    _nF0n = 1;
+                    nF0n = 1;
                     nF0i = 0;
                     nF0y = s_nDefFOy;
                     nSCx = s_nDefSCx;
@@ -642,38 +642,36 @@ namespace NorviTra.NTCIP
                     nSCx = 1;
                     nNLy = 1;
                 }
-                // These copies are made because the out values cannot be used inside the loops.
-                byte i0 = nF0i, y0 = nF0y, s0 = nSCx, n0 = nNLy;
                 if (iPos < 0)
                 {
                     foreach (CChar ch in ln.aChars)
                     {
-                        ch.nF0n = _nF0n;
-                        ch.nF0i = i0;
-                        ch.nYY = y0;
+                        ch.nF0n = nF0n;
+                        ch.nF0i = nF0i;
+                        ch.nYY = nF0y;
                         ch.bSC = false;
-                        ch.nSCx = s0;
+                        ch.nSCx = nSCx;
                         ch.bFO = true;
                     }
                     ln.bNL = false;
-                    ln.nNLy = n0;
+                    ln.nNLy = nNLy;
                 }
                 else
                 {
                     for (int i = iPos; i < iLen + iPos; i++)
                     {
                         CChar ch = (CChar)ln.aChars[i];
-                        ch.nF0n = _nF0n;
-                        ch.nF0i = i0;
-                        ch.nYY = y0;
+                        ch.nF0n = nF0n;
+                        ch.nF0i = nF0i;
+                        ch.nYY = nF0y;
                         ch.bSC = false;
-                        ch.nSCx = s0;
+                        ch.nSCx = nSCx;
                         ch.bFO = true;
                     }
                     if (iLen + iPos == ln.aChars.Count)
                     {
                         ln.bNL = false;
-                        ln.nNLy = n0;
+                        ln.nNLy = nNLy;
                     }
                 }
             }
@@ -687,10 +685,10 @@ namespace NorviTra.NTCIP
             {
                 CLine ln = (CLine)m_oPgCur.aLines[nLndx];
                 CChar ch = (CChar)ln.aChars[0];
-                byte _nF0n = ch.nF0n;
-                if (bUp) N_Fonts.Font_NumUp(ref _nF0n);
-                else N_Fonts.Font_NumDn(ref _nF0n);
-                LnHght(ln, _nF0n, -1, -1);
+                byte nF0n = ch.nF0n;
+                if (bUp) N_Fonts.Font_NumUp(ref nF0n);
+                else N_Fonts.Font_NumDn(ref nF0n);
+                LnHght(ln, nF0n, -1, -1);
             }
             catch
             {
@@ -712,10 +710,10 @@ namespace NorviTra.NTCIP
                     return;
                 }
                 CChar ch1 = (CChar)ln.aChars[iPos];
-                byte _nF0n = ch1.nF0n;
-                if (bUp) N_Fonts.Font_NumUp(ref _nF0n);
-                else N_Fonts.Font_NumDn(ref _nF0n);
-                LnHght(ln, _nF0n, iPos, iLen);
+                byte nF0n = ch1.nF0n;
+                if (bUp) N_Fonts.Font_NumUp(ref nF0n);
+                else N_Fonts.Font_NumDn(ref nF0n);
+                LnHght(ln, nF0n, iPos, iLen);
             }
             catch
             {
