@@ -1823,7 +1823,7 @@ namespace NorviTra.NTCIP
 				return;
 			}
 
-            string str1 = "";
+            string sMulti = "";
             byte nFL = 0, nFL1 = 0, nFL0 = 0, nF0 = 0, nF = 0;
             // nSC starts at 255 so the first char's spacing is always seen as a change.
             byte nJL = 0, nJP = 0, nCF = 9, nSC = 255, nSCx = 0;
@@ -1838,7 +1838,7 @@ namespace NorviTra.NTCIP
             foreach (CPage pg in m_aPgs)
             {	//check for line changes
                 if (bFrstPage) bFrstPage = false;
-                else str1 += "[np]";
+                else sMulti += "[np]";
                 _bJP |= pg.bJP;
                 byte nJP1 = pg.nJP;
                 if (nJP != nJP1)
@@ -1849,10 +1849,10 @@ namespace NorviTra.NTCIP
                         case 2:
                         case 3:
                         case 4:
-                            str1 += "[jp" + nJP1.ToString() + ']';
+                            sMulti += "[jp" + nJP1.ToString() + ']';
                             break;
                         default:
-                            str1 += "[jp]"; break;
+                            sMulti += "[jp]"; break;
                     }
                 }
                 _bPT |= pg.bPT;
@@ -1863,11 +1863,11 @@ namespace NorviTra.NTCIP
                     nPgT1 = nPT1; nPgT0 = nPT0;
                     if (_bPT || pg.bPT)
                     {
-                        str1 += "[pt";
-                        if (0 != nPT1) str1 += nPT1.ToString();
-                        str1 = str1 + 'o';
-                        if (255 != nPT0) str1 += nPT0.ToString();
-                        str1 = str1 + ']';
+                        sMulti += "[pt";
+                        if (0 != nPT1) sMulti += nPT1.ToString();
+                        sMulti = sMulti + 'o';
+                        if (255 != nPT0) sMulti += nPT0.ToString();
+                        sMulti = sMulti + ']';
                     }
                 }
                 bool bFirstLine = true;
@@ -1877,8 +1877,8 @@ namespace NorviTra.NTCIP
                     if (bFirstLine) bFirstLine = false;
                     else
                     {
-                        if (_bNL) str1 += "[nl" + nNL + ']';
-                        else str1 += "[nl]";
+                        if (_bNL) sMulti += "[nl" + nNL + ']';
+                        else sMulti += "[nl]";
                     }
                     _bNL = ln.bNL; nNL = ln.nNLy;
 
@@ -1892,10 +1892,10 @@ namespace NorviTra.NTCIP
                             case 2:
                             case 3:
                             case 4:
-                                str1 += "[jl" + nJL1.ToString() + ']';
+                                sMulti += "[jl" + nJL1.ToString() + ']';
                                 break;
                             default:
-                                str1 += "[jl]"; break;
+                                sMulti += "[jl]"; break;
                         }
                     }
 
@@ -1911,34 +1911,34 @@ namespace NorviTra.NTCIP
                             {
                                 if (!ch.bColorBMP)
                                 {
-                                    str1 += "[ms5870,B";
+                                    sMulti += "[ms5870,B";
                                 }
                                 else
                                 {
-                                    str1 += "[ms5870,C";
+                                    sMulti += "[ms5870,C";
                                 }
                                 // The B and C forms write height, high length byte, low length
                                 // byte and width, which is the layout SaveWBMP reads. The H form
                                 // writes height, one length byte and width, which is the layout
                                 // SaveCBMP reads.
-                                str1 += (char)ch.nYY;
-                                str1 += (char)(ch.aBMP.Length >> 8);
+                                sMulti += (char)ch.nYY;
+                                sMulti += (char)(ch.aBMP.Length >> 8);
                             }
                             else
                             {
-                                str1 += "[ms5870,H";
-                                str1 += (char)ch.nYY;
+                                sMulti += "[ms5870,H";
+                                sMulti += (char)ch.nYY;
                             }
                             // Only the low byte of the length is written here, so in the H form a
                             // bitmap over 255 bytes loses its high bits.
-                            str1 += (char)(ch.aBMP.Length & 0xFF);
-                            str1 += (char)ch.nXX;
+                            sMulti += (char)(ch.aBMP.Length & 0xFF);
+                            sMulti += (char)ch.nXX;
                             foreach (byte b in ch.aBMP)
                             {
                                 char c = (char)b;
-                                str1 += c;
+                                sMulti += c;
                             }
-                            str1 += ']';
+                            sMulti += ']';
                             continue;
                         }
                         //definitely a character
@@ -1946,7 +1946,7 @@ namespace NorviTra.NTCIP
                         if (nCF != nCF1)
                         {
                             nCF = nCF1;
-                            str1 += "[cf" + nCF1 + "]";
+                            sMulti += "[cf" + nCF1 + "]";
                         }
                         nF0 = ch.nF0n;
                         if (nF != nF0)
@@ -1954,8 +1954,8 @@ namespace NorviTra.NTCIP
                             nF = nF0;
                             if (_bFO || ch.bFO)
                             {
-                                if (N_Fonts.Font_Invalid(nF0)) str1 += "[fo]";
-                                else str1 += "[fo" + nF0 + "]";
+                                if (N_Fonts.Font_Invalid(nF0)) sMulti += "[fo]";
+                                else sMulti += "[fo" + nF0 + "]";
                             }
                         }
                         _bFO |= ch.bFO;
@@ -1973,23 +1973,23 @@ namespace NorviTra.NTCIP
                                 // which matches GetFL clearing _eFL when either time is 0.
                                 if (0 == nFL || 0 == nFL1 || 0 == nFL0)
                                 {
-                                    str1 += "[/fl]";
+                                    sMulti += "[/fl]";
                                 }
                                 else if (2 == nFL)
                                 {	//Flash "off" then "on"
-                                    str1 += "[flo";
-                                    if (255 != nFL0) str1 += nFL0;
-                                    str1 = str1 + "t";
-                                    if (255 != nFL1) str1 += nFL1;
-                                    str1 = str1 + "]";
+                                    sMulti += "[flo";
+                                    if (255 != nFL0) sMulti += nFL0;
+                                    sMulti = sMulti + "t";
+                                    if (255 != nFL1) sMulti += nFL1;
+                                    sMulti = sMulti + "]";
                                 }
                                 else
                                 {	//Flash "on" then "off"
-                                    str1 += "[flt";
-                                    if (255 != nFL1) str1 += nFL1;
-                                    str1 = str1 + "o";
-                                    if (255 != nFL0) str1 += nFL0;
-                                    str1 = str1 + "]";
+                                    sMulti += "[flt";
+                                    if (255 != nFL1) sMulti += nFL1;
+                                    sMulti = sMulti + "o";
+                                    if (255 != nFL0) sMulti += nFL0;
+                                    sMulti = sMulti + "]";
                                 }
                             }
                         }
@@ -1999,39 +1999,39 @@ namespace NorviTra.NTCIP
                             // [/sc] is written only when spacing goes from on to off; a change in
                             // the spacing value while on just writes a new [sc] tag.
                             if (bPrev && !ch.bSC)
-                                str1 += "[/sc]";
+                                sMulti += "[/sc]";
                             bPrev = ch.bSC; nSC = nSCx;
                             if (ch.bSC)
                             {
-                                str1 += "[sc" + nSCx + "]";
+                                sMulti += "[sc" + nSCx + "]";
                             }
                         }
                         if (0 != ch.nTyp)
                         {	//output field type
-                            str1 += "[f" + ch.nTyp + ',' + ch.nLen + ']';
+                            sMulti += "[f" + ch.nTyp + ',' + ch.nLen + ']';
                         }
                         else if (0x7F < ch.cVal)
                         {	//output hex char
                             // Chars above 0x7F are always written as hex escapes, even when bHC is
                             // false, because _aMULTI holds one byte per char.
-                            str1 += N_Utils.unicodeToMULTIHex(ch.cVal);
+                            sMulti += N_Utils.unicodeToMULTIHex(ch.cVal);
                         }
                         else if (ch.bHC)
                         {	//output hex char
-                            str1 += "[hc" + ((byte)ch.cVal).ToString("X") + ']';
+                            sMulti += "[hc" + ((byte)ch.cVal).ToString("X") + ']';
                         }
-                        else str1 += ch.cVal;
+                        else sMulti += ch.cVal;
                     }
                 }
             }
-            //Convert str1 to _aMULTI
-            int iLen1 = str1.Length;
+            //Convert sMulti to _aMULTI
+            int iLen1 = sMulti.Length;
             _aMULTI = new byte[iLen1];
             for (int i = 0; i < iLen1; i++)
             {
                 // The cast keeps only the low byte of each char; bitmap data and tags were built
                 // as chars in the 0 to 255 range so that they survive this step.
-                _aMULTI[i] = (byte)str1[i];
+                _aMULTI[i] = (byte)sMulti[i];
             }
         }	// end MakeMulti
 
@@ -2117,7 +2117,7 @@ namespace NorviTra.NTCIP
 		/// </summary>
 		private void Init(TMIB.MStatus nStatus, byte nMemTyp, ushort wMsgNum)
 		{	//break apart the message into pages, lines, and characters
-			string str1 = ToString();
+			string sMulti = ToString();
 			ArrayList aFldOrg = new ArrayList();
 
 			m_nStatus = nStatus;
@@ -2125,46 +2125,46 @@ namespace NorviTra.NTCIP
 			m_wMsgNum = wMsgNum;
 
 			//replace the special function calls
-			str1 = Regex.Replace(str1, @"\]\]", Convert.ToString(cBR));
-			str1 = Regex.Replace(str1, @"\[\[", Convert.ToString(cBL));
-			str1 = Regex.Replace(str1, @"\[/fl\]", Convert.ToString(cF_), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[/ms\]", "", RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[/sc\]", Convert.ToString(cS_), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[cb(?<1>([0-9]+).*?)\]", Convert.ToString(cCB) + "$1" + Convert.ToString(cCB), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[cf(?<1>([0-9]+).*?)\]", Convert.ToString(cCF) + "$1" + Convert.ToString(cCF), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[f(?<1>([0-9]+).*?)\]", Convert.ToString(cFF) + "$1" + Convert.ToString(cFF), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[fl(?<1>.*?)\]", Convert.ToString(cFL) + "$1" + Convert.ToString(cFL), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[fo(?<1>([0-9]+).*?)\]", Convert.ToString(cFO) + "$1" + Convert.ToString(cFO), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[hc(?<1>.*?)\]", Convert.ToString(cHC) + "$1" + Convert.ToString(cHC), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[jl2.*?\]", Convert.ToString(cJL), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[jl3.*?\]", Convert.ToString(cJC), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[jl4.*?\]", Convert.ToString(cJR), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[jp2.*?\]", Convert.ToString(cJT), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[jp3.*?\]", Convert.ToString(cJM), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[jp4.*?\]", Convert.ToString(cJB), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\]\]", Convert.ToString(cBR));
+			sMulti = Regex.Replace(sMulti, @"\[\[", Convert.ToString(cBL));
+			sMulti = Regex.Replace(sMulti, @"\[/fl\]", Convert.ToString(cF_), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[/ms\]", "", RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[/sc\]", Convert.ToString(cS_), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[cb(?<1>([0-9]+).*?)\]", Convert.ToString(cCB) + "$1" + Convert.ToString(cCB), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[cf(?<1>([0-9]+).*?)\]", Convert.ToString(cCF) + "$1" + Convert.ToString(cCF), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[f(?<1>([0-9]+).*?)\]", Convert.ToString(cFF) + "$1" + Convert.ToString(cFF), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[fl(?<1>.*?)\]", Convert.ToString(cFL) + "$1" + Convert.ToString(cFL), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[fo(?<1>([0-9]+).*?)\]", Convert.ToString(cFO) + "$1" + Convert.ToString(cFO), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[hc(?<1>.*?)\]", Convert.ToString(cHC) + "$1" + Convert.ToString(cHC), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[jl2.*?\]", Convert.ToString(cJL), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[jl3.*?\]", Convert.ToString(cJC), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[jl4.*?\]", Convert.ToString(cJR), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[jp2.*?\]", Convert.ToString(cJT), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[jp3.*?\]", Convert.ToString(cJM), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[jp4.*?\]", Convert.ToString(cJB), RegexOptions.IgnoreCase);
 			// Runs after the jl2-4 and jp2-4 replaces, so only other justify tags (such as a bare
 			// [jl] or [jp]) fall through to here and are removed.
-			str1 = Regex.Replace(str1, @"\[j.*?\]", "", RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[ms5870,V.*?\]", "", RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[ms5870,O(?<1>.*?)\]", Convert.ToString(cMSO), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[j.*?\]", "", RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[ms5870,V.*?\]", "", RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[ms5870,O(?<1>.*?)\]", Convert.ToString(cMSO), RegexOptions.IgnoreCase);
 			// The bitmap tags carry raw bytes that may contain ']' characters, so they are cut by
 			// length in replaceBitMaps rather than by a regex that would stop at the first ']'.
-			str1 = replaceBitMaps(str1, "[ms5870,H", cMSH);
-			str1 = replaceBitMaps(str1, "[ms5870,B", cMSB);
-			str1 = replaceBitMaps(str1, "[ms5870,C", cMSC);		
-			str1 = Regex.Replace(str1, @"\[ms5870,I(?<1>.*?)\]", Convert.ToString(cMSI) + "$1" + Convert.ToString(cMSI), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[ms.*?\]", "", RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[mv.*?\]", "", RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[nl(?<1>.*?)\]", Convert.ToString(cNL) + "$1" + Convert.ToString(cNL), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[np.*?\]", Convert.ToString(cNP), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[pt(?<1>.*?)\]", Convert.ToString(cPT) + "$1" + Convert.ToString(cPT), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[sc(?<1>([0-9]+).*?)\]", Convert.ToString(cSC) + "$1" + Convert.ToString(cSC), RegexOptions.IgnoreCase);
+			sMulti = replaceBitMaps(sMulti, "[ms5870,H", cMSH);
+			sMulti = replaceBitMaps(sMulti, "[ms5870,B", cMSB);
+			sMulti = replaceBitMaps(sMulti, "[ms5870,C", cMSC);		
+			sMulti = Regex.Replace(sMulti, @"\[ms5870,I(?<1>.*?)\]", Convert.ToString(cMSI) + "$1" + Convert.ToString(cMSI), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[ms.*?\]", "", RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[mv.*?\]", "", RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[nl(?<1>.*?)\]", Convert.ToString(cNL) + "$1" + Convert.ToString(cNL), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[np.*?\]", Convert.ToString(cNP), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[pt(?<1>.*?)\]", Convert.ToString(cPT) + "$1" + Convert.ToString(cPT), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[sc(?<1>([0-9]+).*?)\]", Convert.ToString(cSC) + "$1" + Convert.ToString(cSC), RegexOptions.IgnoreCase);
 			// This catch-all must stay last; any tag not already turned into a marker character is
 			// dropped here, so a new tag needs its own replace line above this one.
-			str1 = Regex.Replace(str1, @"\[.*?\]", "", RegexOptions.IgnoreCase); //all other function calls remove them
+			sMulti = Regex.Replace(sMulti, @"\[.*?\]", "", RegexOptions.IgnoreCase); //all other function calls remove them
 
-			str1 = str1.Replace(cBL, '[');
-			str1 = str1.Replace(cBR, ']');
+			sMulti = sMulti.Replace(cBL, '[');
+			sMulti = sMulti.Replace(cBR, ']');
 			//init all the working variables
 			_nPg = 0; _nLn = 0; _nCh = 0;
 			_bFlash = false; _bHC = false; _bSC = false; _bFL = false; _bFO = false;
@@ -2207,9 +2207,9 @@ namespace NorviTra.NTCIP
 			_nF0i = nF0i; _nF0y = nF0y; _nSCx = nSCx; _nNLy = nNLy;
 
 			m_aPgs = new ArrayList();
-			for (int iStr1 = 0; iStr1 < str1.Length;iStr1++) 
+			for (int iNdx = 0; iNdx < sMulti.Length;iNdx++) 
 			{	//move thru the message
-				_cMT = str1[iStr1];
+				_cMT = sMulti[iNdx];
 				switch (_cMT)
 				{
 					case cF_: //end of [fl]
@@ -2224,21 +2224,21 @@ namespace NorviTra.NTCIP
 						_nSCx = nSCx;
 						break;
 					case cCB: //[cbN]
-						_nCB = GetNum(str1, ref iStr1, s_nDefCB);
+						_nCB = GetNum(sMulti, ref iNdx, s_nDefCB);
 						break;
 					case cCF: //[cfN]
-						_nCF = GetNum(str1, ref iStr1, s_nDefCF);
+						_nCF = GetNum(sMulti, ref iNdx, s_nDefCF);
 						break;
 					case cFF: //[fN(,M)]
-						GetFF(str1, ref iStr1);
+						GetFF(sMulti, ref iNdx);
 						break;
 					case cFL: //[flt,o]
 						_bFL = true;
-						GetFL(str1, ref iStr1);
+						GetFL(sMulti, ref iNdx);
 						break;
 					case cFO: //[foN]
 						_bFO = true;
-						_nF0n = GetNum(str1, ref iStr1, s_nDefFOn);
+						_nF0n = GetNum(sMulti, ref iNdx, s_nDefFOn);
 						if (!N_Fonts.Font_GetInfo(_nF0n,		//font number
 								out nF0i,		//extra pixels to insert
 								out nF0w,		//proportional font
@@ -2267,7 +2267,7 @@ namespace NorviTra.NTCIP
 						break;
 				    case cHC: //hex-character
 						_bHC = true;
-						_cMT = GetHex(str1, ref iStr1);
+						_cMT = GetHex(sMulti, ref iNdx);
 						//all multib code are saved internally as utf-8 with a byte order (BOM)
 						//this requires converting utf-8 to unicode or multibyte, and BOM determines byte order
 						if (0x7F < _cMT && BitConverter.IsLittleEndian == true)
@@ -2321,21 +2321,21 @@ namespace NorviTra.NTCIP
 					case cMSV:
 						break;
 					case cMSH: //bitmap reference[ms5870,H]
-						SaveCBMP(str1, ref iStr1);
+						SaveCBMP(sMulti, ref iNdx);
 						break;
 					case cMSB: //bitmap reference[ms5870,B]
-						SaveWBMP(str1, ref iStr1, false);
+						SaveWBMP(sMulti, ref iNdx, false);
 						break;
 					case cMSC: //bitmap reference[ms5870,C]
-						SaveWBMP(str1, ref iStr1, true);
+						SaveWBMP(sMulti, ref iNdx, true);
 						break;
 					case cMSI: //intensity adjustment [ms5870,I#]
 						byte i = 0, bI1 = 3;
 						// Reads a colour index and a level from fixed positions (the char after
 						// the marker, then two further on); a non-digit keeps the default 0 or 3.
-						Get2Num(str1, ref iStr1, 0, 3, out i, out bI1);
+						Get2Num(sMulti, ref iNdx, 0, 3, out i, out bI1);
 						// Steps past the closing marker that the regex puts after the digits.
-						++iStr1;
+						++iNdx;
 						if (0 <= i && 9 >= i)
 						{
 							// A level of 0 is ignored, so the intensity stays at its last value.
@@ -2351,7 +2351,7 @@ namespace NorviTra.NTCIP
 						{
 							// The line-spacing value applies only to the line saved here; after
 							// SaveLine it goes back to the font's default.
-							byte nNLy1 = GetNum(str1, ref iStr1, nNLy);
+							byte nNLy1 = GetNum(sMulti, ref iNdx, nNLy);
 							if (s_bMatrix) _nNLy = nNLy1;
 							SaveLine();
 							_nNLy = nNLy;
@@ -2365,11 +2365,11 @@ namespace NorviTra.NTCIP
 						break;
 					case cPT: //[ptM]
 						_bPT = true;
-						GetPT(str1, ref iStr1);
+						GetPT(sMulti, ref iNdx);
 						break;
 					case cSC: //start of [sc]
 						{
-							byte nSCx1 = GetNum(str1, ref iStr1, nSCx);
+							byte nSCx1 = GetNum(sMulti, ref iNdx, nSCx);
 							if (s_bMatrix)
 							{
 								_nSCx = nSCx1;
