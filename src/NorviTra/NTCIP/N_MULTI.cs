@@ -404,8 +404,8 @@ namespace NorviTra.NTCIP
                 xSize = bmpIn.Width / minDiv;
                 ySize = bmpIn.Height / minDiv;
 
-                Bitmap b1 = new Bitmap(xSize, ySize);
-                Graphics g = Graphics.FromImage(b1);
+                Bitmap bmpSmall = new Bitmap(xSize, ySize);
+                Graphics g = Graphics.FromImage(bmpSmall);
                 try
                 {
                     g.DrawImage(bmpIn, new Rectangle(0, 0, xSize, ySize), new Rectangle(0, 0, bmpIn.Width, bmpIn.Height), GraphicsUnit.Pixel);
@@ -415,7 +415,7 @@ namespace NorviTra.NTCIP
                     if (g != null)
                         ((IDisposable)g).Dispose();
                 }
-                bmpIn = b1;
+                bmpIn = bmpSmall;
             }
 
             ushort nLength;
@@ -442,10 +442,10 @@ namespace NorviTra.NTCIP
                     byte dotNdx = 0;
                     for (int i = 0; i < xSize; i++)
                     {
-                        System.Drawing.Color c1 =
+                        System.Drawing.Color cPixel =
                             mapColorRGB(bmpIn.GetPixel(i, j), 1);
                         // Only black maps to 0; any other matched colour lights the pixel.
-                        if (ColorMessageTools.LanteniaGraphics.COLOR_BLACK != c1) dot++;
+                        if (ColorMessageTools.LanteniaGraphics.COLOR_BLACK != cPixel) dot++;
                         //fill the next 8 bits
                         if (8 == ++dotNdx)
                         {
@@ -473,16 +473,16 @@ namespace NorviTra.NTCIP
                 {
                     for (int i = 0; i < xSize; i += 2)
                     {
-                        System.Drawing.Color c1 =
+                        System.Drawing.Color cPixel =
                             mapColorRGB(bmpIn.GetPixel(i, j), 5);
-                        byte dot = (byte)GetColor(c1);
+                        byte dot = (byte)GetColor(cPixel);
                         // Within each byte the left pixel goes in the high 4 bits and the right
                         // pixel in the low 4 bits; an odd width leaves the last low half black.
                         dot <<= 4;
                         if (i + 1 < xSize)
                         {
-                            c1 = mapColorRGB(bmpIn.GetPixel(i + 1, j), 5);
-                            dot |= (byte)GetColor(c1);
+                            cPixel = mapColorRGB(bmpIn.GetPixel(i + 1, j), 5);
+                            dot |= (byte)GetColor(cPixel);
                         }
                         ch.aBMP[n++] = dot;
                     }
@@ -1379,11 +1379,11 @@ namespace NorviTra.NTCIP
 		/// </summary>
 		private char GetHex(string sIn, ref int ndx)
 		{
-			char c, t = '\0';
+			char c, cHex = '\0';
 			while(true)
 			{
 				c = sIn[++ndx];
-				if(_cMT == c) return t;
+				if(_cMT == c) return cHex;
 				switch(c)
 				{	//strip out non-hex digits
 				case '0':
@@ -1396,8 +1396,8 @@ namespace NorviTra.NTCIP
 				case '7':
 				case '8':
 				case '9':
-					t = (char)
-						((t * 16) + (c - '0'));
+					cHex = (char)
+						((cHex * 16) + (c - '0'));
 					break;
 				case 'a':
 				case 'b':
@@ -1405,8 +1405,8 @@ namespace NorviTra.NTCIP
 				case 'd':
 				case 'e':
 				case 'f':
-					t = (char)
-						((t * 16) + (c - 'a' + 10));
+					cHex = (char)
+						((cHex * 16) + (c - 'a' + 10));
 					break;
 				case 'A':
 				case 'B':
@@ -1414,8 +1414,8 @@ namespace NorviTra.NTCIP
 				case 'D':
 				case 'E':
 				case 'F':
-					t = (char)
-						((t * 16) + (c - 'A' + 10));
+					cHex = (char)
+						((cHex * 16) + (c - 'A' + 10));
 					break;
 				}
 			}
@@ -1427,7 +1427,7 @@ namespace NorviTra.NTCIP
 		/// </summary>
 		private byte GetNum(string sIn, ref int ndx, byte nDef)
 		{
-			byte t = 0;
+			byte nVal = 0;
 			char c;
 			byte nNum = nDef;
             _bNL = false;
@@ -1447,8 +1447,8 @@ namespace NorviTra.NTCIP
 				case '7':
 				case '8':
 				case '9':
-					t = (byte) ((t * 10) + (c - '0'));
-					nNum = t;
+					nVal = (byte) ((nVal * 10) + (c - '0'));
+					nNum = nVal;
                     _bNL = true;
 					break;
 				}
@@ -1506,7 +1506,7 @@ namespace NorviTra.NTCIP
         private void GetPT(string sIn, ref int ndx)
         {
             char c;
-            bool b = true;
+            bool bOnTime = true;
             byte nNum = 0;
             _nPT1 = s_nDefPT1; _nPT0 = s_nDefPT0;
 
@@ -1517,7 +1517,7 @@ namespace NorviTra.NTCIP
                 switch (c)
                 {
                     case 'o':
-                        b = false; nNum = 0;
+                        bOnTime = false; nNum = 0;
                         break;
                     case '0':
                     case '1':
@@ -1531,7 +1531,7 @@ namespace NorviTra.NTCIP
                     case '9':
                         // Values over 255 wrap because nNum is a byte.
                         nNum = (byte)((nNum * 10) + (c - '0'));
-                        if (b) _nPT1 = nNum;
+                        if (bOnTime) _nPT1 = nNum;
                         else _nPT0 = nNum;
                         break;
                 }
@@ -2330,18 +2330,18 @@ namespace NorviTra.NTCIP
 						SaveWBMP(sMulti, ref iNdx, true);
 						break;
 					case cMSI: //intensity adjustment [ms5870,I#]
-						byte i = 0, bI1 = 3;
+						byte nColor = 0, nLevel = 3;
 						// Reads a colour index and a level from fixed positions (the char after
 						// the marker, then two further on); a non-digit keeps the default 0 or 3.
-						Get2Num(sMulti, ref iNdx, 0, 3, out i, out bI1);
+						Get2Num(sMulti, ref iNdx, 0, 3, out nColor, out nLevel);
 						// Steps past the closing marker that the regex puts after the digits.
 						++iNdx;
-						if (0 <= i && 9 >= i)
+						if (0 <= nColor && 9 >= nColor)
 						{
 							// A level of 0 is ignored, so the intensity stays at its last value.
-							if (0 < bI1)
+							if (0 < nLevel)
 							{	//max brightness
-								_nI[i] = bI1;
+								_nI[nColor] = nLevel;
 							}
 						}
 						break;
