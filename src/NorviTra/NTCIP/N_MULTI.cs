@@ -371,13 +371,11 @@ namespace NorviTra.NTCIP
             ch.cVal = '-';
             ch.nTyp = 254;
             ch.nLen = 8;
-            char c;
             CChar chi;
 
             string strBitmap = "Bitmap-";
-            foreach (char chtemp in strBitmap)
+            foreach (char c in strBitmap)
             {
-                c = chtemp;
                 chi = new CChar();
                 chi.cVal = c;
                 chi.nTyp = 255;
@@ -1678,13 +1676,12 @@ namespace NorviTra.NTCIP
 			CLine ln = (CLine)pg.aLines[_nLn];
 			CChar ch = (CChar)ln.aChars[_nCh - 1];
 			ch.cVal = '-'; ch.nTyp = 254; ch.nLen = 8;
-			char chi;
 			CChar cc;
 
 			string strBitmap = "Bitmap-";
-			foreach(char ch3 in strBitmap)
+			foreach(char chi in strBitmap)
 			{
-				chi = ch3; SaveChar();
+				SaveChar();
 				cc = (CChar)ln.aChars[_nCh - 1];
 				cc.cVal = chi; cc.nTyp = 255; cc.nLen = nLen++;
 			}
@@ -1719,13 +1716,12 @@ namespace NorviTra.NTCIP
 			ch.nTyp = 254; 
 			ch.nLen = 8;
 			ch.bColorBMP = bColorBMP;
-			char chi;
 			CChar cc;
 
 			string strBitmap = "Bitmap-";
-			foreach(char c2 in strBitmap)
+			foreach(char chi in strBitmap)
 			{
-				chi = c2; SaveChar();
+				SaveChar();
 				cc = (CChar)ln.aChars[_nCh - 1];
 				cc.cVal = chi; cc.nTyp = 255; cc.nLen = nLen++;
 			}
