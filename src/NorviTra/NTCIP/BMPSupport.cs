@@ -212,7 +212,7 @@
 
         // Generate bitmap for this character
         switch (nTyp) {
-            case 0xFE:              /* User Defined Graphic */
+            case TMIB.FieldCode.MC_BITMAP: /* User Defined Graphic */
                              cTyp            = null;
                              nGlyphs         = 1;
                              break;
@@ -234,7 +234,7 @@
           /* get glyphmap */
           int nFl = 0;
           switch (nTyp) {
-            case 0xFE:  aGLYP = aBMP; break;        /* Image Maps can Flash, ON at least ! */
+            case TMIB.FieldCode.MC_BITMAP: aGLYP = aBMP; break; /* Image Maps can Flash, ON at least ! */
             case 0:     nFl =  nF0i; aGLYP = N_Fonts.Char_GetBMP(nFl,cVal);    /* GetBMP( F0 bitmap ) */
                         // A char the font lacks falls back to '?' from font 0. cVal is
                         // overwritten, so the substitution stays on this copy.
@@ -318,7 +318,7 @@
 
                 // User graphic rows start on a byte boundary, so a part-used byte is skipped at
                 // the end of each row.
-                if ( 254 == nTyp && 128 != nMask ) {
+                if ( TMIB.FieldCode.MC_BITMAP == nTyp && 128 != nMask ) {
                   nMask = 128;
                   nC1++;
                 } /* User Defined Graphics always have even width */
@@ -613,7 +613,7 @@
                     // handle simple character ...
                     switch (ch.nTyp) {
                     // 简单字符 -----------------------------
-                     case 254:   /* User Defined Image... */
+                     case TMIB.FieldCode.MC_BITMAP: /* User Defined Image... */
                        switch (nSig) {
                          case 254: break;
                          case 255: nSig = 254;
@@ -814,7 +814,7 @@ NextCh:;
     // IsGraphic returns true if the page object is has an image instead of text. (Used in Color version)
     public bool IsGraphic() {
       // Looks only at the first char of the first line, and throws when the page or line is empty.
-      return 254 == ((CChar)((CLine)aLines[0]).aChars[0]).nTyp;
+      return TMIB.FieldCode.MC_BITMAP == ((CChar)((CLine)aLines[0]).aChars[0]).nTyp;
     }
   }; /* CPage */
 }

@@ -369,7 +369,7 @@ namespace NorviTra.NTCIP
             int n = 0;
             byte nLen = 1;
             ch.cVal = '-';
-            ch.nTyp = 254;
+            ch.nTyp = TMIB.FieldCode.MC_BITMAP;
             ch.nLen = 8;
             CChar chi;
 
@@ -556,7 +556,7 @@ namespace NorviTra.NTCIP
                 CLine ln = (CLine)m_oPgCur.aLines[nLndx];
                 CChar ch = (CChar)ln.aChars[0];
                 // A bitmap line (head type 254) cannot flash, so it is left as it is.
-                if (254 == ch.nTyp) return;
+                if (TMIB.FieldCode.MC_BITMAP == ch.nTyp) return;
                 byte eFL = (byte)(ch.eFL == 0 ? 1 : 0);
                 // Flash times use the same scale as the parser: × 1,000,000 ticks of 100 ns, so 6
                 // gives 0.6 s on and 3 gives 0.3 s off.
@@ -783,7 +783,7 @@ namespace NorviTra.NTCIP
                         {
                             case 0:
                                 break;
-                            case 254:
+                            case TMIB.FieldCode.MC_BITMAP:
                             default:
                                 // Delete on a head char selects its full length (nLen), which
                                 // covers the field or bitmap as a whole.
@@ -915,7 +915,7 @@ namespace NorviTra.NTCIP
                     {
                         case 0:
                             break;
-                        case 254:
+                        case TMIB.FieldCode.MC_BITMAP:
                         default:
                             return TMIB.FieldCode.GetIndex(ch.nTyp, ch.nLen);
                         case 255:
@@ -977,7 +977,7 @@ namespace NorviTra.NTCIP
 
                 switch (ch.nTyp)
                 {
-                    case 254:
+                    case TMIB.FieldCode.MC_BITMAP:
                         ch.nTyp = 0;
                         ch.nLen = 1;
                         break;
@@ -1050,7 +1050,7 @@ namespace NorviTra.NTCIP
             {
                 CLine ln = (CLine)m_oPgCur.aLines[nLndx];
                 CChar ch = (CChar)ln.aChars[0];
-                if (254 == ch.nTyp) return;
+                if (TMIB.FieldCode.MC_BITMAP == ch.nTyp) return;
                 byte nSCx1 = (byte)(ch.nSCx + 1);
                 // The char spacing wraps to 0 once it would go past iXmax.
                 if (iXmax < nSCx1) nSCx1 = 0;
@@ -1105,7 +1105,7 @@ namespace NorviTra.NTCIP
             {
                 CLine ln = (CLine)m_oPgCur.aLines[nLndx];
                 CChar ch = (CChar)ln.aChars[0];
-                if (254 == ch.nTyp) return;
+                if (TMIB.FieldCode.MC_BITMAP == ch.nTyp) return;
                 if (!(nCndx < ln.aChars.Count))
                 {
                     nCndx = 0;
@@ -1675,7 +1675,7 @@ namespace NorviTra.NTCIP
 			CPage pg = (CPage)m_aPgs[_nPg];
 			CLine ln = (CLine)pg.aLines[_nLn];
 			CChar ch = (CChar)ln.aChars[_nCh - 1];
-			ch.cVal = '-'; ch.nTyp = 254; ch.nLen = 8;
+			ch.cVal = '-'; ch.nTyp = TMIB.FieldCode.MC_BITMAP; ch.nLen = 8;
 			CChar cc;
 
 			string strBitmap = "Bitmap-";
@@ -1713,7 +1713,7 @@ namespace NorviTra.NTCIP
 			CLine ln = (CLine)pg.aLines[_nLn];
 			CChar ch = (CChar)ln.aChars[_nCh - 1];
 			ch.cVal = '-'; 
-			ch.nTyp = 254; 
+			ch.nTyp = TMIB.FieldCode.MC_BITMAP; 
 			ch.nLen = 8;
 			ch.bColorBMP = bColorBMP;
 			CChar cc;
@@ -1899,7 +1899,7 @@ namespace NorviTra.NTCIP
                     {	//now an individual character
                         if (!ch.bOK) break;
                         if (255 == ch.nTyp) continue;
-                        if (254 == ch.nTyp)
+                        if (TMIB.FieldCode.MC_BITMAP == ch.nTyp)
                         {
                             // Font number 10 is valid only on a sign with 10 fonts or more; the
                             // bitmap header form depends on it.
