@@ -520,27 +520,27 @@ namespace NorviTra.NTCIP
 
         public static int Font_GetAscent(byte nFontNdx)
         {
-            int nFontHeight = 0;
+            int nAscent = 0;
             // As with the character getters, a non-matrix sign always reads index 0.
             if (!N_MULTI.s_bMatrix)
                 nFontNdx = 0;
             if (nFontNdx < s_nFontCnt)
             {
-                nFontHeight = s_aFonts[nFontNdx].nFontBBAscent;
+                nAscent = s_aFonts[nFontNdx].nFontBBAscent;
             }
-            return nFontHeight;
+            return nAscent;
         }
 
         public static int Font_GetAdvance(byte nFontNdx)
         {
-            int nFontWidth = 0;
+            int nAdvance = 0;
             if (!N_MULTI.s_bMatrix)
                 nFontNdx = 0;
             if (nFontNdx < s_nFontCnt)
             {
-                nFontWidth = s_aFonts[nFontNdx].nFontBBAdvance;
+                nAdvance = s_aFonts[nFontNdx].nFontBBAdvance;
             }
-            return nFontWidth;
+            return nAdvance;
         }
 
         public static void Font_SetLineSp(byte nFontNdx, byte nLineSp)
