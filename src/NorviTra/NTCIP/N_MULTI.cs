@@ -1687,14 +1687,14 @@ namespace NorviTra.NTCIP
 			}
 
 			ch.nYY = (byte)sIn[++ndx]; 
-			byte nLen1 = (byte)sIn[++ndx];
+			byte nDataLen = (byte)sIn[++ndx];
 			ch.nXX = (byte)sIn[++ndx];
-			ch.aBMP = new byte[nLen1];
+			ch.aBMP = new byte[nDataLen];
 			while(true)
 			{
 				c = sIn[++ndx];
 				if(cMSH == c) return;
-				if(j < nLen1) ch.aBMP[j++] = (byte)c;
+				if(j < nDataLen) ch.aBMP[j++] = (byte)c;
 			}
 		}	// end SaveCBMP
 
@@ -1727,11 +1727,11 @@ namespace NorviTra.NTCIP
 			}
 
 			ch.nYY = (byte)sIn[++ndx]; 
-			ushort nLen1 = (byte)sIn[++ndx];
-			nLen1 <<= 8;
-			nLen1 += (byte)sIn[++ndx];
+			ushort nDataLen = (byte)sIn[++ndx];
+			nDataLen <<= 8;
+			nDataLen += (byte)sIn[++ndx];
 			ch.nXX = (byte)sIn[++ndx];
-			ch.aBMP = new byte[nLen1];
+			ch.aBMP = new byte[nDataLen];
 			while(true)
 			{
 				c = sIn[++ndx];
@@ -1739,7 +1739,7 @@ namespace NorviTra.NTCIP
 				// The B form ends at cMSB (280) and the C form at cMSC (286); either delimiter
 				// ends the data.
 				if(cMSC == c) return;
-				if(j < nLen1) ch.aBMP[j++] = (byte)c;
+				if(j < nDataLen) ch.aBMP[j++] = (byte)c;
 			}
 		}	// end SaveWBMP
 
