@@ -32,7 +32,7 @@
       // data
       public byte[] aBMP;                       // user defined bitmap
 
-      public char cVal = (char)' ';               // the character
+      public char cVal = ' ';                     // the character
       public bool bHC = false;                   // Upper (vs Lower) case
 
       public Byte eFL = FlashTyp.FL_NONE;         // Flashing code
@@ -146,7 +146,7 @@
         // Successive chars have nX = upper left. When they have (CChar)nXX set to nSCx
         // nSCx is for spacing - otherwise char width is sufficient.
 
-        int nX, nY, nXX_Temp, nYY_Temp, nYA, nC1, nMask;
+        int nX, nY, nXX_Temp, nYY_Temp, nGlyphs, nC1, nMask;
         int ii, jj, kk;
         int nXAdj = 0;           /* Advance of the glyph */
         int nTopAdj = 0;         /* TopAdj is ASCent of VMToolKit Fonts. */
@@ -178,69 +178,70 @@
 
         // The scaled box must lie wholly inside the bitmap, because SetPixel throws outside it.
         // Layout in CPage.BMPInit is meant to keep this from failing.
-        bool flagSize = nY < oBMP.Height && (nY + nYY_Temp) <= oBMP.Height && nX < oBMP.Width && (nX + nXX_Temp) <= oBMP.Width;
-        if ( !flagSize ) throw new System.Exception("ch too big, can't get here");
+        bool bFits = nY < oBMP.Height && (nY + nYY_Temp) <= oBMP.Height && nX < oBMP.Width && (nX + nXX_Temp) <= oBMP.Width;
+        if ( !bFits ) throw new System.Exception("ch too big, can't get here");
  
         /* OK to flash the placeholder line of space */
         if (0 != eFL) {
-          long Stuff,Stuff2;
-          bool Flash;
-          // Stuff is the position inside the flash cycle and Stuff2 is the start of that cycle.
+          long tInCycle,tChange;
+          bool bHide;
+          // tInCycle is the position inside the flash cycle and tChange is the start of that
+          // cycle.
           // iTT must be non-zero here or the modulo throws. For example, with T0=300, T1=200,
-          // TT=500 and tPg=1200: Stuff=200 and Stuff2=1000.
-          Stuff = tPg % iTT;
-          Stuff2 = tPg - Stuff;
-          Flash = true;
+          // TT=500 and tPg=1200: tInCycle=200 and tChange=1000.
+          tInCycle = tPg % iTT;
+          tChange = tPg - tInCycle;
+          bHide = true;
           switch ( eFL ) {
-            // During the first iT0 of the cycle Flash stays true and the next change is at the
+            // During the first iT0 of the cycle bHide stays true and the next change is at the
             // cycle start plus iT0. After that it is the next cycle start. In the example above
             // the next change is 1300.
-            case FlashTyp.FL_OFF_ON: if ( Stuff < iT0 ) { Flash = true;  Stuff2 += iT0; }
-                                     else               { Flash = false; Stuff2 += iTT; }
+            case FlashTyp.FL_OFF_ON: if ( tInCycle < iT0 ) { bHide = true;  tChange += iT0; }
+                                     else                  { bHide = false; tChange += iTT; }
                                      break;
-            case FlashTyp.FL_ON_OFF: if ( Stuff < iT1 ) { Flash = false; Stuff2 += iT1; }
-                                     else               { Flash = true;  Stuff2 += iTT; }
+            case FlashTyp.FL_ON_OFF: if ( tInCycle < iT1 ) { bHide = false; tChange += iT1; }
+                                     else                  { bHide = true;  tChange += iTT; }
                                      break;
           }
           // If wrong phase, skip draw and schedule update.
-          if (0 == tNext || Stuff2 < tNext) tNext = Stuff2;
-          // When Flash is true the glyph is skipped for this phase. nLft still moves on at ChExit,
+          if (0 == tNext || tChange < tNext) tNext = tChange;
+          // When bHide is true the glyph is skipped for this phase. nLft still moves on at ChExit,
           // so the rest of the line keeps its spacing.
-          if (Flash) goto ChExit;
+          if (bHide) goto ChExit;
         }
 
         // Generate bitmap for this character
         switch (nTyp) {
-            case 0xFE:              /* User Defined Graphic */
+            case TMIB.FieldCode.MC_BITMAP: /* User Defined Graphic */
                              cTyp            = null;
-                             nYA             = 1;
+                             nGlyphs         = 1;
                              break;
             case 0: cTyp = null;
-                    nYA = 1;        /* Loop Once */
+                    nGlyphs = 1;    /* Loop Once */
                     break;
             default:
               {
                 // A field code draws as its display string, one glyph per char. The loop runs nLen
                 // times and indexes cTyp, so that string must hold at least nLen chars.
                 cTyp = TMIB.FieldCode.GetDisp(nTyp, nLen);
-                nYA = nLen;     /* Loop the Code Length */
+                nGlyphs = nLen; /* Loop the Code Length */
                 break;
               }
         };
         cFG = N_MULTI.GetColor(nCF);
-        for ( int n = (int)0; n < nYA; n++ ) {
+        for ( int n = 0; n < nGlyphs; n++ ) {
 
           /* get glyphmap */
           int nFl = 0;
           switch (nTyp) {
-            case 0xFE:  aGLYP = aBMP; break;        /* Image Maps can Flash, ON at least ! */
+            case TMIB.FieldCode.MC_BITMAP: aGLYP = aBMP; break; /* Image Maps can Flash, ON at least ! */
             case 0:     nFl =  nF0i; aGLYP = N_Fonts.Char_GetBMP(nFl,cVal);    /* GetBMP( F0 bitmap ) */
                         // A char the font lacks falls back to '?' from font 0. cVal is
                         // overwritten, so the substitution stays on this copy.
                         if (null == aGLYP)
                         { /* Unsupported char */
                           /* gave up on question marks ! */
-                          cVal = (char)'?';
+                          cVal = '?';
                           nFl = 0;
                           aGLYP = N_Fonts.Char_GetBMP(nFl, cVal);
                         }
@@ -250,19 +251,19 @@
                         nXAdj = nScale * N_Fonts.Char_GetAdvance(nFl, cVal);    /* Advance for Horiz position */
                         break;
             default:    nFl  = nF0i;
-                        char cc1 = cTyp[n];
-                        aGLYP = N_Fonts.Char_GetBMP(nFl, cc1);
+                        char cGlyph = cTyp[n];
+                        aGLYP = N_Fonts.Char_GetBMP(nFl, cGlyph);
                         if ( null == aGLYP ) {
                           /* Unsupported char */
                           /* gave up on question marks ! */
-                          cc1 = (char)'?';
+                          cGlyph = '?';
                           nFl = 0;
                           aGLYP = N_Fonts.Char_GetBMP(nFl, '?');
                         }
-                        nXX_Temp = nScale * N_Fonts.Char_GetWidth(nFl, cc1);    /* Character width - proportional */
-                        nYY_Temp = nScale * N_Fonts.Char_GetHeight(nFl, cc1);    /* Character height */
-                        nTopAdj = nScale * N_Fonts.Char_GetAscent(nFl, cc1);   /* Ascent for Vert Top */ 
-                        nXAdj = nScale * N_Fonts.Char_GetAdvance(nFl, cc1);     /* Advance for Horiz position */
+                        nXX_Temp = nScale * N_Fonts.Char_GetWidth(nFl, cGlyph);    /* Character width - proportional */
+                        nYY_Temp = nScale * N_Fonts.Char_GetHeight(nFl, cGlyph);    /* Character height */
+                        nTopAdj = nScale * N_Fonts.Char_GetAscent(nFl, cGlyph);   /* Ascent for Vert Top */ 
+                        nXAdj = nScale * N_Fonts.Char_GetAdvance(nFl, cGlyph);     /* Advance for Horiz position */
                         break;
           }
 
@@ -274,13 +275,13 @@
           nY = 2 * (nBtm - nYY);
 
           /* Calculate char top left pixel value */
-          nY += (int)(nScale * N_Fonts.Font_GetAscent(nF0i));
+          nY += nScale * N_Fonts.Font_GetAscent(nF0i);
           // Aligns glyphs of different heights by their ascent so that the baselines line up
           // inside the nYY cell.
-          nY += (int)(nScale * nYY) - nYY_Temp;
+          nY += nScale * nYY - nYY_Temp;
           nY -= nTopAdj;
 
-          nX += (int)(nScale * N_Fonts.Font_GetAdvance(nF0i));
+          nX += nScale * N_Fonts.Font_GetAdvance(nF0i);
           nX += nXAdj;
           if (0 > nX) {
             nX = 0;
@@ -317,7 +318,7 @@
 
                 // User graphic rows start on a byte boundary, so a part-used byte is skipped at
                 // the end of each row.
-                if ( 254 == nTyp && 128 != nMask ) {
+                if ( TMIB.FieldCode.MC_BITMAP == nTyp && 128 != nMask ) {
                   nMask = 128;
                   nC1++;
                 } /* User Defined Graphics always have even width */
@@ -358,7 +359,7 @@
           }
           // Moves past each glyph of a multi-char field code, by the glyph width plus the spacing,
           // both scaled.
-          nX += (int)(nScale * nSCx + nXX_Temp); // Move onto the next character
+          nX += nScale * nSCx + nXX_Temp; // Move onto the next character
         } /* for */
       ChExit:;
         if (!bRTL) {
@@ -421,21 +422,21 @@
         // tNext is updated so calling routine schedules an update
         // at next text transition time.
 
-        int nLft = (byte)(nTop       + nYY);
-        int nBtm = nX0;
+        int nBtm = (byte)(nTop       + nYY);
+        int nLft = nX0;
         // right to left -------------------------------
         int charcount = 0;
         bool bFinalized;
         foreach (CChar ch in aChars) {
           // right to left
           try {
-            CChar d = new CChar(ch, true);
+            CChar chShaped = new CChar(ch, true);
             // Arabic shaping needs the char's position in the line, so charcount counts every
             // char, the drawn ones included.
-            d.cVal = cTranslator.translate(ch.cVal, this, charcount++, out bFinalized);
-            if (!d.DoBMP(
-                ref nBtm,
+            chShaped.cVal = cTranslator.translate(ch.cVal, this, charcount++, out bFinalized);
+            if (!chShaped.DoBMP(
                 ref nLft,
+                ref nBtm,
                 ref oBMP,
                 tPg,
                 ref tNext,
@@ -461,7 +462,7 @@
           ac[n++] = ch.cVal;
         }
         // The terminator is written but left out of the string, which has exactly nSize chars.
-        ac[nSize] = (char)'\0';
+        ac[nSize] = '\0';
         return new string(ac, 0, nSize);
       }
     }; /* CLine */
@@ -476,7 +477,7 @@
 
       // Data
       public ArrayList aLines = new ArrayList();                  // List of CLines
-      public Bitmap oBMP = (Bitmap)null;                         // new ...
+      public Bitmap oBMP = null;                                 // new ...
 
       public bool bOn = false;                    // This is for Phase 2; do not use yet
 
@@ -553,10 +554,10 @@
 
       public void
       BMPInit() {
-        byte nQtrX = (byte) 5;                  /* Defaults for Larger Signs */
-        byte nQtrY = (byte) 7;
-        byte nSpcX = (byte) 1;                  /* Intercharacter spacing 1 pixel. */
-        byte nSpcY = (byte) 1;                  /* Interline Spacing 1 pixel */
+        byte nQtrX = 5;                         /* Defaults for Larger Signs */
+        byte nQtrY = 7;
+        byte nSpcX = 1;                         /* Intercharacter spacing 1 pixel. */
+        byte nSpcY = 1;                         /* Interline Spacing 1 pixel */
 
         // Always resets the global scale to 2, and the glyph y maths in CChar.DoBMP relies on
         // that.
@@ -582,13 +583,13 @@
             // nSig tracks the content kind seen on the page: 0xFF for none yet, 254 for an image,
             // 0 for text. Text and images mixed on one page fail the layout.
             nSig = 0xFF;                 // 模式未定
-            bool flag1 = true;          // 适合显示
+            bool bFits = true;          // 适合显示
 
             if (0 < (i = aLines.Count)) {
               nLine = 0;
               foreach (CLine aLine in aLines) {
                                        // do not bother if will not work
-                if (!flag1) { aLine.bOK = false; continue; }
+                if (!bFits) { aLine.bOK = false; continue; }
 
                 aLine.nYY =
                 aLine.nXX =
@@ -612,7 +613,7 @@
                     // handle simple character ...
                     switch (ch.nTyp) {
                     // 简单字符 -----------------------------
-                     case 254:   /* User Defined Image... */
+                     case TMIB.FieldCode.MC_BITMAP: /* User Defined Image... */
                        switch (nSig) {
                          case 254: break;
                          case 255: nSig = 254;
@@ -621,38 +622,38 @@
                                              // mixed simple Characters and image Maps
                                              // on same line. can't handle this !!
                              ch.bOK =
-                             flag1 = false;  goto NextCh;
+                             bFits = false;  goto NextCh;
                        }; /* switch */
                        break;
                      case 0:   /* Single Ordinary Character with format */
                        switch (nSig) {
                          case 255: nSig = 0; break;
                        case 254: ch.bOK =
-                                   flag1 = false;   goto NextCh;
+                                   bFits = false;   goto NextCh;
                        }; /* switch */
 
                        try {
-                         CChar d = new CChar(ch, true);
-                         d.cVal = cTranslator.translate(ch.cVal, aLine, charCounter, out bFinalized);
+                         CChar chShaped = new CChar(ch, true);
+                         chShaped.cVal = cTranslator.translate(ch.cVal, aLine, charCounter, out bFinalized);
                          // The width is measured on the shaped form, because Arabic contextual
                          // forms can differ in width.
-                         ch.nXX = (byte)N_Fonts.Char_GetWidth(ch.nF0i, d.cVal);
+                         ch.nXX = (byte)N_Fonts.Char_GetWidth(ch.nF0i, chShaped.cVal);
                        } catch (System.Exception e) {
                          System.Console.WriteLine(e.ToString());
                        } // Ph.2 Prop Spcg
                        break;
                      // 空行 ----------------------------------------------------
                      case 255:  /* Blank Line */
-                       ch.nXX = (byte)0;
+                       ch.nXX = 0;
                        ch.bOK = true;
                      continue;
                      default:  /* Non-Zero Field Code */
                        switch( nSig ) {
                        case 255: nSig =   0; break;
                        case 254: ch.bOK =
-                                   flag1 = false;   goto NextCh;
+                                   bFits = false;   goto NextCh;
                        } /* switch */
-                       ch.nXX = (byte)0;
+                       ch.nXX = 0;
                        string sFieldCode = TMIB.FieldCode.GetDisp( ch.nTyp, ch.nLen );
                        foreach( char cg in sFieldCode ) {
                          char charTouse = cg;
@@ -774,12 +775,12 @@ NextCh:;
 
     void
     DoBMP() {
-      byte nBtm = nY0;
+      byte nTop = nY0;
 
       _tNext = 0;                  // Clock on next update
       BMPClear( false);
       foreach (CLine aLine in aLines) {
-        if (!aLine.DoBMP(ref nBtm, ref oBMP, _tPage, ref _tNext)) {
+        if (!aLine.DoBMP(ref nTop, ref oBMP, _tPage, ref _tNext)) {
           break;
         }
       }
@@ -813,7 +814,7 @@ NextCh:;
     // IsGraphic returns true if the page object is has an image instead of text. (Used in Color version)
     public bool IsGraphic() {
       // Looks only at the first char of the first line, and throws when the page or line is empty.
-      return 254 == ((CChar)((CLine)aLines[0]).aChars[0]).nTyp;
+      return TMIB.FieldCode.MC_BITMAP == ((CChar)((CLine)aLines[0]).aChars[0]).nTyp;
     }
   }; /* CPage */
 }

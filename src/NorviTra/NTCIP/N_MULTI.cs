@@ -369,15 +369,13 @@ namespace NorviTra.NTCIP
             int n = 0;
             byte nLen = 1;
             ch.cVal = '-';
-            ch.nTyp = 254;
+            ch.nTyp = TMIB.FieldCode.MC_BITMAP;
             ch.nLen = 8;
-            char c;
             CChar chi;
 
             string strBitmap = "Bitmap-";
-            foreach (char chtemp in strBitmap)
+            foreach (char c in strBitmap)
             {
-                c = chtemp;
                 chi = new CChar();
                 chi.cVal = c;
                 chi.nTyp = 255;
@@ -404,8 +402,8 @@ namespace NorviTra.NTCIP
                 xSize = bmpIn.Width / minDiv;
                 ySize = bmpIn.Height / minDiv;
 
-                Bitmap b1 = new Bitmap(xSize, ySize);
-                Graphics g = Graphics.FromImage(b1);
+                Bitmap bmpSmall = new Bitmap(xSize, ySize);
+                Graphics g = Graphics.FromImage(bmpSmall);
                 try
                 {
                     g.DrawImage(bmpIn, new Rectangle(0, 0, xSize, ySize), new Rectangle(0, 0, bmpIn.Width, bmpIn.Height), GraphicsUnit.Pixel);
@@ -415,7 +413,7 @@ namespace NorviTra.NTCIP
                     if (g != null)
                         ((IDisposable)g).Dispose();
                 }
-                bmpIn = b1;
+                bmpIn = bmpSmall;
             }
 
             ushort nLength;
@@ -442,10 +440,10 @@ namespace NorviTra.NTCIP
                     byte dotNdx = 0;
                     for (int i = 0; i < xSize; i++)
                     {
-                        System.Drawing.Color c1 =
+                        System.Drawing.Color cPixel =
                             mapColorRGB(bmpIn.GetPixel(i, j), 1);
                         // Only black maps to 0; any other matched colour lights the pixel.
-                        if (ColorMessageTools.LanteniaGraphics.COLOR_BLACK != c1) dot++;
+                        if (ColorMessageTools.LanteniaGraphics.COLOR_BLACK != cPixel) dot++;
                         //fill the next 8 bits
                         if (8 == ++dotNdx)
                         {
@@ -473,16 +471,16 @@ namespace NorviTra.NTCIP
                 {
                     for (int i = 0; i < xSize; i += 2)
                     {
-                        System.Drawing.Color c1 =
+                        System.Drawing.Color cPixel =
                             mapColorRGB(bmpIn.GetPixel(i, j), 5);
-                        byte dot = (byte)GetColor(c1);
+                        byte dot = (byte)GetColor(cPixel);
                         // Within each byte the left pixel goes in the high 4 bits and the right
                         // pixel in the low 4 bits; an odd width leaves the last low half black.
                         dot <<= 4;
                         if (i + 1 < xSize)
                         {
-                            c1 = mapColorRGB(bmpIn.GetPixel(i + 1, j), 5);
-                            dot |= (byte)GetColor(c1);
+                            cPixel = mapColorRGB(bmpIn.GetPixel(i + 1, j), 5);
+                            dot |= (byte)GetColor(cPixel);
                         }
                         ch.aBMP[n++] = dot;
                     }
@@ -558,7 +556,7 @@ namespace NorviTra.NTCIP
                 CLine ln = (CLine)m_oPgCur.aLines[nLndx];
                 CChar ch = (CChar)ln.aChars[0];
                 // A bitmap line (head type 254) cannot flash, so it is left as it is.
-                if (254 == ch.nTyp) return;
+                if (TMIB.FieldCode.MC_BITMAP == ch.nTyp) return;
                 byte eFL = (byte)(ch.eFL == 0 ? 1 : 0);
                 // Flash times use the same scale as the parser: × 1,000,000 ticks of 100 ns, so 6
                 // gives 0.6 s on and 3 gives 0.3 s off.
@@ -616,13 +614,13 @@ namespace NorviTra.NTCIP
         /// line's spacing changes only when the range reaches the end of the line. An unknown font
         /// falls back to font 1 with the default sizes.
         /// </summary>
-        private void LnHght(CLine ln, byte _nF0n, int iPos, int iLen)
+        private void LnHght(CLine ln, byte nF0n, int iPos, int iLen)
         {
             try
             {
                 byte nF0i, nF0w, nF0y, nSCx, nNLy;
                 string sName;
-                if (!N_Fonts.Font_GetInfo(_nF0n,  //font number
+                if (!N_Fonts.Font_GetInfo(nF0n,  //font number
                     out nF0i,		//extra pixels to insert
                     out nF0w,		//proportional font
                     out nF0y,		//height
@@ -630,7 +628,7 @@ namespace NorviTra.NTCIP
                     out nNLy,		//new line multiple
                     out sName))	//font info string
                 {	//on error use system default font
-                    _nF0n = 1;
+                    nF0n = 1;
                     nF0i = 0;
                     nF0y = s_nDefFOy;
                     nSCx = s_nDefSCx;
@@ -642,38 +640,36 @@ namespace NorviTra.NTCIP
                     nSCx = 1;
                     nNLy = 1;
                 }
-                // These copies are made because the out values cannot be used inside the loops.
-                byte i0 = nF0i, y0 = nF0y, s0 = nSCx, n0 = nNLy;
                 if (iPos < 0)
                 {
                     foreach (CChar ch in ln.aChars)
                     {
-                        ch.nF0n = _nF0n;
-                        ch.nF0i = i0;
-                        ch.nYY = y0;
+                        ch.nF0n = nF0n;
+                        ch.nF0i = nF0i;
+                        ch.nYY = nF0y;
                         ch.bSC = false;
-                        ch.nSCx = s0;
+                        ch.nSCx = nSCx;
                         ch.bFO = true;
                     }
                     ln.bNL = false;
-                    ln.nNLy = n0;
+                    ln.nNLy = nNLy;
                 }
                 else
                 {
                     for (int i = iPos; i < iLen + iPos; i++)
                     {
                         CChar ch = (CChar)ln.aChars[i];
-                        ch.nF0n = _nF0n;
-                        ch.nF0i = i0;
-                        ch.nYY = y0;
+                        ch.nF0n = nF0n;
+                        ch.nF0i = nF0i;
+                        ch.nYY = nF0y;
                         ch.bSC = false;
-                        ch.nSCx = s0;
+                        ch.nSCx = nSCx;
                         ch.bFO = true;
                     }
                     if (iLen + iPos == ln.aChars.Count)
                     {
                         ln.bNL = false;
-                        ln.nNLy = n0;
+                        ln.nNLy = nNLy;
                     }
                 }
             }
@@ -687,10 +683,10 @@ namespace NorviTra.NTCIP
             {
                 CLine ln = (CLine)m_oPgCur.aLines[nLndx];
                 CChar ch = (CChar)ln.aChars[0];
-                byte _nF0n = ch.nF0n;
-                if (bUp) N_Fonts.Font_NumUp(ref _nF0n);
-                else N_Fonts.Font_NumDn(ref _nF0n);
-                LnHght(ln, _nF0n, -1, -1);
+                byte nF0n = ch.nF0n;
+                if (bUp) N_Fonts.Font_NumUp(ref nF0n);
+                else N_Fonts.Font_NumDn(ref nF0n);
+                LnHght(ln, nF0n, -1, -1);
             }
             catch
             {
@@ -712,10 +708,10 @@ namespace NorviTra.NTCIP
                     return;
                 }
                 CChar ch1 = (CChar)ln.aChars[iPos];
-                byte _nF0n = ch1.nF0n;
-                if (bUp) N_Fonts.Font_NumUp(ref _nF0n);
-                else N_Fonts.Font_NumDn(ref _nF0n);
-                LnHght(ln, _nF0n, iPos, iLen);
+                byte nF0n = ch1.nF0n;
+                if (bUp) N_Fonts.Font_NumUp(ref nF0n);
+                else N_Fonts.Font_NumDn(ref nF0n);
+                LnHght(ln, nF0n, iPos, iLen);
             }
             catch
             {
@@ -787,7 +783,7 @@ namespace NorviTra.NTCIP
                         {
                             case 0:
                                 break;
-                            case 254:
+                            case TMIB.FieldCode.MC_BITMAP:
                             default:
                                 // Delete on a head char selects its full length (nLen), which
                                 // covers the field or bitmap as a whole.
@@ -919,7 +915,7 @@ namespace NorviTra.NTCIP
                     {
                         case 0:
                             break;
-                        case 254:
+                        case TMIB.FieldCode.MC_BITMAP:
                         default:
                             return TMIB.FieldCode.GetIndex(ch.nTyp, ch.nLen);
                         case 255:
@@ -981,7 +977,7 @@ namespace NorviTra.NTCIP
 
                 switch (ch.nTyp)
                 {
-                    case 254:
+                    case TMIB.FieldCode.MC_BITMAP:
                         ch.nTyp = 0;
                         ch.nLen = 1;
                         break;
@@ -1054,7 +1050,7 @@ namespace NorviTra.NTCIP
             {
                 CLine ln = (CLine)m_oPgCur.aLines[nLndx];
                 CChar ch = (CChar)ln.aChars[0];
-                if (254 == ch.nTyp) return;
+                if (TMIB.FieldCode.MC_BITMAP == ch.nTyp) return;
                 byte nSCx1 = (byte)(ch.nSCx + 1);
                 // The char spacing wraps to 0 once it would go past iXmax.
                 if (iXmax < nSCx1) nSCx1 = 0;
@@ -1109,7 +1105,7 @@ namespace NorviTra.NTCIP
             {
                 CLine ln = (CLine)m_oPgCur.aLines[nLndx];
                 CChar ch = (CChar)ln.aChars[0];
-                if (254 == ch.nTyp) return;
+                if (TMIB.FieldCode.MC_BITMAP == ch.nTyp) return;
                 if (!(nCndx < ln.aChars.Count))
                 {
                     nCndx = 0;
@@ -1376,16 +1372,16 @@ namespace NorviTra.NTCIP
         }	// end Colors
 
 		/// <summary>
-		/// Reads hex digits up to the closing marker and skips any other chars. PAGES_MAX (10)
-		/// stands for the value of 'a'; for example "1F" gives 31.
+		/// Reads hex digits up to the closing marker and skips any other chars; for example "1F"
+		/// gives 31.
 		/// </summary>
 		private char GetHex(string sIn, ref int ndx)
 		{
-			char c, t = '\0';
+			char c, cHex = '\0';
 			while(true)
 			{
 				c = sIn[++ndx];
-				if(_cMT == c) return t;
+				if(_cMT == c) return cHex;
 				switch(c)
 				{	//strip out non-hex digits
 				case '0':
@@ -1398,8 +1394,8 @@ namespace NorviTra.NTCIP
 				case '7':
 				case '8':
 				case '9':
-					t = (char)
-						((t * 16) + (c - '0'));
+					cHex = (char)
+						((cHex * 16) + (c - '0'));
 					break;
 				case 'a':
 				case 'b':
@@ -1407,8 +1403,8 @@ namespace NorviTra.NTCIP
 				case 'd':
 				case 'e':
 				case 'f':
-					t = (char)
-						((t * 16) + (c - 'a' + PAGES_MAX));
+					cHex = (char)
+						((cHex * 16) + (c - 'a' + 10));
 					break;
 				case 'A':
 				case 'B':
@@ -1416,8 +1412,8 @@ namespace NorviTra.NTCIP
 				case 'D':
 				case 'E':
 				case 'F':
-					t = (char)
-						((t * 16) + (c - 'A' + PAGES_MAX));
+					cHex = (char)
+						((cHex * 16) + (c - 'A' + 10));
 					break;
 				}
 			}
@@ -1429,7 +1425,7 @@ namespace NorviTra.NTCIP
 		/// </summary>
 		private byte GetNum(string sIn, ref int ndx, byte nDef)
 		{
-			byte t = 0;
+			byte nVal = 0;
 			char c;
 			byte nNum = nDef;
             _bNL = false;
@@ -1449,8 +1445,8 @@ namespace NorviTra.NTCIP
 				case '7':
 				case '8':
 				case '9':
-					t = (byte) ((t * PAGES_MAX) + (c - '0'));
-					nNum = t;
+					nVal = (byte) ((nVal * 10) + (c - '0'));
+					nNum = nVal;
                     _bNL = true;
 					break;
 				}
@@ -1508,7 +1504,7 @@ namespace NorviTra.NTCIP
         private void GetPT(string sIn, ref int ndx)
         {
             char c;
-            bool b = true;
+            bool bOnTime = true;
             byte nNum = 0;
             _nPT1 = s_nDefPT1; _nPT0 = s_nDefPT0;
 
@@ -1519,7 +1515,7 @@ namespace NorviTra.NTCIP
                 switch (c)
                 {
                     case 'o':
-                        b = false; nNum = 0;
+                        bOnTime = false; nNum = 0;
                         break;
                     case '0':
                     case '1':
@@ -1531,10 +1527,9 @@ namespace NorviTra.NTCIP
                     case '7':
                     case '8':
                     case '9':
-                        // PAGES_MAX (10) is used here as the decimal base. Values over 255 wrap
-                        // because nNum is a byte.
-                        nNum = (byte)((nNum * PAGES_MAX) + (c - '0'));
-                        if (b) _nPT1 = nNum;
+                        // Values over 255 wrap because nNum is a byte.
+                        nNum = (byte)((nNum * 10) + (c - '0'));
+                        if (bOnTime) _nPT1 = nNum;
                         else _nPT0 = nNum;
                         break;
                 }
@@ -1576,7 +1571,7 @@ namespace NorviTra.NTCIP
 				case '7':
 				case '8':
 				case '9':
-					nNum = (byte) ((nNum * PAGES_MAX) + (c - '0'));
+					nNum = (byte) ((nNum * 10) + (c - '0'));
 					if(bF1) _nFL1 = nNum;
 					if(bF0) _nFL0 = nNum;
 					break;
@@ -1605,7 +1600,7 @@ namespace NorviTra.NTCIP
 			while(true)
 			{
 				c = sIn[++ndx];
-				if(264 == c) // [f]
+				if(cFF == c) // [f]
 				{
 					NorviTra.NTCIP.TMIB.CMFld oM = 
 						bFld2 ? TMIB.FieldCode.GetMFld(nT, nL) 
@@ -1631,7 +1626,7 @@ namespace NorviTra.NTCIP
 				case '7':
 				case '8':
 				case '9':
-					nCh = (byte) ((nCh * PAGES_MAX) + (c - '0'));
+					nCh = (byte) ((nCh * 10) + (c - '0'));
 					if(bFld2) nL = nCh; else nT = nCh;
 					break;
 				case ',': //field 2 next
@@ -1680,27 +1675,26 @@ namespace NorviTra.NTCIP
 			CPage pg = (CPage)m_aPgs[_nPg];
 			CLine ln = (CLine)pg.aLines[_nLn];
 			CChar ch = (CChar)ln.aChars[_nCh - 1];
-			ch.cVal = '-'; ch.nTyp = 254; ch.nLen = 8;
-			char chi;
+			ch.cVal = '-'; ch.nTyp = TMIB.FieldCode.MC_BITMAP; ch.nLen = 8;
 			CChar cc;
 
 			string strBitmap = "Bitmap-";
-			foreach(char ch3 in strBitmap)
+			foreach(char chi in strBitmap)
 			{
-				chi = ch3; SaveChar();
+				SaveChar();
 				cc = (CChar)ln.aChars[_nCh - 1];
 				cc.cVal = chi; cc.nTyp = 255; cc.nLen = nLen++;
 			}
 
 			ch.nYY = (byte)sIn[++ndx]; 
-			byte nLen1 = (byte)sIn[++ndx];
+			byte nDataLen = (byte)sIn[++ndx];
 			ch.nXX = (byte)sIn[++ndx];
-			ch.aBMP = new byte[nLen1];
+			ch.aBMP = new byte[nDataLen];
 			while(true)
 			{
 				c = sIn[++ndx];
-				if(279 == c) return;
-				if(j < nLen1) ch.aBMP[j++] = (byte)c;
+				if(cMSH == c) return;
+				if(j < nDataLen) ch.aBMP[j++] = (byte)c;
 			}
 		}	// end SaveCBMP
 
@@ -1719,34 +1713,33 @@ namespace NorviTra.NTCIP
 			CLine ln = (CLine)pg.aLines[_nLn];
 			CChar ch = (CChar)ln.aChars[_nCh - 1];
 			ch.cVal = '-'; 
-			ch.nTyp = 254; 
+			ch.nTyp = TMIB.FieldCode.MC_BITMAP; 
 			ch.nLen = 8;
 			ch.bColorBMP = bColorBMP;
-			char chi;
 			CChar cc;
 
 			string strBitmap = "Bitmap-";
-			foreach(char c2 in strBitmap)
+			foreach(char chi in strBitmap)
 			{
-				chi = c2; SaveChar();
+				SaveChar();
 				cc = (CChar)ln.aChars[_nCh - 1];
 				cc.cVal = chi; cc.nTyp = 255; cc.nLen = nLen++;
 			}
 
 			ch.nYY = (byte)sIn[++ndx]; 
-			ushort nLen1 = (byte)sIn[++ndx];
-			nLen1 <<= 8;
-			nLen1 += (byte)sIn[++ndx];
+			ushort nDataLen = (byte)sIn[++ndx];
+			nDataLen <<= 8;
+			nDataLen += (byte)sIn[++ndx];
 			ch.nXX = (byte)sIn[++ndx];
-			ch.aBMP = new byte[nLen1];
+			ch.aBMP = new byte[nDataLen];
 			while(true)
 			{
 				c = sIn[++ndx];
-				if(280 == c) return;
+				if(cMSB == c) return;
 				// The B form ends at cMSB (280) and the C form at cMSC (286); either delimiter
 				// ends the data.
-				if(286 == c) return;
-				if(j < nLen1) ch.aBMP[j++] = (byte)c;
+				if(cMSC == c) return;
+				if(j < nDataLen) ch.aBMP[j++] = (byte)c;
 			}
 		}	// end SaveWBMP
 
@@ -1826,7 +1819,7 @@ namespace NorviTra.NTCIP
 				return;
 			}
 
-            string str1 = "";
+            string sMulti = "";
             byte nFL = 0, nFL1 = 0, nFL0 = 0, nF0 = 0, nF = 0;
             // nSC starts at 255 so the first char's spacing is always seen as a change.
             byte nJL = 0, nJP = 0, nCF = 9, nSC = 255, nSCx = 0;
@@ -1841,7 +1834,7 @@ namespace NorviTra.NTCIP
             foreach (CPage pg in m_aPgs)
             {	//check for line changes
                 if (bFrstPage) bFrstPage = false;
-                else str1 += "[np]";
+                else sMulti += "[np]";
                 _bJP |= pg.bJP;
                 byte nJP1 = pg.nJP;
                 if (nJP != nJP1)
@@ -1852,10 +1845,10 @@ namespace NorviTra.NTCIP
                         case 2:
                         case 3:
                         case 4:
-                            str1 += "[jp" + nJP1.ToString() + ']';
+                            sMulti += "[jp" + nJP1.ToString() + ']';
                             break;
                         default:
-                            str1 += "[jp]"; break;
+                            sMulti += "[jp]"; break;
                     }
                 }
                 _bPT |= pg.bPT;
@@ -1866,11 +1859,11 @@ namespace NorviTra.NTCIP
                     nPgT1 = nPT1; nPgT0 = nPT0;
                     if (_bPT || pg.bPT)
                     {
-                        str1 += "[pt";
-                        if (0 != nPT1) str1 += nPT1.ToString();
-                        str1 = str1 + 'o';
-                        if (255 != nPT0) str1 += nPT0.ToString();
-                        str1 = str1 + ']';
+                        sMulti += "[pt";
+                        if (0 != nPT1) sMulti += nPT1.ToString();
+                        sMulti = sMulti + 'o';
+                        if (255 != nPT0) sMulti += nPT0.ToString();
+                        sMulti = sMulti + ']';
                     }
                 }
                 bool bFirstLine = true;
@@ -1880,8 +1873,8 @@ namespace NorviTra.NTCIP
                     if (bFirstLine) bFirstLine = false;
                     else
                     {
-                        if (_bNL) str1 += "[nl" + nNL + ']';
-                        else str1 += "[nl]";
+                        if (_bNL) sMulti += "[nl" + nNL + ']';
+                        else sMulti += "[nl]";
                     }
                     _bNL = ln.bNL; nNL = ln.nNLy;
 
@@ -1895,10 +1888,10 @@ namespace NorviTra.NTCIP
                             case 2:
                             case 3:
                             case 4:
-                                str1 += "[jl" + nJL1.ToString() + ']';
+                                sMulti += "[jl" + nJL1.ToString() + ']';
                                 break;
                             default:
-                                str1 += "[jl]"; break;
+                                sMulti += "[jl]"; break;
                         }
                     }
 
@@ -1906,42 +1899,42 @@ namespace NorviTra.NTCIP
                     {	//now an individual character
                         if (!ch.bOK) break;
                         if (255 == ch.nTyp) continue;
-                        if (254 == ch.nTyp)
+                        if (TMIB.FieldCode.MC_BITMAP == ch.nTyp)
                         {
-                            // PAGES_MAX is passed here as a font number; the bitmap header form
-                            // depends on what Font_Valid returns for it.
-                            if (N_Fonts.Font_Valid(PAGES_MAX))
+                            // Font number 10 is valid only on a sign with 10 fonts or more; the
+                            // bitmap header form depends on it.
+                            if (N_Fonts.Font_Valid(10))
                             {
                                 if (!ch.bColorBMP)
                                 {
-                                    str1 += "[ms5870,B";
+                                    sMulti += "[ms5870,B";
                                 }
                                 else
                                 {
-                                    str1 += "[ms5870,C";
+                                    sMulti += "[ms5870,C";
                                 }
                                 // The B and C forms write height, high length byte, low length
                                 // byte and width, which is the layout SaveWBMP reads. The H form
                                 // writes height, one length byte and width, which is the layout
                                 // SaveCBMP reads.
-                                str1 += (char)ch.nYY;
-                                str1 += (char)(ch.aBMP.Length >> 8);
+                                sMulti += (char)ch.nYY;
+                                sMulti += (char)(ch.aBMP.Length >> 8);
                             }
                             else
                             {
-                                str1 += "[ms5870,H";
-                                str1 += (char)ch.nYY;
+                                sMulti += "[ms5870,H";
+                                sMulti += (char)ch.nYY;
                             }
                             // Only the low byte of the length is written here, so in the H form a
                             // bitmap over 255 bytes loses its high bits.
-                            str1 += (char)(ch.aBMP.Length & 0xFF);
-                            str1 += (char)ch.nXX;
+                            sMulti += (char)(ch.aBMP.Length & 0xFF);
+                            sMulti += (char)ch.nXX;
                             foreach (byte b in ch.aBMP)
                             {
                                 char c = (char)b;
-                                str1 += c;
+                                sMulti += c;
                             }
-                            str1 += ']';
+                            sMulti += ']';
                             continue;
                         }
                         //definitely a character
@@ -1949,7 +1942,7 @@ namespace NorviTra.NTCIP
                         if (nCF != nCF1)
                         {
                             nCF = nCF1;
-                            str1 += "[cf" + nCF1 + "]";
+                            sMulti += "[cf" + nCF1 + "]";
                         }
                         nF0 = ch.nF0n;
                         if (nF != nF0)
@@ -1957,8 +1950,8 @@ namespace NorviTra.NTCIP
                             nF = nF0;
                             if (_bFO || ch.bFO)
                             {
-                                if (N_Fonts.Font_Invalid(nF0)) str1 += "[fo]";
-                                else str1 += "[fo" + nF0 + "]";
+                                if (N_Fonts.Font_Invalid(nF0)) sMulti += "[fo]";
+                                else sMulti += "[fo" + nF0 + "]";
                             }
                         }
                         _bFO |= ch.bFO;
@@ -1976,23 +1969,23 @@ namespace NorviTra.NTCIP
                                 // which matches GetFL clearing _eFL when either time is 0.
                                 if (0 == nFL || 0 == nFL1 || 0 == nFL0)
                                 {
-                                    str1 += "[/fl]";
+                                    sMulti += "[/fl]";
                                 }
                                 else if (2 == nFL)
                                 {	//Flash "off" then "on"
-                                    str1 += "[flo";
-                                    if (255 != nFL0) str1 += nFL0;
-                                    str1 = str1 + "t";
-                                    if (255 != nFL1) str1 += nFL1;
-                                    str1 = str1 + "]";
+                                    sMulti += "[flo";
+                                    if (255 != nFL0) sMulti += nFL0;
+                                    sMulti = sMulti + "t";
+                                    if (255 != nFL1) sMulti += nFL1;
+                                    sMulti = sMulti + "]";
                                 }
                                 else
                                 {	//Flash "on" then "off"
-                                    str1 += "[flt";
-                                    if (255 != nFL1) str1 += nFL1;
-                                    str1 = str1 + "o";
-                                    if (255 != nFL0) str1 += nFL0;
-                                    str1 = str1 + "]";
+                                    sMulti += "[flt";
+                                    if (255 != nFL1) sMulti += nFL1;
+                                    sMulti = sMulti + "o";
+                                    if (255 != nFL0) sMulti += nFL0;
+                                    sMulti = sMulti + "]";
                                 }
                             }
                         }
@@ -2002,39 +1995,39 @@ namespace NorviTra.NTCIP
                             // [/sc] is written only when spacing goes from on to off; a change in
                             // the spacing value while on just writes a new [sc] tag.
                             if (bPrev && !ch.bSC)
-                                str1 += "[/sc]";
+                                sMulti += "[/sc]";
                             bPrev = ch.bSC; nSC = nSCx;
                             if (ch.bSC)
                             {
-                                str1 += "[sc" + nSCx + "]";
+                                sMulti += "[sc" + nSCx + "]";
                             }
                         }
                         if (0 != ch.nTyp)
                         {	//output field type
-                            str1 += "[f" + ch.nTyp + ',' + ch.nLen + ']';
+                            sMulti += "[f" + ch.nTyp + ',' + ch.nLen + ']';
                         }
                         else if (0x7F < ch.cVal)
                         {	//output hex char
                             // Chars above 0x7F are always written as hex escapes, even when bHC is
                             // false, because _aMULTI holds one byte per char.
-                            str1 += N_Utils.unicodeToMULTIHex(ch.cVal);
+                            sMulti += N_Utils.unicodeToMULTIHex(ch.cVal);
                         }
                         else if (ch.bHC)
                         {	//output hex char
-                            str1 += "[hc" + ((byte)ch.cVal).ToString("X") + ']';
+                            sMulti += "[hc" + ((byte)ch.cVal).ToString("X") + ']';
                         }
-                        else str1 += ch.cVal;
+                        else sMulti += ch.cVal;
                     }
                 }
             }
-            //Convert str1 to _aMULTI
-            int iLen1 = str1.Length;
+            //Convert sMulti to _aMULTI
+            int iLen1 = sMulti.Length;
             _aMULTI = new byte[iLen1];
             for (int i = 0; i < iLen1; i++)
             {
                 // The cast keeps only the low byte of each char; bitmap data and tags were built
                 // as chars in the 0 to 255 range so that they survive this step.
-                _aMULTI[i] = (byte)str1[i];
+                _aMULTI[i] = (byte)sMulti[i];
             }
         }	// end MakeMulti
 
@@ -2120,7 +2113,7 @@ namespace NorviTra.NTCIP
 		/// </summary>
 		private void Init(TMIB.MStatus nStatus, byte nMemTyp, ushort wMsgNum)
 		{	//break apart the message into pages, lines, and characters
-			string str1 = ToString();
+			string sMulti = ToString();
 			ArrayList aFldOrg = new ArrayList();
 
 			m_nStatus = nStatus;
@@ -2128,46 +2121,46 @@ namespace NorviTra.NTCIP
 			m_wMsgNum = wMsgNum;
 
 			//replace the special function calls
-			str1 = Regex.Replace(str1, @"\]\]", Convert.ToString(cBR));
-			str1 = Regex.Replace(str1, @"\[\[", Convert.ToString(cBL));
-			str1 = Regex.Replace(str1, @"\[/fl\]", Convert.ToString(cF_), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[/ms\]", "", RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[/sc\]", Convert.ToString(cS_), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[cb(?<1>([0-9]+).*?)\]", Convert.ToString(cCB) + "$1" + Convert.ToString(cCB), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[cf(?<1>([0-9]+).*?)\]", Convert.ToString(cCF) + "$1" + Convert.ToString(cCF), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[f(?<1>([0-9]+).*?)\]", Convert.ToString(cFF) + "$1" + Convert.ToString(cFF), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[fl(?<1>.*?)\]", Convert.ToString(cFL) + "$1" + Convert.ToString(cFL), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[fo(?<1>([0-9]+).*?)\]", Convert.ToString(cFO) + "$1" + Convert.ToString(cFO), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[hc(?<1>.*?)\]", Convert.ToString(cHC) + "$1" + Convert.ToString(cHC), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[jl2.*?\]", Convert.ToString(cJL), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[jl3.*?\]", Convert.ToString(cJC), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[jl4.*?\]", Convert.ToString(cJR), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[jp2.*?\]", Convert.ToString(cJT), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[jp3.*?\]", Convert.ToString(cJM), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[jp4.*?\]", Convert.ToString(cJB), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\]\]", Convert.ToString(cBR));
+			sMulti = Regex.Replace(sMulti, @"\[\[", Convert.ToString(cBL));
+			sMulti = Regex.Replace(sMulti, @"\[/fl\]", Convert.ToString(cF_), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[/ms\]", "", RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[/sc\]", Convert.ToString(cS_), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[cb(?<1>([0-9]+).*?)\]", Convert.ToString(cCB) + "$1" + Convert.ToString(cCB), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[cf(?<1>([0-9]+).*?)\]", Convert.ToString(cCF) + "$1" + Convert.ToString(cCF), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[f(?<1>([0-9]+).*?)\]", Convert.ToString(cFF) + "$1" + Convert.ToString(cFF), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[fl(?<1>.*?)\]", Convert.ToString(cFL) + "$1" + Convert.ToString(cFL), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[fo(?<1>([0-9]+).*?)\]", Convert.ToString(cFO) + "$1" + Convert.ToString(cFO), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[hc(?<1>.*?)\]", Convert.ToString(cHC) + "$1" + Convert.ToString(cHC), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[jl2.*?\]", Convert.ToString(cJL), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[jl3.*?\]", Convert.ToString(cJC), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[jl4.*?\]", Convert.ToString(cJR), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[jp2.*?\]", Convert.ToString(cJT), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[jp3.*?\]", Convert.ToString(cJM), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[jp4.*?\]", Convert.ToString(cJB), RegexOptions.IgnoreCase);
 			// Runs after the jl2-4 and jp2-4 replaces, so only other justify tags (such as a bare
 			// [jl] or [jp]) fall through to here and are removed.
-			str1 = Regex.Replace(str1, @"\[j.*?\]", "", RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[ms5870,V.*?\]", "", RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[ms5870,O(?<1>.*?)\]", Convert.ToString(cMSO), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[j.*?\]", "", RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[ms5870,V.*?\]", "", RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[ms5870,O(?<1>.*?)\]", Convert.ToString(cMSO), RegexOptions.IgnoreCase);
 			// The bitmap tags carry raw bytes that may contain ']' characters, so they are cut by
 			// length in replaceBitMaps rather than by a regex that would stop at the first ']'.
-			str1 = replaceBitMaps(str1, "[ms5870,H", cMSH);
-			str1 = replaceBitMaps(str1, "[ms5870,B", cMSB);
-			str1 = replaceBitMaps(str1, "[ms5870,C", cMSC);		
-			str1 = Regex.Replace(str1, @"\[ms5870,I(?<1>.*?)\]", Convert.ToString(cMSI) + "$1" + Convert.ToString(cMSI), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[ms.*?\]", "", RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[mv.*?\]", "", RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[nl(?<1>.*?)\]", Convert.ToString(cNL) + "$1" + Convert.ToString(cNL), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[np.*?\]", Convert.ToString(cNP), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[pt(?<1>.*?)\]", Convert.ToString(cPT) + "$1" + Convert.ToString(cPT), RegexOptions.IgnoreCase);
-			str1 = Regex.Replace(str1, @"\[sc(?<1>([0-9]+).*?)\]", Convert.ToString(cSC) + "$1" + Convert.ToString(cSC), RegexOptions.IgnoreCase);
+			sMulti = replaceBitMaps(sMulti, "[ms5870,H", cMSH);
+			sMulti = replaceBitMaps(sMulti, "[ms5870,B", cMSB);
+			sMulti = replaceBitMaps(sMulti, "[ms5870,C", cMSC);		
+			sMulti = Regex.Replace(sMulti, @"\[ms5870,I(?<1>.*?)\]", Convert.ToString(cMSI) + "$1" + Convert.ToString(cMSI), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[ms.*?\]", "", RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[mv.*?\]", "", RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[nl(?<1>.*?)\]", Convert.ToString(cNL) + "$1" + Convert.ToString(cNL), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[np.*?\]", Convert.ToString(cNP), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[pt(?<1>.*?)\]", Convert.ToString(cPT) + "$1" + Convert.ToString(cPT), RegexOptions.IgnoreCase);
+			sMulti = Regex.Replace(sMulti, @"\[sc(?<1>([0-9]+).*?)\]", Convert.ToString(cSC) + "$1" + Convert.ToString(cSC), RegexOptions.IgnoreCase);
 			// This catch-all must stay last; any tag not already turned into a marker character is
 			// dropped here, so a new tag needs its own replace line above this one.
-			str1 = Regex.Replace(str1, @"\[.*?\]", "", RegexOptions.IgnoreCase); //all other function calls remove them
+			sMulti = Regex.Replace(sMulti, @"\[.*?\]", "", RegexOptions.IgnoreCase); //all other function calls remove them
 
-			str1 = str1.Replace(cBL, '[');
-			str1 = str1.Replace(cBR, ']');
+			sMulti = sMulti.Replace(cBL, '[');
+			sMulti = sMulti.Replace(cBR, ']');
 			//init all the working variables
 			_nPg = 0; _nLn = 0; _nCh = 0;
 			_bFlash = false; _bHC = false; _bSC = false; _bFL = false; _bFO = false;
@@ -2210,9 +2203,9 @@ namespace NorviTra.NTCIP
 			_nF0i = nF0i; _nF0y = nF0y; _nSCx = nSCx; _nNLy = nNLy;
 
 			m_aPgs = new ArrayList();
-			for (int iStr1 = 0; iStr1 < str1.Length;iStr1++) 
+			for (int iNdx = 0; iNdx < sMulti.Length;iNdx++) 
 			{	//move thru the message
-				_cMT = str1[iStr1];
+				_cMT = sMulti[iNdx];
 				switch (_cMT)
 				{
 					case cF_: //end of [fl]
@@ -2227,21 +2220,21 @@ namespace NorviTra.NTCIP
 						_nSCx = nSCx;
 						break;
 					case cCB: //[cbN]
-						_nCB = GetNum(str1, ref iStr1, s_nDefCB);
+						_nCB = GetNum(sMulti, ref iNdx, s_nDefCB);
 						break;
 					case cCF: //[cfN]
-						_nCF = GetNum(str1, ref iStr1, s_nDefCF);
+						_nCF = GetNum(sMulti, ref iNdx, s_nDefCF);
 						break;
 					case cFF: //[fN(,M)]
-						GetFF(str1, ref iStr1);
+						GetFF(sMulti, ref iNdx);
 						break;
 					case cFL: //[flt,o]
 						_bFL = true;
-						GetFL(str1, ref iStr1);
+						GetFL(sMulti, ref iNdx);
 						break;
 					case cFO: //[foN]
 						_bFO = true;
-						_nF0n = GetNum(str1, ref iStr1, s_nDefFOn);
+						_nF0n = GetNum(sMulti, ref iNdx, s_nDefFOn);
 						if (!N_Fonts.Font_GetInfo(_nF0n,		//font number
 								out nF0i,		//extra pixels to insert
 								out nF0w,		//proportional font
@@ -2270,7 +2263,7 @@ namespace NorviTra.NTCIP
 						break;
 				    case cHC: //hex-character
 						_bHC = true;
-						_cMT = GetHex(str1, ref iStr1);
+						_cMT = GetHex(sMulti, ref iNdx);
 						//all multib code are saved internally as utf-8 with a byte order (BOM)
 						//this requires converting utf-8 to unicode or multibyte, and BOM determines byte order
 						if (0x7F < _cMT && BitConverter.IsLittleEndian == true)
@@ -2324,27 +2317,27 @@ namespace NorviTra.NTCIP
 					case cMSV:
 						break;
 					case cMSH: //bitmap reference[ms5870,H]
-						SaveCBMP(str1, ref iStr1);
+						SaveCBMP(sMulti, ref iNdx);
 						break;
 					case cMSB: //bitmap reference[ms5870,B]
-						SaveWBMP(str1, ref iStr1, false);
+						SaveWBMP(sMulti, ref iNdx, false);
 						break;
 					case cMSC: //bitmap reference[ms5870,C]
-						SaveWBMP(str1, ref iStr1, true);
+						SaveWBMP(sMulti, ref iNdx, true);
 						break;
 					case cMSI: //intensity adjustment [ms5870,I#]
-						byte i = 0, bI1 = 3;
+						byte nColor = 0, nLevel = 3;
 						// Reads a colour index and a level from fixed positions (the char after
 						// the marker, then two further on); a non-digit keeps the default 0 or 3.
-						Get2Num(str1, ref iStr1, 0, 3, out i, out bI1);
+						Get2Num(sMulti, ref iNdx, 0, 3, out nColor, out nLevel);
 						// Steps past the closing marker that the regex puts after the digits.
-						++iStr1;
-						if (0 <= i && 9 >= i)
+						++iNdx;
+						if (0 <= nColor && 9 >= nColor)
 						{
 							// A level of 0 is ignored, so the intensity stays at its last value.
-							if (0 < bI1)
+							if (0 < nLevel)
 							{	//max brightness
-								_nI[i] = bI1;
+								_nI[nColor] = nLevel;
 							}
 						}
 						break;
@@ -2354,7 +2347,7 @@ namespace NorviTra.NTCIP
 						{
 							// The line-spacing value applies only to the line saved here; after
 							// SaveLine it goes back to the font's default.
-							byte nNLy1 = GetNum(str1, ref iStr1, nNLy);
+							byte nNLy1 = GetNum(sMulti, ref iNdx, nNLy);
 							if (s_bMatrix) _nNLy = nNLy1;
 							SaveLine();
 							_nNLy = nNLy;
@@ -2368,11 +2361,11 @@ namespace NorviTra.NTCIP
 						break;
 					case cPT: //[ptM]
 						_bPT = true;
-						GetPT(str1, ref iStr1);
+						GetPT(sMulti, ref iNdx);
 						break;
 					case cSC: //start of [sc]
 						{
-							byte nSCx1 = GetNum(str1, ref iStr1, nSCx);
+							byte nSCx1 = GetNum(sMulti, ref iNdx, nSCx);
 							if (s_bMatrix)
 							{
 								_nSCx = nSCx1;
