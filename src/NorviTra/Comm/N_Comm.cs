@@ -582,7 +582,7 @@ namespace NorviTra.Comm
             if (!GetOID(aNEMA))
                 return false;
             C_OID oid = m_frTx.m_Objects[m_frTx.m_nObjCnt-1].OID;
-            oid.a[oid.wLen-1] = ndx;
+            oid.aSubid[oid.wLen-1] = ndx;
             return true;
         }
 
@@ -595,8 +595,8 @@ namespace NorviTra.Comm
             if (!GetOID(aNEMA))
                 return false;
             C_OID oid = m_frTx.m_Objects[m_frTx.m_nObjCnt-1].OID;
-            oid.a[oid.wLen-2] = nMemTyp;
-            oid.a[oid.wLen-1] = wMsgNum;
+            oid.aSubid[oid.wLen-2] = nMemTyp;
+            oid.aSubid[oid.wLen-1] = wMsgNum;
             return true;
         }
 
@@ -615,7 +615,7 @@ namespace NorviTra.Comm
             if (!GetOID(aNEMA))
                 return false;
             C_OID oid = m_frTx.m_Objects[m_frTx.m_nObjCnt-1].OID;
-            oid.a[oid.wLen-1] = ndx;
+            oid.aSubid[oid.wLen-1] = ndx;
             m_frTx.m_Objects[m_frTx.m_nObjCnt-1].Var = i_var;
             return true;
         }
@@ -626,8 +626,8 @@ namespace NorviTra.Comm
             if (!GetOID(aNEMA))
                 return false;
             C_OID oid = m_frTx.m_Objects[m_frTx.m_nObjCnt-1].OID;
-            oid.a[oid.wLen-2] = nMemTyp;
-            oid.a[oid.wLen-1] = wMsgNum;
+            oid.aSubid[oid.wLen-2] = nMemTyp;
+            oid.aSubid[oid.wLen-1] = wMsgNum;
             m_frTx.m_Objects[m_frTx.m_nObjCnt-1].Var = i_var;
             return true;
         }

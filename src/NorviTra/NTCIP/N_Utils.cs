@@ -35,27 +35,27 @@ namespace NorviTra.NTCIP
     {
       if (wLen == (ushort) 0)
       {
-        oOID.a[0] = (ushort) 0;
+        oOID.aSubid[0] = (ushort) 0;
         return 0;
       }
       ushort wNumSubids = 0;
       byte nFirst = aBuf[(int) wBufNdx];
       if (nFirst > (byte) 40)
       {
-        oOID.a[0] = (ushort) ((int) nFirst / 40);
-        oOID.a[1] = (ushort) ((int) nFirst % 40);
+        oOID.aSubid[0] = (ushort) ((int) nFirst / 40);
+        oOID.aSubid[1] = (ushort) ((int) nFirst % 40);
         wNumSubids = (ushort) 2;
       }
       else
       {
-        oOID.a[0] = (ushort) nFirst;
+        oOID.aSubid[0] = (ushort) nFirst;
         wNumSubids = (ushort) 1;
       }
       for (int index = (int) wBufNdx + 1; index < (int) wBufNdx + (int) wLen; ++index)
       {
         if (((int) aBuf[index] & 128) == 0)
         {
-          oOID.a[(int) wNumSubids++] = (ushort) aBuf[index];
+          oOID.aSubid[(int) wNumSubids++] = (ushort) aBuf[index];
         }
         else
         {
@@ -64,7 +64,7 @@ namespace NorviTra.NTCIP
           while (((int) (nByte = aBuf[++index]) & 128) != 0)
             wVal = (ushort) (((int) wVal + ((int) nByte & (int) sbyte.MaxValue)) << 7);
           wVal = (ushort) ((int) wVal + ((int) nByte & (int) sbyte.MaxValue));
-          oOID.a[(int) wNumSubids++] = wVal;
+          oOID.aSubid[(int) wNumSubids++] = wVal;
         }
       }
       return wNumSubids;
@@ -192,14 +192,14 @@ namespace NorviTra.NTCIP
       ushort length = 0;
       ushort wSubid = 0;
       short nTopGroup = 0;
-      if (1 < oOID.wLen && (int) oOID.a[0] != 0 && (int) oOID.a[1] != 0 && ((int) oOID.a[0] <= 5 && (int) oOID.a[1] < 40 || (int) oOID.a[0] == 6 && (int) oOID.a[1] < 16))
+      if (1 < oOID.wLen && (int) oOID.aSubid[0] != 0 && (int) oOID.aSubid[1] != 0 && ((int) oOID.aSubid[0] <= 5 && (int) oOID.aSubid[1] < 40 || (int) oOID.aSubid[0] == 6 && (int) oOID.aSubid[1] < 16))
       {
-        aEncoded[(int) length++] = (byte) (40 * (int) oOID.a[0] + (int) oOID.a[1]);
+        aEncoded[(int) length++] = (byte) (40 * (int) oOID.aSubid[0] + (int) oOID.aSubid[1]);
         wSubid = (ushort) 2;
       }
       for (; (int) wSubid < (int) oOID.wLen; ++wSubid)
       {
-        int nValue = (int) oOID.a[(int) wSubid];
+        int nValue = (int) oOID.aSubid[(int) wSubid];
         if (nValue > (int) sbyte.MaxValue)
         {
           short index;
