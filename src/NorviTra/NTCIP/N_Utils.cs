@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using NorviTra.API;
 
 namespace NorviTra.NTCIP
 {
@@ -7,64 +8,64 @@ namespace NorviTra.NTCIP
   {
     public static ushort DecodeLEN(byte[] aBuf, ushort wBufNdx, out ushort wByteCnt)
     {
-      bool flag = ((int) aBuf[(int) wBufNdx] & 128) != 0;
-      ushort len = (ushort) ((uint) aBuf[(int) wBufNdx] & (uint) sbyte.MaxValue);
-      wByteCnt = (ushort) 1;
-      if (!flag)
-        return len;
-      wByteCnt += len;
-      return (ushort) DecodeINT(aBuf, ++wBufNdx, len, false);
+      bool bExtended = (aBuf[wBufNdx] & STMP.Len.EXT_MASK) != 0;
+      ushort wLen = (ushort) (aBuf[wBufNdx] & STMP.Len.CNT_MASK);
+      wByteCnt = 1;
+      if (!bExtended)
+        return wLen;
+      wByteCnt += wLen;
+      return (ushort) DecodeINT(aBuf, ++wBufNdx, wLen, false);
     }
 
     public static int DecodeINT(byte[] aBuf, ushort wBufNdx, ushort wLen, bool bSign)
     {
-      if (wLen == (ushort) 0)
+      if (wLen == 0)
         return -1;
-      uint num = (uint) aBuf[(int) wBufNdx];
-      if (bSign && ((int) aBuf[(int) wBufNdx] & 128) != 0)
-        num += 4294967040U;
-      for (int index = (int) wBufNdx + 1; index < (int) wBufNdx + (int) wLen; ++index)
+      uint lVal = aBuf[wBufNdx];
+      if (bSign && (aBuf[wBufNdx] & 128) != 0)
+        lVal += 0xFFFFFF00U;
+      for (int i = wBufNdx + 1; i < wBufNdx + wLen; ++i)
       {
-        num <<= 8;
-        num += (uint) aBuf[index];
+        lVal <<= 8;
+        lVal += aBuf[i];
       }
-      return (int) num;
+      return (int) lVal;
     }
 
     public static ushort DecodeOID(byte[] aBuf, ushort wBufNdx, ushort wLen, NorviTra.API.C_OID oOID)
     {
-      if (wLen == (ushort) 0)
+      if (wLen == 0)
       {
-        oOID.aSubid[0] = (ushort) 0;
+        oOID.aSubid[0] = 0;
         return 0;
       }
       ushort wNumSubids = 0;
-      byte nFirst = aBuf[(int) wBufNdx];
-      if (nFirst > (byte) 40)
+      byte nFirst = aBuf[wBufNdx];
+      if (nFirst > 40)
       {
-        oOID.aSubid[0] = (ushort) ((int) nFirst / 40);
-        oOID.aSubid[1] = (ushort) ((int) nFirst % 40);
-        wNumSubids = (ushort) 2;
+        oOID.aSubid[0] = (ushort) (nFirst / 40);
+        oOID.aSubid[1] = (ushort) (nFirst % 40);
+        wNumSubids = 2;
       }
       else
       {
-        oOID.aSubid[0] = (ushort) nFirst;
-        wNumSubids = (ushort) 1;
+        oOID.aSubid[0] = nFirst;
+        wNumSubids = 1;
       }
-      for (int index = (int) wBufNdx + 1; index < (int) wBufNdx + (int) wLen; ++index)
+      for (int i = wBufNdx + 1; i < wBufNdx + wLen; ++i)
       {
-        if (((int) aBuf[index] & 128) == 0)
+        if ((aBuf[i] & STMP.OID.EXT_MASK) == 0)
         {
-          oOID.aSubid[(int) wNumSubids++] = (ushort) aBuf[index];
+          oOID.aSubid[wNumSubids++] = aBuf[i];
         }
         else
         {
-          ushort wVal = (ushort) (((int) aBuf[index] & (int) sbyte.MaxValue) << 7);
+          ushort wVal = (ushort) ((aBuf[i] & STMP.OID.VAL_MASK) << 7);
           byte nByte;
-          while (((int) (nByte = aBuf[++index]) & 128) != 0)
-            wVal = (ushort) (((int) wVal + ((int) nByte & (int) sbyte.MaxValue)) << 7);
-          wVal = (ushort) ((int) wVal + ((int) nByte & (int) sbyte.MaxValue));
-          oOID.aSubid[(int) wNumSubids++] = wVal;
+          while (((nByte = aBuf[++i]) & STMP.OID.EXT_MASK) != 0)
+            wVal = (ushort) ((wVal + (nByte & STMP.OID.VAL_MASK)) << 7);
+          wVal = (ushort) (wVal + (nByte & STMP.OID.VAL_MASK));
+          oOID.aSubid[wNumSubids++] = wVal;
         }
       }
       return wNumSubids;
@@ -78,34 +79,34 @@ namespace NorviTra.NTCIP
 
     public static ushort WriteLEN(byte nExtLenCode, ushort wLen, ref byte[] aBuf, ref ushort wBufNdx)
     {
-      ushort num = (ushort) (1 + ((uint) nExtLenCode & (uint) sbyte.MaxValue));
-      aBuf[(int) wBufNdx] = nExtLenCode;
+      ushort wCount = (ushort) (1 + (nExtLenCode & STMP.Len.CNT_MASK));
+      aBuf[wBufNdx] = nExtLenCode;
       switch (nExtLenCode)
       {
-        case 128:
-          aBuf[(int) wBufNdx] = (byte) ((uint) wLen & (uint) byte.MaxValue);
+        case STMP.Len.EXT_0:
+          aBuf[wBufNdx] = (byte) (wLen & 0xFF);
           break;
-        case 129:
-          aBuf[(int) wBufNdx + 1] = (byte) ((uint) wLen & (uint) byte.MaxValue);
+        case STMP.Len.EXT_1:
+          aBuf[wBufNdx + 1] = (byte) (wLen & 0xFF);
           break;
-        case 130:
-          aBuf[(int) wBufNdx + 1] = (byte) ((int) wLen >> 8 & (int) byte.MaxValue);
-          aBuf[(int) wBufNdx + 2] = (byte) ((uint) wLen & (uint) byte.MaxValue);
+        case STMP.Len.EXT_2:
+          aBuf[wBufNdx + 1] = (byte) (wLen >> 8 & 0xFF);
+          aBuf[wBufNdx + 2] = (byte) (wLen & 0xFF);
           break;
-        case 131:
-          aBuf[(int) wBufNdx + 1] = (byte) ((int) wLen >> 16 & (int) byte.MaxValue);
-          aBuf[(int) wBufNdx + 2] = (byte) ((int) wLen >> 8 & (int) byte.MaxValue);
-          aBuf[(int) wBufNdx + 3] = (byte) ((uint) wLen & (uint) byte.MaxValue);
+        case STMP.Len.EXT_3:
+          aBuf[wBufNdx + 1] = (byte) (wLen >> 16 & 0xFF);
+          aBuf[wBufNdx + 2] = (byte) (wLen >> 8 & 0xFF);
+          aBuf[wBufNdx + 3] = (byte) (wLen & 0xFF);
           break;
-        case 132:
-          aBuf[(int) wBufNdx + 1] = (byte) ((int) wLen >> 24 & (int) byte.MaxValue);
-          aBuf[(int) wBufNdx + 2] = (byte) ((int) wLen >> 16 & (int) byte.MaxValue);
-          aBuf[(int) wBufNdx + 3] = (byte) ((int) wLen >> 8 & (int) byte.MaxValue);
-          aBuf[(int) wBufNdx + 4] = (byte) ((uint) wLen & (uint) byte.MaxValue);
+        case STMP.Len.EXT_4:
+          aBuf[wBufNdx + 1] = (byte) (wLen >> 24 & 0xFF);
+          aBuf[wBufNdx + 2] = (byte) (wLen >> 16 & 0xFF);
+          aBuf[wBufNdx + 3] = (byte) (wLen >> 8 & 0xFF);
+          aBuf[wBufNdx + 4] = (byte) (wLen & 0xFF);
           break;
       }
-      wBufNdx += num;
-      return num;
+      wBufNdx += wCount;
+      return wCount;
     }
 
     /// <summary>
@@ -115,47 +116,47 @@ namespace NorviTra.NTCIP
     public static ushort EncodeINT(byte nDataType, int in_lVal, ref byte[] aBuf, ref ushort wBufNdx, bool bIsUnsigned)
     {
       byte[] aBytes = new byte[4];
-      ushort wLenNdx = (ushort) ((uint) wBufNdx + 1U);
+      ushort wLenNdx = (ushort) (wBufNdx + 1);
       int lVal = in_lVal;
       if (0 == lVal >> 8)
       {
-        aBuf[(int) wBufNdx] = nDataType;
+        aBuf[wBufNdx] = nDataType;
         if (0 != (lVal & 128))
         {
-          aBuf[(int) wBufNdx + 1] = (byte) 2;
-          aBuf[(int) wBufNdx + 2] = (byte) 0;
-          aBuf[(int) wBufNdx + 3] = (byte) ((uint) lVal & (uint) byte.MaxValue);
-          wBufNdx += (ushort) 4;
+          aBuf[wBufNdx + 1] = 2;
+          aBuf[wBufNdx + 2] = 0;
+          aBuf[wBufNdx + 3] = (byte) (lVal & 0xFF);
+          wBufNdx += 4;
           return 4;
         }
-        aBuf[(int) wBufNdx + 1] = (byte) 1;
-        aBuf[(int) wBufNdx + 2] = (byte) ((uint) lVal & (uint) byte.MaxValue);
-        wBufNdx += (ushort) 3;
+        aBuf[wBufNdx + 1] = 1;
+        aBuf[wBufNdx + 2] = (byte) (lVal & 0xFF);
+        wBufNdx += 3;
         return 3;
       }
-      for (int index = 4; 0 < index; --index)
+      for (int i = 4; 0 < i; --i)
       {
-        aBytes[index - 1] = (byte) ((uint) lVal & (uint) byte.MaxValue);
+        aBytes[i - 1] = (byte) (lVal & 0xFF);
         lVal >>= 8;
       }
       int nFirst = 0;
       while (nFirst < 4)
       {
-        if ((int) aBytes[nFirst] != 0)
+        if (aBytes[nFirst] != 0)
         {
-          ushort lenBytes = (ushort) (4 - nFirst);
-          aBuf[(int) wBufNdx] = nDataType;
+          ushort wLenBytes = (ushort) (4 - nFirst);
+          aBuf[wBufNdx] = nDataType;
           ushort wCount;
-          if (((int) aBytes[nFirst] & 128) != 0 && 4 > (int) lenBytes)
+          if ((aBytes[nFirst] & 128) != 0 && 4 > wLenBytes)
           {
-            wCount = (ushort) ((uint) N_Utils.EncodeLEN((ushort) (1 + (int) lenBytes), ref aBuf, ref wLenNdx) + 1U);
-            aBuf[(int) wBufNdx + (int) wCount] = (byte) 0;
+            wCount = (ushort) (N_Utils.EncodeLEN((ushort) (1 + wLenBytes), ref aBuf, ref wLenNdx) + 1);
+            aBuf[wBufNdx + wCount] = 0;
             ++wCount;
           }
           else
-            wCount = (ushort) ((uint) N_Utils.EncodeLEN(lenBytes, ref aBuf, ref wLenNdx) + 1U);
-          Buffer.BlockCopy((Array) aBytes, nFirst, (Array) aBuf, (int) wBufNdx + (int) wCount, (int) lenBytes);
-          ushort wTotal = (ushort) ((uint) wCount + (uint) lenBytes);
+            wCount = (ushort) (N_Utils.EncodeLEN(wLenBytes, ref aBuf, ref wLenNdx) + 1);
+          Buffer.BlockCopy(aBytes, nFirst, aBuf, wBufNdx + wCount, wLenBytes);
+          ushort wTotal = (ushort) (wCount + wLenBytes);
           wBufNdx += wTotal;
           return wTotal;
         }
@@ -166,21 +167,21 @@ namespace NorviTra.NTCIP
 
     public static ushort EncodeSTR(byte nDataType, byte[] aStr, ref byte[] aBuf, ref ushort wBufNdx)
     {
-      ushort length = (ushort) aStr.Length;
-      ushort wLenNdx = (ushort) ((uint) wBufNdx + 1U);
-      aBuf[(int) wBufNdx] = nDataType;
-      ushort wCount = (ushort) ((uint) N_Utils.EncodeLEN(length, ref aBuf, ref wLenNdx) + 1U);
-      Buffer.BlockCopy((Array) aStr, 0, (Array) aBuf, (int) wBufNdx + (int) wCount, (int) length);
-      ushort wTotal = (ushort) ((uint) wCount + (uint) length);
+      ushort wLen = (ushort) aStr.Length;
+      ushort wLenNdx = (ushort) (wBufNdx + 1);
+      aBuf[wBufNdx] = nDataType;
+      ushort wCount = (ushort) (N_Utils.EncodeLEN(wLen, ref aBuf, ref wLenNdx) + 1);
+      Buffer.BlockCopy(aStr, 0, aBuf, wBufNdx + wCount, wLen);
+      ushort wTotal = (ushort) (wCount + wLen);
       wBufNdx += wTotal;
       return wTotal;
     }
 
     public static ushort EncodeNUL(byte nDataType, ref byte[] aBuf, ref ushort wBufNdx)
     {
-      ushort wLenNdx = (ushort) ((uint) wBufNdx + 1U);
-      aBuf[(int) wBufNdx] = nDataType;
-      ushort wTotal = (ushort) ((uint) N_Utils.EncodeLEN((ushort) 0, ref aBuf, ref wLenNdx) + 1U);
+      ushort wLenNdx = (ushort) (wBufNdx + 1);
+      aBuf[wBufNdx] = nDataType;
+      ushort wTotal = (ushort) (N_Utils.EncodeLEN(0, ref aBuf, ref wLenNdx) + 1);
       wBufNdx += wTotal;
       return wTotal;
     }
@@ -189,58 +190,58 @@ namespace NorviTra.NTCIP
     {
       byte[] aGroups = new byte[6];
       byte[] aEncoded = new byte[19];
-      ushort length = 0;
+      ushort wLen = 0;
       ushort wSubid = 0;
       short nTopGroup = 0;
-      if (1 < oOID.wLen && (int) oOID.aSubid[0] != 0 && (int) oOID.aSubid[1] != 0 && ((int) oOID.aSubid[0] <= 5 && (int) oOID.aSubid[1] < 40 || (int) oOID.aSubid[0] == 6 && (int) oOID.aSubid[1] < 16))
+      if (1 < oOID.wLen && oOID.aSubid[0] != 0 && oOID.aSubid[1] != 0 && (oOID.aSubid[0] <= 5 && oOID.aSubid[1] < 40 || oOID.aSubid[0] == 6 && oOID.aSubid[1] < 16))
       {
-        aEncoded[(int) length++] = (byte) (40 * (int) oOID.aSubid[0] + (int) oOID.aSubid[1]);
-        wSubid = (ushort) 2;
+        aEncoded[wLen++] = (byte) (40 * oOID.aSubid[0] + oOID.aSubid[1]);
+        wSubid = 2;
       }
-      for (; (int) wSubid < (int) oOID.wLen; ++wSubid)
+      for (; wSubid < oOID.wLen; ++wSubid)
       {
-        int nValue = (int) oOID.aSubid[(int) wSubid];
-        if (nValue > (int) sbyte.MaxValue)
+        int nValue = oOID.aSubid[wSubid];
+        if (nValue > STMP.OID.VAL_MASK)
         {
-          short index;
-          for (index = 0; index < (short) 6; ++index)
+          short nGroup;
+          for (nGroup = 0; nGroup < 6; ++nGroup)
           {
-            aGroups[(int) index] = (byte) ((uint) nValue & (uint) sbyte.MaxValue);
+            aGroups[nGroup] = (byte) (nValue & STMP.OID.VAL_MASK);
             nValue >>= 7;
             if (0 == nValue)
             {
-              nTopGroup = index;
+              nTopGroup = nGroup;
               break;
             }
           }
-          for (index = nTopGroup; 0 < (int) index; --index)
-            aEncoded[(int) length++] = (byte) ((int) aGroups[(int) index] | 128);
-          aEncoded[(int) length++] = aGroups[0];
+          for (nGroup = nTopGroup; 0 < nGroup; --nGroup)
+            aEncoded[wLen++] = (byte) (aGroups[nGroup] | STMP.OID.EXT_MASK);
+          aEncoded[wLen++] = aGroups[0];
         }
         else
         {
-          aEncoded[(int) length++] = (byte) nValue;
+          aEncoded[wLen++] = (byte) nValue;
         }
       }
-      if (0 == length)
+      if (0 == wLen)
       {
-        o_Buff = (byte[]) null;
+        o_Buff = null;
         return 0;
       }
-      o_Buff = new byte[(int) length];
-      Buffer.BlockCopy((Array) aEncoded, 0, (Array) o_Buff, 0, (int) length);
-      return length;
+      o_Buff = new byte[wLen];
+      Buffer.BlockCopy(aEncoded, 0, o_Buff, 0, wLen);
+      return wLen;
     }
 
     public static byte CalcExtLenCode(ushort wLen)
     {
-      if (0 == ((int) wLen & -128))
-        return 128;
-      if (0 == ((int) wLen & -256))
-        return 129;
-      if (0 == ((int) wLen & -65536))
-        return 130;
-      return 0 == ((int) wLen & -16777216) ? (byte) 131 : (byte) 132;
+      if (0 == (wLen & -128))
+        return STMP.Len.EXT_0;
+      if (0 == (wLen & -256))
+        return STMP.Len.EXT_1;
+      if (0 == (wLen & -65536))
+        return STMP.Len.EXT_2;
+      return 0 == (wLen & -16777216) ? STMP.Len.EXT_3 : STMP.Len.EXT_4;
     }
 
     public static float TempC2F(float fTempC) => fTempC * 9f / 5f + 32f;
@@ -251,12 +252,12 @@ namespace NorviTra.NTCIP
     {
       string sChar = new string(utfChar, 1);
       string sHex = "[hc";
-      byte[] bytes = Encoding.Unicode.GetBytes(sChar);
-      byte[] aUtf8 = Encoding.Convert(Encoding.Unicode, Encoding.UTF8, bytes);
+      byte[] aUnicode = Encoding.Unicode.GetBytes(sChar);
+      byte[] aUtf8 = Encoding.Convert(Encoding.Unicode, Encoding.UTF8, aUnicode);
       foreach (byte nByte in aUtf8)
       {
-        sHex = sHex + ((int) nByte / 16).ToString("X");
-        sHex = sHex + ((int) nByte % 16).ToString("X");
+        sHex = sHex + (nByte / 16).ToString("X");
+        sHex = sHex + (nByte % 16).ToString("X");
       }
       return sHex + "]";
     }
