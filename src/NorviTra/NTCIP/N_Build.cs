@@ -55,7 +55,7 @@ namespace NorviTra.NTCIP
 			{
 				ushort wLenObjs = 0, wNdxLen, wSEQLen;
 	
-				ushort wLenData = Build_BYTE(48);
+				ushort wLenData = Build_BYTE(STMP.DType.CONSTR_SEQ);
 				wLenData += Build_TBD(out wNdxLen);
 				if (!IncObjLen(wLenData)) return false;
 
@@ -73,7 +73,7 @@ namespace NorviTra.NTCIP
 			}
 
 			ushort ndxLen = m_wNdxLenBody;
-			N_Utils.WriteLEN((byte) LEN_METHOD.EXT2, (ushort) m_wLenBody, ref m_oFrm.m_aPDU, ref ndxLen);
+			N_Utils.WriteLEN((byte) LEN_METHOD.EXT2, m_wLenBody, ref m_oFrm.m_aPDU, ref ndxLen);
 			return true;
 		}
 		
@@ -85,7 +85,7 @@ namespace NorviTra.NTCIP
 			m_wLenPDU = (UInt16) (m_wLenPre + m_wLenMsg);
 			
 			ushort	ndxLen = m_wNdxLenMsg;
-			N_Utils.WriteLEN((byte) LEN_METHOD.EXT2, (ushort) m_wLenMsg, ref m_oFrm.m_aPDU, ref ndxLen);
+			N_Utils.WriteLEN((byte) LEN_METHOD.EXT2, m_wLenMsg, ref m_oFrm.m_aPDU, ref ndxLen);
 		}
 
 		protected UInt16 Build_TBD(out UInt16 o_wNdx)
@@ -129,14 +129,14 @@ namespace NorviTra.NTCIP
 			wLen += Build_VAR(i_Obj.Var, false);
 			
 			wSeqLen = wLen;
-			wLen += (UInt16)(2 + (N_Utils.CalcExtLenCode(wSeqLen) & 0x7F));
+			wLen += (UInt16)(2 + (N_Utils.CalcExtLenCode(wSeqLen) & STMP.Len.CNT_MASK));
 			return wLen;
 		}
 		
 		protected UInt16 Build_OBJ(CObj i_Obj, UInt16 wSeqLen)
 		{
 			UInt16 wLen;
-			wLen = Build_BYTE(48);
+			wLen = Build_BYTE(STMP.DType.CONSTR_SEQ);
 			wLen += Build_LEN(wSeqLen);
 			
 			wLen += Build_OID(i_Obj.OID, true);
@@ -157,16 +157,16 @@ namespace NorviTra.NTCIP
 				return N_Utils.EncodeSTR((byte) ASN1_TAG.OID, m_aOID, ref m_oFrm.m_aPDU, ref m_wNdx);
 			}
 
-			UInt16 m_iBuf = 0;
+			UInt16 wNdxBuf = 0;
 			N_Utils.EncodeOID(i_OID, out m_aOID);
-			return N_Utils.EncodeSTR((byte) ASN1_TAG.OID, m_aOID, ref m_aBuf, ref m_iBuf);
+			return N_Utils.EncodeSTR((byte) ASN1_TAG.OID, m_aOID, ref m_aBuf, ref wNdxBuf);
 		}
 
 		protected UInt16 Build_VAR(C_VAR i_Var, bool bPost)
 		{
 			UInt16 wLen, wNdxBuf;
-			// Unless the command type is 163, every value is encoded as NULL, with the NULL tag.
-			switch(163 != m_oFrm.m_CmdType ? (byte) ASN1_TAG.NULL : i_Var.DType)
+			// Unless the command type is SET, every value is encoded as NULL, with the NULL tag.
+			switch(STMP.Cmd.SET != m_oFrm.m_CmdType ? (byte) ASN1_TAG.NULL : i_Var.DType)
 			{
 				case (byte) ASN1_TAG.INTEGER:
 				case (byte) VAR_TAG.COUNTER:
@@ -227,13 +227,13 @@ namespace NorviTra.NTCIP
 		protected UInt16 Build_CalcSEQLen(CObj i_Obj)
 		{
 			UInt16 objLen = i_Obj.OID.wLen;
-			UInt16 seqLenfieldLen = (UInt16) (1 + ((N_Utils.CalcExtLenCode(objLen)) & 0x7F));
+			UInt16 seqLenfieldLen = (UInt16) (1 + ((N_Utils.CalcExtLenCode(objLen)) & STMP.Len.CNT_MASK));
 			return (UInt16) (1 + seqLenfieldLen + objLen + i_Obj.Var.wLen);
 		}
 
 		protected UInt16 Build_CalcOBJLen(UInt16 wSEQLen)
 		{
-			UInt16 seqLenfieldLen = (UInt16) (1 + ((N_Utils.CalcExtLenCode(wSEQLen)) & 0x7F));
+			UInt16 seqLenfieldLen = (UInt16) (1 + ((N_Utils.CalcExtLenCode(wSEQLen)) & STMP.Len.CNT_MASK));
 			return (UInt16) (1 + seqLenfieldLen + wSEQLen);
 		}
 

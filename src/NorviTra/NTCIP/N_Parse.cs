@@ -22,16 +22,16 @@ namespace NorviTra.NTCIP
 		protected bool Parse_Msg()					
 		{
 			if (!Parse_BYTE(out m_oFrm.m_Format)) return false;
-			if (48 != m_oFrm.m_Format) return false;
+			if (STMP.Fmt.SNMP != m_oFrm.m_Format) return false;
 			if (!Parse_LEN(out m_wLenMsg, true)) return false;
 
 			if (!Parse_UINT(out m_oFrm.m_Version)) return false;
-			if (0 != m_oFrm.m_Version) return false;
+			if (STMP.Ver.SNMP_1 != m_oFrm.m_Version) return false;
 
 			if (!Parse_STR(out m_oFrm.m_Community)) return false;
 
 			if (!Parse_BYTE(out m_oFrm.m_CmdType)) return false;
-			if (162 != m_oFrm.m_CmdType) return false;
+			if (STMP.Cmd.RESP != m_oFrm.m_CmdType) return false;
 			if (!Parse_LEN(out m_wLenBody, true)) return false;
 
 			if (!Parse_UINT(out m_oFrm.m_ID)) return false;
@@ -59,7 +59,7 @@ namespace NorviTra.NTCIP
 			if (!Parse_BYTE(out nType)) return false;
 			// Only the low 5 tag bits are compared, so class and constructed bits are ignored. For
 			// example, SEQUENCE 16 matches the byte 48.
-			return ((nType & 0x1F) == i_nType);
+			return ((nType & STMP.DType.MASK) == i_nType);
 		}
 
 		private int Parse_Limit()
@@ -95,12 +95,12 @@ namespace NorviTra.NTCIP
 			}
 			// A long-form length names its byte count first; those bytes must lie in the frame
 			// before they are read.
-			if (0 != (m_oFrm.m_aPDU[m_wNdx] & 0x80) && Parse_Limit() < m_wNdx + 1 + (m_oFrm.m_aPDU[m_wNdx] & 0x7F))
+			if (0 != (m_oFrm.m_aPDU[m_wNdx] & STMP.Len.EXT_MASK) && Parse_Limit() < m_wNdx + 1 + (m_oFrm.m_aPDU[m_wNdx] & STMP.Len.CNT_MASK))
 			{
 				o_wLen = 0;
 				return false;
 			}
-			ushort nDataLen = N_Utils.DecodeLEN(m_oFrm.m_aPDU, (ushort)m_wNdx, out nBytesUsed);
+			ushort nDataLen = N_Utils.DecodeLEN(m_oFrm.m_aPDU, m_wNdx, out nBytesUsed);
 
 			o_wLen = nDataLen;
 			if (bTestZero && 0 == nBytesUsed) return false;
@@ -116,7 +116,7 @@ namespace NorviTra.NTCIP
 		protected bool Parse_SEQ()
 		{
 			ushort wLen;
-			return Parse_TYPE(16) && Parse_LEN(out wLen, true);
+			return Parse_TYPE(STMP.DType.SEQUENCE) && Parse_LEN(out wLen, true);
 		}
 		
 		protected bool Parse_INT(out int o_lVal)
@@ -185,10 +185,10 @@ namespace NorviTra.NTCIP
 
 			if (!Parse_BYTE(out nType)) return false;
 			// Only universal (0x00) and application (0x40) class tags are accepted.
-			switch (nType & 0xC0)
+			switch (nType & STMP.DClass.MASK)
 			{
-				case 0x00:
-				case 0x40: 
+				case STMP.DClass.UNIVERSAL:
+				case STMP.DClass.APPLICATION: 
 					break;
 				default:
 					return false;
