@@ -496,7 +496,7 @@ namespace NorviTra.API
 		}
 		#endregion
 
-		#region Casting to UInt member
+		#region Casting to UShort member
 		public static implicit operator ushort(CObj obj)
 		{
 			return (ushort)(int)obj.Var;
@@ -510,7 +510,7 @@ namespace NorviTra.API
 		}
 		#endregion
 
-		#region Casting to Int member
+		#region Casting to Long member
 		public static implicit operator long(CObj obj)
 		{
 			return obj.Var;
@@ -626,7 +626,7 @@ namespace NorviTra.API
 		#region Constructor(s)
 		public CFrame()
 		{
-			this.m_sCmty = "Public";
+			this.m_sCmty = CCommon.sCMTY;
 		}
 		#endregion Constructor(s)
 

@@ -1,4 +1,5 @@
 using System;
+using NorviTra.API;
 using NorviTra.NTCIP;
 
 namespace NorviTra.Comm
@@ -16,7 +17,7 @@ namespace NorviTra.Comm
         /// <summary>
         /// Ticks are 100 ns, so 20,000,000 ticks is 2.0 seconds.
         /// </summary>
-        private readonly long kTimeout = 20000000; //20000000  2.0 seconds
+        private readonly long kTimeout = CCommon.TOt_BUFF; // 2.0 seconds
         private long tRxTimeout;
 
         private ushort wPayNdx = 0;

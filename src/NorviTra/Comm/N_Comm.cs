@@ -67,7 +67,7 @@ namespace NorviTra.Comm
         public C_Packet(C_IComm in_IComm)
         {
             this.m_frTx.Init();
-            this.m_sCmty = "Public";
+            this.m_sCmty = CCommon.sCMTY;
             m_wDrop = 1;
             m_IComm = in_IComm;
         }
@@ -82,9 +82,9 @@ namespace NorviTra.Comm
             try
             {
                 //See MSDN: UDP sample of BeginReceive and EndReceive
-                UdpState s = (UdpState)ares.AsyncState;
-                s.m_HDLC.m_aBuf = s.m_udpCl.EndReceive( ares, ref s.m_endIP );
-                if(0 < s.m_HDLC.m_aBuf.Length)
+                UdpState oState = (UdpState)ares.AsyncState;
+                oState.m_HDLC.m_aBuf = oState.m_udpCl.EndReceive( ares, ref oState.m_endIP );
+                if(0 < oState.m_HDLC.m_aBuf.Length)
                     s_bRxUDP = true;
             }
             catch{}
@@ -240,7 +240,7 @@ namespace NorviTra.Comm
                 {
                     if (s_bUseTCP)
                     {
-                        m_hdRx.m_aBuf = new Byte[12000];
+                        m_hdRx.m_aBuf = new Byte[CFrame.FRAME_SIZ];
                         m_tcpClient = new TcpClient();
                         // m_nRxTO is in seconds; socket timeouts take milliseconds, so 30 becomes
                         // 30000.
@@ -266,7 +266,7 @@ namespace NorviTra.Comm
                 {
                     if (s_bUseTCP)
                     {
-                        m_hdRx.m_aBuf = new Byte[12000];
+                        m_hdRx.m_aBuf = new Byte[CFrame.FRAME_SIZ];
                         m_tcpClient = new TcpClient();
                         m_tcpClient.ReceiveTimeout = m_tcpClient.SendTimeout = m_nRxTO * 1000;
                         m_tcpClient.Connect(m_ipSign);
@@ -509,11 +509,11 @@ namespace NorviTra.Comm
         /// </summary>
         public bool TxRxPrivate()
         {
-            string s = this.m_sCmty;
+            string sCmty = this.m_sCmty;
             this.m_sCmty = "!Priv8";
-            bool b = TxRx();
-            this.m_sCmty = s;
-            return b;
+            bool bRet = TxRx();
+            this.m_sCmty = sCmty;
+            return bRet;
         }
 
         /// <summary>
@@ -655,7 +655,7 @@ namespace NorviTra.Comm
         {
             // Defaults: override control mode, priority 255, duration 65535, and zero for the last
             // four activation fields.
-            return ActivateMsg(nMemTyp, wMsgNum, true, (byte)255, (ushort)65535, 0, 0, 0, 0, ref nActivErr, ref nMultiErr, ref wMultiPos);
+            return ActivateMsg(nMemTyp, wMsgNum, true, CCommon.x255, CCommon.x64K, 0, 0, 0, 0, ref nActivErr, ref nMultiErr, ref wMultiPos);
         }
 
         /// <summary>
