@@ -130,49 +130,49 @@ namespace ColorMessageTools
                 // Any error code not listed here, including kErrMsgNone, leaves bResult true.
                 switch (byteErr)
                 {
-                    case (byte)C_Packet.bError.kErrMsgNone:
+                    case (byte)C_Packet.EMultiErr.kErrMsgNone:
                         break;
-                    case (byte)C_Packet.bError.kErrMsgUnknown:
+                    case (byte)C_Packet.EMultiErr.kErrMsgUnknown:
                         sErrorMessage = "Unknown";
                         bResult = false;
                         break;
-                    case (byte)C_Packet.bError.kErrMsgTagInvalid:
+                    case (byte)C_Packet.EMultiErr.kErrMsgTagInvalid:
                         sErrorMessage = "Unsupported tag";
                         bResult = false;
                         break;
-                    case (byte)C_Packet.bError.kErrMsgTagParam:
+                    case (byte)C_Packet.EMultiErr.kErrMsgTagParam:
                         sErrorMessage = "Unsupported tag value";
                         bResult = false;
                         break;
-                    case (byte)C_Packet.bError.kErrMsgTextTooBig:
+                    case (byte)C_Packet.EMultiErr.kErrMsgTextTooBig:
                         sErrorMessage = "Text too big";
                         bResult = false;
                         break;
-                    case (byte)C_Packet.bError.kErrMsgFontNone:
+                    case (byte)C_Packet.EMultiErr.kErrMsgFontNone:
                         sErrorMessage = "Font not defined";
                         bResult = false;
                         break;
-                    case (byte)C_Packet.bError.kErrMsgFontChar:
+                    case (byte)C_Packet.EMultiErr.kErrMsgFontChar:
                         sErrorMessage = "Character not defined";
                         bResult = false;
                         break;   
-                    case (byte)C_Packet.bError.kErrMsgSignFail:
+                    case (byte)C_Packet.EMultiErr.kErrMsgSignFail:
                         sErrorMessage = "No Device";
                         bResult = false;
                         break;
-                    case (byte)C_Packet.bError.kErrMsgSignFailArg2:
+                    case (byte)C_Packet.EMultiErr.kErrMsgSignFailArg2:
                         sErrorMessage = "Device error";
                         bResult = false;
                         break;
-                    case (byte)C_Packet.bError.kErrMsgDefFlash:
+                    case (byte)C_Packet.EMultiErr.kErrMsgDefFlash:
                         sErrorMessage = "Flash definition";
                         bResult = false;
                         break;
-                    case (byte)C_Packet.bError.kErrMsgTagConflict:
+                    case (byte)C_Packet.EMultiErr.kErrMsgTagConflict:
                         sErrorMessage = "Tag Conflict";
                         bResult = false;
                         break;
-                    case (byte)C_Packet.bError.kErrMsgTooManyPages:
+                    case (byte)C_Packet.EMultiErr.kErrMsgTooManyPages:
                         sErrorMessage = "Too many pages";
                         bResult = false;
                         break;

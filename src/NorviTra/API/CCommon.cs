@@ -125,10 +125,10 @@ namespace NorviTra.API
 
 		public static string GetDNS(string sServer, string sHost)
 		{
-			string rx="(\\d{1,3}\\.){3}\\d{1,3}";//ddd.ddd.ddd.ddd
+			string sPattern="(\\d{1,3}\\.){3}\\d{1,3}";//ddd.ddd.ddd.ddd
 			MatchCollection mc;		// Searcher
 			string sTemp;
-			int z;
+			int nPos;
 
 			if(!IsSafeArgument(sHost) || !IsSafeArgument(sServer))
 				throw new Exception("DNS Not found");
@@ -136,13 +136,13 @@ namespace NorviTra.API
 			// NSLookup (no cache)
 			sTemp = ReadCmd("nslookup", "-nosearch -timeout=4 "+sHost+" "+sServer);
 			// The host name must appear in the output, otherwise this throws.
-			z = sTemp.IndexOf(sHost);
-			if(z < 0)
+			nPos = sTemp.IndexOf(sHost);
+			if(nPos < 0)
 				throw new Exception("DNS Not found");
 
-			sTemp = sTemp.Substring(z+8);		// "\r\n\r\nAdr: "+sHost
+			sTemp = sTemp.Substring(nPos+8);		// "\r\n\r\nAdr: "+sHost
 
-			mc = Regex.Matches(sTemp,rx);		// IP deployed or queries...
+			mc = Regex.Matches(sTemp,sPattern);		// IP deployed or queries...
 			// Only the first dotted quad found is returned. With none, the indexing throws.
 			return mc[0].ToString();		// XX.XX.XX.XX
 		}

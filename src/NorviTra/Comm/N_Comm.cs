@@ -34,7 +34,7 @@ namespace NorviTra.Comm
     public class C_Packet
     {
         // MULTI syntax errors, bound to TMIB.MultiErr in order.
-        public enum bError : byte { kErrMsgUnknown = MultiErr.OTHER, kErrMsgNone, kErrMsgTagInvalid, kErrMsgTagParam, kErrMsgTextTooBig, kErrMsgFontNone, kErrMsgFontChar, kErrMsgSignFail, kErrMsgSignFailArg2, kErrMsgDefFlash, kErrMsgTagConflict, kErrMsgTooManyPages }
+        public enum EMultiErr : byte { kErrMsgUnknown = MultiErr.OTHER, kErrMsgNone, kErrMsgTagInvalid, kErrMsgTagParam, kErrMsgTextTooBig, kErrMsgFontNone, kErrMsgFontChar, kErrMsgSignFail, kErrMsgSignFailArg2, kErrMsgDefFlash, kErrMsgTagConflict, kErrMsgTooManyPages }
 
         protected N_Parse   m_oPar = new N_Parse();
         protected N_Build   m_oBld = new N_Build();

@@ -256,10 +256,9 @@ namespace NorviTra.NTCIP
                 return false;
             }
             /// <summary>
-            /// Despite its name this is a method, not a constructor. It overwrites the stored code
-            /// with no validation.
+            /// Overwrites the stored code with no validation.
             /// </summary>
-            public void MStatus(byte nCode) { m_nCode = nCode; }
+            public void SetCode(byte nCode) { m_nCode = nCode; }
         }
         //==================================================================================
         public class ValidErr
@@ -875,7 +874,7 @@ namespace NorviTra.NTCIP
             //============================================================
             public static CMFld GetMFld(byte nFNum, byte nFLen)
             {
-                CMFld sRet = null;
+                CMFld oRet = null;
                 try
                 {
                     foreach (CMFld obj in s_aFields)
@@ -885,12 +884,12 @@ namespace NorviTra.NTCIP
                             if (obj.nFLen == nFLen)
                                 return obj;
                             if (obj.bDLen)
-                                sRet = obj;
+                                oRet = obj;
                         }
                     }
                 }
                 catch { }
-                return (sRet);
+                return (oRet);
             }
             //============================================================
             /*
