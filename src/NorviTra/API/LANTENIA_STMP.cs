@@ -264,7 +264,7 @@ namespace NorviTra.API
 		public ushort wNdx = 0;
 		#endregion Data Members
 
-		#region Fixed Length Setting objRHS to this
+		#region Fixed Length Setting from the NEMA prefix
 		/// <summary>
 		/// Refills the buffer from index 0 with the seven aNEMA values and then aIn. aIn must hold
 		/// at most 10 values (17 - 7); a longer array throws IndexOutOfRangeException after part of
@@ -570,7 +570,7 @@ namespace NorviTra.API
 	}
 	#endregion CObj Values Object Class
 
-	#region SFrame Object for SNMP Frames
+	#region CFrame Object for SNMP Frames
 
 	/// <summary>
 	/// One SNMP frame: header fields, up to OBJ_CNT objects, and a PDU buffer of FRAME_SIZ bytes.
@@ -663,5 +663,5 @@ namespace NorviTra.API
 		#endregion
 	}
 
-	#endregion SFrame Object
+	#endregion CFrame Object
 }

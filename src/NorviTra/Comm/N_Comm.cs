@@ -108,9 +108,9 @@ namespace NorviTra.Comm
             m_hdRx.SetHMode(sHMode);
         }
 
-        public void SetTO(bool bTCPmode, byte in_nRecvTimeout)
+        public void SetTO(bool bIPMode, byte in_nRecvTimeout)
         {
-            m_bIP = bTCPmode;
+            m_bIP = bIPMode;
             m_nRxTO = in_nRecvTimeout;
         }
 
@@ -157,26 +157,20 @@ namespace NorviTra.Comm
             m_tcpClient = null;
             m_udpClient = null;
             m_streamNet = null;
-            string sRetVal;
 
             try{
                 m_ipSign = new IPEndPoint(IPAddress.Parse(i_sAddr), i_iPort);
-                sRetVal = m_ipSign.ToString();
-                return sRetVal;}catch{}
+                return m_ipSign.ToString();}catch{}
             try{
                 m_ipSign = new IPEndPoint(GetAirCngIPAddr(i_sAddr), i_iPort);
-                sRetVal = m_ipSign.ToString();
-                return sRetVal;}catch{}
+                return m_ipSign.ToString();}catch{}
             try{
-                DnsPermission p = new DnsPermission(System.Security.Permissions.PermissionState.Unrestricted);
                 IPHostEntry ipHE = Dns.GetHostEntry(i_sAddr);
                 IPAddress ipAdr = ipHE.AddressList[0];
                 m_ipSign = new IPEndPoint(ipAdr, i_iPort);
                 System.Diagnostics.Debug.WriteLine(m_ipSign.ToString());
-                sRetVal = m_ipSign.ToString();
-                return sRetVal;}catch(Exception e){System.Diagnostics.Debug.WriteLine(e.ToString());}
-            sRetVal = "???";
-            return sRetVal;
+                return m_ipSign.ToString();}catch(Exception e){System.Diagnostics.Debug.WriteLine(e.ToString());}
+            return "???";
         }
 
         public bool TCPDetect()
@@ -361,7 +355,6 @@ namespace NorviTra.Comm
             }
             else
             {
-                string sExc="";
                 for(int i=0; i<2; ++i)
                 {
                     try
@@ -456,7 +449,6 @@ namespace NorviTra.Comm
         /// </summary>
         public bool TxOnly()
         {
-            string sExc="";
             if (null == m_IComm)
                 return false;
             try
