@@ -32,7 +32,7 @@ namespace NorviTra.NTCIP
       return (int) lVal;
     }
 
-    public static ushort DecodeOID(byte[] aBuf, ushort wBufNdx, ushort wLen, NorviTra.API.C_OID oOID)
+    public static ushort DecodeOID(byte[] aBuf, ushort wBufNdx, ushort wLen, C_OID oOID)
     {
       if (wLen == 0)
       {
@@ -73,8 +73,8 @@ namespace NorviTra.NTCIP
 
     public static ushort EncodeLEN(ushort wLen, ref byte[] aBuf, ref ushort wBufNdx)
     {
-      byte nExtLenCode = N_Utils.CalcExtLenCode(wLen);
-      return N_Utils.WriteLEN(nExtLenCode, wLen, ref aBuf, ref wBufNdx);
+      byte nExtLenCode = CalcExtLenCode(wLen);
+      return WriteLEN(nExtLenCode, wLen, ref aBuf, ref wBufNdx);
     }
 
     public static ushort WriteLEN(byte nExtLenCode, ushort wLen, ref byte[] aBuf, ref ushort wBufNdx)
@@ -149,12 +149,12 @@ namespace NorviTra.NTCIP
           ushort wCount;
           if ((aBytes[nFirst] & 128) != 0 && 4 > wLenBytes)
           {
-            wCount = (ushort) (N_Utils.EncodeLEN((ushort) (1 + wLenBytes), ref aBuf, ref wLenNdx) + 1);
+            wCount = (ushort) (EncodeLEN((ushort) (1 + wLenBytes), ref aBuf, ref wLenNdx) + 1);
             aBuf[wBufNdx + wCount] = 0;
             ++wCount;
           }
           else
-            wCount = (ushort) (N_Utils.EncodeLEN(wLenBytes, ref aBuf, ref wLenNdx) + 1);
+            wCount = (ushort) (EncodeLEN(wLenBytes, ref aBuf, ref wLenNdx) + 1);
           Buffer.BlockCopy(aBytes, nFirst, aBuf, wBufNdx + wCount, wLenBytes);
           ushort wTotal = (ushort) (wCount + wLenBytes);
           wBufNdx += wTotal;
@@ -170,7 +170,7 @@ namespace NorviTra.NTCIP
       ushort wLen = (ushort) aStr.Length;
       ushort wLenNdx = (ushort) (wBufNdx + 1);
       aBuf[wBufNdx] = nDataType;
-      ushort wCount = (ushort) (N_Utils.EncodeLEN(wLen, ref aBuf, ref wLenNdx) + 1);
+      ushort wCount = (ushort) (EncodeLEN(wLen, ref aBuf, ref wLenNdx) + 1);
       Buffer.BlockCopy(aStr, 0, aBuf, wBufNdx + wCount, wLen);
       ushort wTotal = (ushort) (wCount + wLen);
       wBufNdx += wTotal;
@@ -181,12 +181,12 @@ namespace NorviTra.NTCIP
     {
       ushort wLenNdx = (ushort) (wBufNdx + 1);
       aBuf[wBufNdx] = nDataType;
-      ushort wTotal = (ushort) (N_Utils.EncodeLEN(0, ref aBuf, ref wLenNdx) + 1);
+      ushort wTotal = (ushort) (EncodeLEN(0, ref aBuf, ref wLenNdx) + 1);
       wBufNdx += wTotal;
       return wTotal;
     }
 
-    public static ushort EncodeOID(NorviTra.API.C_OID oOID, out byte[] o_Buff)
+    public static ushort EncodeOID(C_OID oOID, out byte[] o_Buff)
     {
       byte[] aGroups = new byte[6];
       byte[] aEncoded = new byte[19];
