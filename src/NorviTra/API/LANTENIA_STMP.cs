@@ -256,7 +256,7 @@ namespace NorviTra.API
 		#region Data Members
 		public const byte LEN_MAX = 17;
 
-		public ushort[] aSubid = new ushort[LEN_MAX];
+		public ushort[] aSubId = new ushort[LEN_MAX];
 		public ushort wLen;
 		public static readonly ushort[] aNEMA = { 1, 3, 6, 1, 4, 1, 1206 };
 
@@ -275,11 +275,11 @@ namespace NorviTra.API
 			this.wLen = 0;
 			foreach (ushort item in aNEMA)
 			{
-				this.aSubid[this.wLen++] = item;
+				this.aSubId[this.wLen++] = item;
 			}
 			foreach (ushort item in aIn)
 			{
-				this.aSubid[this.wLen++] = item;
+				this.aSubId[this.wLen++] = item;
 			}
 		}
 		#endregion

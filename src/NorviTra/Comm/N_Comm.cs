@@ -574,7 +574,7 @@ namespace NorviTra.Comm
             if (!GetOID(aNEMA))
                 return false;
             C_OID oid = m_frTx.m_Objects[m_frTx.m_nObjCnt-1].OID;
-            oid.aSubid[oid.wLen-1] = ndx;
+            oid.aSubId[oid.wLen-1] = ndx;
             return true;
         }
 
@@ -587,8 +587,8 @@ namespace NorviTra.Comm
             if (!GetOID(aNEMA))
                 return false;
             C_OID oid = m_frTx.m_Objects[m_frTx.m_nObjCnt-1].OID;
-            oid.aSubid[oid.wLen-2] = nMemTyp;
-            oid.aSubid[oid.wLen-1] = wMsgNum;
+            oid.aSubId[oid.wLen-2] = nMemTyp;
+            oid.aSubId[oid.wLen-1] = wMsgNum;
             return true;
         }
 
@@ -607,7 +607,7 @@ namespace NorviTra.Comm
             if (!GetOID(aNEMA))
                 return false;
             C_OID oid = m_frTx.m_Objects[m_frTx.m_nObjCnt-1].OID;
-            oid.aSubid[oid.wLen-1] = ndx;
+            oid.aSubId[oid.wLen-1] = ndx;
             m_frTx.m_Objects[m_frTx.m_nObjCnt-1].Var = i_var;
             return true;
         }
@@ -618,8 +618,8 @@ namespace NorviTra.Comm
             if (!GetOID(aNEMA))
                 return false;
             C_OID oid = m_frTx.m_Objects[m_frTx.m_nObjCnt-1].OID;
-            oid.aSubid[oid.wLen-2] = nMemTyp;
-            oid.aSubid[oid.wLen-1] = wMsgNum;
+            oid.aSubId[oid.wLen-2] = nMemTyp;
+            oid.aSubId[oid.wLen-1] = wMsgNum;
             m_frTx.m_Objects[m_frTx.m_nObjCnt-1].Var = i_var;
             return true;
         }

@@ -36,27 +36,27 @@ namespace NorviTra.NTCIP
     {
       if (wLen == 0)
       {
-        oOID.aSubid[0] = 0;
+        oOID.aSubId[0] = 0;
         return 0;
       }
       ushort wNumSubids = 0;
       byte nFirst = aBuf[wBufNdx];
       if (nFirst > 40)
       {
-        oOID.aSubid[0] = (ushort) (nFirst / 40);
-        oOID.aSubid[1] = (ushort) (nFirst % 40);
+        oOID.aSubId[0] = (ushort) (nFirst / 40);
+        oOID.aSubId[1] = (ushort) (nFirst % 40);
         wNumSubids = 2;
       }
       else
       {
-        oOID.aSubid[0] = nFirst;
+        oOID.aSubId[0] = nFirst;
         wNumSubids = 1;
       }
       for (int i = wBufNdx + 1; i < wBufNdx + wLen; ++i)
       {
         if ((aBuf[i] & STMP.OID.EXT_MASK) == 0)
         {
-          oOID.aSubid[wNumSubids++] = aBuf[i];
+          oOID.aSubId[wNumSubids++] = aBuf[i];
         }
         else
         {
@@ -65,7 +65,7 @@ namespace NorviTra.NTCIP
           while (((nByte = aBuf[++i]) & STMP.OID.EXT_MASK) != 0)
             wVal = (ushort) ((wVal + (nByte & STMP.OID.VAL_MASK)) << 7);
           wVal = (ushort) (wVal + (nByte & STMP.OID.VAL_MASK));
-          oOID.aSubid[wNumSubids++] = wVal;
+          oOID.aSubId[wNumSubids++] = wVal;
         }
       }
       return wNumSubids;
@@ -193,14 +193,14 @@ namespace NorviTra.NTCIP
       ushort wLen = 0;
       ushort wSubid = 0;
       short nTopGroup = 0;
-      if (1 < oOID.wLen && oOID.aSubid[0] != 0 && oOID.aSubid[1] != 0 && (oOID.aSubid[0] <= 5 && oOID.aSubid[1] < 40 || oOID.aSubid[0] == 6 && oOID.aSubid[1] < 16))
+      if (1 < oOID.wLen && oOID.aSubId[0] != 0 && oOID.aSubId[1] != 0 && (oOID.aSubId[0] <= 5 && oOID.aSubId[1] < 40 || oOID.aSubId[0] == 6 && oOID.aSubId[1] < 16))
       {
-        aEncoded[wLen++] = (byte) (40 * oOID.aSubid[0] + oOID.aSubid[1]);
+        aEncoded[wLen++] = (byte) (40 * oOID.aSubId[0] + oOID.aSubId[1]);
         wSubid = 2;
       }
       for (; wSubid < oOID.wLen; ++wSubid)
       {
-        int nValue = oOID.aSubid[wSubid];
+        int nValue = oOID.aSubId[wSubid];
         if (nValue > STMP.OID.VAL_MASK)
         {
           short nGroup;
