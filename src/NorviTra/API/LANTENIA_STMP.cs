@@ -256,7 +256,7 @@ namespace NorviTra.API
 		#region Data Members
 		public const byte LEN_MAX = 17;
 
-		public ushort[] a = new ushort[LEN_MAX];
+		public ushort[] aSubId = new ushort[LEN_MAX];
 		public ushort wLen;
 		public static readonly ushort[] aNEMA = { 1, 3, 6, 1, 4, 1, 1206 };
 
@@ -264,7 +264,7 @@ namespace NorviTra.API
 		public ushort wNdx = 0;
 		#endregion Data Members
 
-		#region Fixed Length Setting objRHS to this
+		#region Fixed Length Setting from the NEMA prefix
 		/// <summary>
 		/// Refills the buffer from index 0 with the seven aNEMA values and then aIn. aIn must hold
 		/// at most 10 values (17 - 7); a longer array throws IndexOutOfRangeException after part of
@@ -275,11 +275,11 @@ namespace NorviTra.API
 			this.wLen = 0;
 			foreach (ushort item in aNEMA)
 			{
-				this.a[this.wLen++] = item;
+				this.aSubId[this.wLen++] = item;
 			}
 			foreach (ushort item in aIn)
 			{
-				this.a[this.wLen++] = item;
+				this.aSubId[this.wLen++] = item;
 			}
 		}
 		#endregion
@@ -496,7 +496,7 @@ namespace NorviTra.API
 		}
 		#endregion
 
-		#region Casting to UInt member
+		#region Casting to UShort member
 		public static implicit operator ushort(CObj obj)
 		{
 			return (ushort)(int)obj.Var;
@@ -510,7 +510,7 @@ namespace NorviTra.API
 		}
 		#endregion
 
-		#region Casting to Int member
+		#region Casting to Long member
 		public static implicit operator long(CObj obj)
 		{
 			return obj.Var;
@@ -570,7 +570,7 @@ namespace NorviTra.API
 	}
 	#endregion CObj Values Object Class
 
-	#region SFrame Object for SNMP Frames
+	#region CFrame Object for SNMP Frames
 
 	/// <summary>
 	/// One SNMP frame: header fields, up to OBJ_CNT objects, and a PDU buffer of FRAME_SIZ bytes.
@@ -626,7 +626,7 @@ namespace NorviTra.API
 		#region Constructor(s)
 		public CFrame()
 		{
-			this.m_sCmty = "Public";
+			this.m_sCmty = CCommon.sCMTY;
 		}
 		#endregion Constructor(s)
 
@@ -663,5 +663,5 @@ namespace NorviTra.API
 		#endregion
 	}
 
-	#endregion SFrame Object
+	#endregion CFrame Object
 }

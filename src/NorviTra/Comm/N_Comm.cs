@@ -34,7 +34,7 @@ namespace NorviTra.Comm
     public class C_Packet
     {
         // MULTI syntax errors, bound to TMIB.MultiErr in order.
-        public enum bError : byte { kErrMsgUnknown = MultiErr.OTHER, kErrMsgNone, kErrMsgTagInvalid, kErrMsgTagParam, kErrMsgTextTooBig, kErrMsgFontNone, kErrMsgFontChar, kErrMsgSignFail, kErrMsgSignFailArg2, kErrMsgDefFlash, kErrMsgTagConflict, kErrMsgTooManyPages }
+        public enum EMultiErr : byte { kErrMsgUnknown = MultiErr.OTHER, kErrMsgNone, kErrMsgTagInvalid, kErrMsgTagParam, kErrMsgTextTooBig, kErrMsgFontNone, kErrMsgFontChar, kErrMsgSignFail, kErrMsgSignFailArg2, kErrMsgDefFlash, kErrMsgTagConflict, kErrMsgTooManyPages }
 
         protected N_Parse   m_oPar = new N_Parse();
         protected N_Build   m_oBld = new N_Build();
@@ -67,7 +67,7 @@ namespace NorviTra.Comm
         public C_Packet(C_IComm in_IComm)
         {
             this.m_frTx.Init();
-            this.m_sCmty = "Public";
+            this.m_sCmty = CCommon.sCMTY;
             m_wDrop = 1;
             m_IComm = in_IComm;
         }
@@ -82,9 +82,9 @@ namespace NorviTra.Comm
             try
             {
                 //See MSDN: UDP sample of BeginReceive and EndReceive
-                UdpState s = (UdpState)ares.AsyncState;
-                s.m_HDLC.m_aBuf = s.m_udpCl.EndReceive( ares, ref s.m_endIP );
-                if(0 < s.m_HDLC.m_aBuf.Length)
+                UdpState oState = (UdpState)ares.AsyncState;
+                oState.m_HDLC.m_aBuf = oState.m_udpCl.EndReceive( ares, ref oState.m_endIP );
+                if(0 < oState.m_HDLC.m_aBuf.Length)
                     s_bRxUDP = true;
             }
             catch{}
@@ -108,9 +108,9 @@ namespace NorviTra.Comm
             m_hdRx.SetHMode(sHMode);
         }
 
-        public void SetTO(bool bTCPmode, byte in_nRecvTimeout)
+        public void SetTO(bool bIPMode, byte in_nRecvTimeout)
         {
-            m_bIP = bTCPmode;
+            m_bIP = bIPMode;
             m_nRxTO = in_nRecvTimeout;
         }
 
@@ -157,26 +157,20 @@ namespace NorviTra.Comm
             m_tcpClient = null;
             m_udpClient = null;
             m_streamNet = null;
-            string sRetVal;
 
             try{
                 m_ipSign = new IPEndPoint(IPAddress.Parse(i_sAddr), i_iPort);
-                sRetVal = m_ipSign.ToString();
-                return sRetVal;}catch{}
+                return m_ipSign.ToString();}catch{}
             try{
                 m_ipSign = new IPEndPoint(GetAirCngIPAddr(i_sAddr), i_iPort);
-                sRetVal = m_ipSign.ToString();
-                return sRetVal;}catch{}
+                return m_ipSign.ToString();}catch{}
             try{
-                DnsPermission p = new DnsPermission(System.Security.Permissions.PermissionState.Unrestricted);
                 IPHostEntry ipHE = Dns.GetHostEntry(i_sAddr);
                 IPAddress ipAdr = ipHE.AddressList[0];
                 m_ipSign = new IPEndPoint(ipAdr, i_iPort);
                 System.Diagnostics.Debug.WriteLine(m_ipSign.ToString());
-                sRetVal = m_ipSign.ToString();
-                return sRetVal;}catch(Exception e){System.Diagnostics.Debug.WriteLine(e.ToString());}
-            sRetVal = "???";
-            return sRetVal;
+                return m_ipSign.ToString();}catch(Exception e){System.Diagnostics.Debug.WriteLine(e.ToString());}
+            return "???";
         }
 
         public bool TCPDetect()
@@ -240,7 +234,7 @@ namespace NorviTra.Comm
                 {
                     if (s_bUseTCP)
                     {
-                        m_hdRx.m_aBuf = new Byte[12000];
+                        m_hdRx.m_aBuf = new Byte[CFrame.FRAME_SIZ];
                         m_tcpClient = new TcpClient();
                         // m_nRxTO is in seconds; socket timeouts take milliseconds, so 30 becomes
                         // 30000.
@@ -266,7 +260,7 @@ namespace NorviTra.Comm
                 {
                     if (s_bUseTCP)
                     {
-                        m_hdRx.m_aBuf = new Byte[12000];
+                        m_hdRx.m_aBuf = new Byte[CFrame.FRAME_SIZ];
                         m_tcpClient = new TcpClient();
                         m_tcpClient.ReceiveTimeout = m_tcpClient.SendTimeout = m_nRxTO * 1000;
                         m_tcpClient.Connect(m_ipSign);
@@ -361,7 +355,6 @@ namespace NorviTra.Comm
             }
             else
             {
-                string sExc="";
                 for(int i=0; i<2; ++i)
                 {
                     try
@@ -456,7 +449,6 @@ namespace NorviTra.Comm
         /// </summary>
         public bool TxOnly()
         {
-            string sExc="";
             if (null == m_IComm)
                 return false;
             try
@@ -509,11 +501,11 @@ namespace NorviTra.Comm
         /// </summary>
         public bool TxRxPrivate()
         {
-            string s = this.m_sCmty;
+            string sCmty = this.m_sCmty;
             this.m_sCmty = "!Priv8";
-            bool b = TxRx();
-            this.m_sCmty = s;
-            return b;
+            bool bRet = TxRx();
+            this.m_sCmty = sCmty;
+            return bRet;
         }
 
         /// <summary>
@@ -582,7 +574,7 @@ namespace NorviTra.Comm
             if (!GetOID(aNEMA))
                 return false;
             C_OID oid = m_frTx.m_Objects[m_frTx.m_nObjCnt-1].OID;
-            oid.a[oid.wLen-1] = ndx;
+            oid.aSubId[oid.wLen-1] = ndx;
             return true;
         }
 
@@ -595,8 +587,8 @@ namespace NorviTra.Comm
             if (!GetOID(aNEMA))
                 return false;
             C_OID oid = m_frTx.m_Objects[m_frTx.m_nObjCnt-1].OID;
-            oid.a[oid.wLen-2] = nMemTyp;
-            oid.a[oid.wLen-1] = wMsgNum;
+            oid.aSubId[oid.wLen-2] = nMemTyp;
+            oid.aSubId[oid.wLen-1] = wMsgNum;
             return true;
         }
 
@@ -615,7 +607,7 @@ namespace NorviTra.Comm
             if (!GetOID(aNEMA))
                 return false;
             C_OID oid = m_frTx.m_Objects[m_frTx.m_nObjCnt-1].OID;
-            oid.a[oid.wLen-1] = ndx;
+            oid.aSubId[oid.wLen-1] = ndx;
             m_frTx.m_Objects[m_frTx.m_nObjCnt-1].Var = i_var;
             return true;
         }
@@ -626,8 +618,8 @@ namespace NorviTra.Comm
             if (!GetOID(aNEMA))
                 return false;
             C_OID oid = m_frTx.m_Objects[m_frTx.m_nObjCnt-1].OID;
-            oid.a[oid.wLen-2] = nMemTyp;
-            oid.a[oid.wLen-1] = wMsgNum;
+            oid.aSubId[oid.wLen-2] = nMemTyp;
+            oid.aSubId[oid.wLen-1] = wMsgNum;
             m_frTx.m_Objects[m_frTx.m_nObjCnt-1].Var = i_var;
             return true;
         }
@@ -655,7 +647,7 @@ namespace NorviTra.Comm
         {
             // Defaults: override control mode, priority 255, duration 65535, and zero for the last
             // four activation fields.
-            return ActivateMsg(nMemTyp, wMsgNum, true, (byte)255, (ushort)65535, 0, 0, 0, 0, ref nActivErr, ref nMultiErr, ref wMultiPos);
+            return ActivateMsg(nMemTyp, wMsgNum, true, CCommon.x255, CCommon.x64K, 0, 0, 0, 0, ref nActivErr, ref nMultiErr, ref wMultiPos);
         }
 
         /// <summary>
