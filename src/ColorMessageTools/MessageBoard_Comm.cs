@@ -50,11 +50,11 @@ namespace ColorMessageTools
             s_oPkt = new C_Packet(this);
             // Timeout passed here is the value from getTimeOut(), currently 20.
             s_oPkt.SetTO(true, (byte)getTimeOut());
-            string s2 = s_oPkt.SetIP(sURL, nPort);
-            string s3 = "";
+            s_oPkt.SetIP(sURL, nPort);
+            string sExc = "";
             try
             {
-                s_oPkt.beginIPConnect(ref s3, connectCallback);
+                s_oPkt.beginIPConnect(ref sExc, connectCallback);
             }
             catch (Exception ex)
             {
@@ -73,11 +73,11 @@ namespace ColorMessageTools
             sErrorMessage = "";
             s_oPkt = new C_Packet(this);
             s_oPkt.SetTO(true, (byte)getTimeOut());
-            string s2 = s_oPkt.SetIP(sURL, nPort);
-            string s3 = "";
+            s_oPkt.SetIP(sURL, nPort);
+            string sExc = "";
             try
             {
-                s_oPkt.IPConnect(ref s3);
+                s_oPkt.IPConnect(ref sExc);
             }
             catch (Exception ex)
             {
@@ -92,15 +92,15 @@ namespace ColorMessageTools
         /// Uploads a message into the slot named by sMessageName and returns false with a readable
         /// reason if the sign reports an error. The connection must already be open.
         /// </summary>
-        public bool sendCMessage(String sMessageName, byte[] sMessageString, out String sErrorMessage)
+        public bool sendCMessage(String sMessageName, byte[] aMessage, out String sErrorMessage)
         {
             bool bResult = true;
             sErrorMessage = "";
             try
             {
-                byte byteSize = 0;
-                byte byteErr = 0;
-                ushort wIdxErr = 0;
+                byte nActivErr = 0;
+                byte nMultiErr = 0;
+                ushort wMultiPos = 0;
 
                 #region createMessageOnSign
                 byte index = 0;
@@ -110,14 +110,14 @@ namespace ColorMessageTools
                 ConnDoStart();
                 s_oPkt.m_sCmty = "public";
                 s_oPkt.Reset();
-                ushort l_i2I2rp = 1;
+                ushort wMsgNum = 1;
 
                 // The name is one type letter followed by the slot number, for example "C12" gives
                 // slot 12. A name shorter than two characters or a non-numeric tail throws and is
                 // reported as a failure. Parsing as Int16 limits the slot to 32767, and a negative
                 // number wraps through the ushort cast.
-                l_i2I2rp = (ushort)Int16.Parse((sMessageName).Substring(1));
-                s_oPkt.CreateMsg(true, l_i2I2rp, sMessageString);
+                wMsgNum = (ushort)Int16.Parse(sMessageName.Substring(1));
+                s_oPkt.CreateMsg(true, wMsgNum, aMessage);
 
                 #endregion createMessageOnSign
 
@@ -126,9 +126,9 @@ namespace ColorMessageTools
                 s_oPkt.Reset();
 
                 
-                s_oPkt.GetMsgErrors(ref byteSize, ref byteErr, ref wIdxErr);
+                s_oPkt.GetMsgErrors(ref nActivErr, ref nMultiErr, ref wMultiPos);
                 // Any error code not listed here, including kErrMsgNone, leaves bResult true.
-                switch (byteErr)
+                switch (nMultiErr)
                 {
                     case (byte)C_Packet.bError.kErrMsgNone:
                         break;
@@ -193,37 +193,37 @@ namespace ColorMessageTools
         {
              bool bResult = true;
             // Four zero bytes passed as the message identifier bytes to ActivateMsg.
-            byte[] l_ucsMsgBytes = new byte[4];
+            byte[] aMsgBytes = new byte[4];
              sErrorMessage = "";
             try
              {
-            byte l_i1Type = 1;
-            ushort l_i2I2rp = 1;
-            byte p_i1MemTy = 0;
-            byte p_i1ErrIx = 0;
-            ushort p_i2ErrNm = 0;
-            string l_swTyp = sMessageName.Substring(0, 1);
+            byte nMemTyp = 1;
+            ushort wMsgNum = 1;
+            byte nActivErr = 0;
+            byte nMultiErr = 0;
+            ushort wMultiPos = 0;
+            string sType = sMessageName.Substring(0, 1);
             // The first letter selects the memory type: "C" is changeable and "P" is permanent.
             // Anything else falls back to type 1.
-            switch (l_swTyp)
+            switch (sType)
             {
                 case "C":
-                    l_i1Type = (byte)TMIB.MemType.kChangeable;
+                    nMemTyp = (byte)TMIB.MemType.kChangeable;
                     break;
                 case "P":
-                    l_i1Type = (byte)TMIB.MemType.kPermanent;
+                    nMemTyp = (byte)TMIB.MemType.kPermanent;
                     break;
                 default:
-                    l_i1Type = 1;
+                    nMemTyp = 1;
                     break;
             }
-            l_i2I2rp = (ushort)Int16.Parse((sMessageName).Substring(1));
-            s_oPkt.ActivateMsg(l_i1Type, l_i2I2rp, true, 255, 0xFFFF, l_ucsMsgBytes[0], l_ucsMsgBytes[1], l_ucsMsgBytes[2], l_ucsMsgBytes[3], ref  p_i1MemTy, ref  p_i1ErrIx, ref  p_i2ErrNm);
+            wMsgNum = (ushort)Int16.Parse(sMessageName.Substring(1));
+            s_oPkt.ActivateMsg(nMemTyp, wMsgNum, true, 255, 0xFFFF, aMsgBytes[0], aMsgBytes[1], aMsgBytes[2], aMsgBytes[3], ref  nActivErr, ref  nMultiErr, ref  wMultiPos);
             // The first reference result is taken as the activation outcome. Any value other than
             // 2 is reported, using the ActivErr text for that value.
-            if ((int)p_i1MemTy != 2)
+            if (TMIB.ActivErr.NONE != nActivErr)
             {
-                String s = TMIB.ActivErr.ToString(p_i1MemTy);
+                String s = TMIB.ActivErr.ToString(nActivErr);
                 sErrorMessage = "Activate Error " + s;
                 bResult = false;
             }
@@ -260,18 +260,18 @@ namespace ColorMessageTools
         /// failures are rethrown to the caller; a later exception is thrown after the disconnect.
         /// Errors the sign reports while creating or activating are not checked here.
         /// </summary>
-        public void sendCustomMessage(string sURL, int nPort, string sMessageName, byte[] sMessageString, bool bActivateMessage)
+        public void sendCustomMessage(string sURL, int nPort, string sMessageName, byte[] aMessage, bool bActivateMessage)
         {
-            byte[] l_ucsMsgBytes = new byte[4];
+            byte[] aMsgBytes = new byte[4];
             byte index = 0;
             while (index < kRxBufCnt) { m_RxFrames[index] = new C_RxBuff(); index++; }
             s_oPkt = new C_Packet(this);
             s_oPkt.SetTO(true, (byte)getTimeOut());
-            string s2 = s_oPkt.SetIP(sURL, nPort);
-            string s3 = "";
+            s_oPkt.SetIP(sURL, nPort);
+            string sExc = "";
             try
             {
-                s_oPkt.IPConnect(ref s3);
+                s_oPkt.IPConnect(ref sExc);
             }
             catch (Exception ex)
             {
@@ -287,29 +287,29 @@ namespace ColorMessageTools
             s_oPkt.Reset();
 
             //Activate message operation
-            byte l_i1Type = 1;
-            ushort l_i2I2rp = 1;
-            byte p_i1MemTy = 0;
-            byte p_i1ErrIx = 0;
-            ushort p_i2ErrNm = 0;
-            string l_swTyp = sMessageName.Substring(0, 1);
-            switch (l_swTyp)
+            byte nMemTyp = 1;
+            ushort wMsgNum = 1;
+            byte nActivErr = 0;
+            byte nMultiErr = 0;
+            ushort wMultiPos = 0;
+            string sType = sMessageName.Substring(0, 1);
+            switch (sType)
             {
                 case "C":
-                    l_i1Type = (byte)TMIB.MemType.kChangeable;
+                    nMemTyp = (byte)TMIB.MemType.kChangeable;
                     break;
                 case "P":
-                    l_i1Type = (byte)TMIB.MemType.kPermanent;
+                    nMemTyp = (byte)TMIB.MemType.kPermanent;
                     break;
                 default:
-                    l_i1Type = 1;
+                    nMemTyp = 1;
                     break;
             }
-            l_i2I2rp = (ushort)Int16.Parse((sMessageName).Substring(1));
-            s_oPkt.CreateMsg(true, l_i2I2rp, sMessageString);
+            wMsgNum = (ushort)Int16.Parse(sMessageName.Substring(1));
+            s_oPkt.CreateMsg(true, wMsgNum, aMessage);
             if (bActivateMessage)
             {
-                s_oPkt.ActivateMsg(l_i1Type, l_i2I2rp, true, 255, 0xFFFF, l_ucsMsgBytes[0], l_ucsMsgBytes[1], l_ucsMsgBytes[2], l_ucsMsgBytes[3], ref  p_i1MemTy, ref  p_i1ErrIx, ref  p_i2ErrNm);
+                s_oPkt.ActivateMsg(nMemTyp, wMsgNum, true, 255, 0xFFFF, aMsgBytes[0], aMsgBytes[1], aMsgBytes[2], aMsgBytes[3], ref  nActivErr, ref  nMultiErr, ref  wMultiPos);
             }
             //end, activate message operation
             }
@@ -329,11 +329,11 @@ namespace ColorMessageTools
             while (index < kRxBufCnt) { m_RxFrames[index] = new C_RxBuff(); index++; }
             s_oPkt = new C_Packet(this);
             s_oPkt.SetTO(true, (byte)getTimeOut());
-            string s2 = s_oPkt.SetIP(sURL, nPort);
-            string s3 = "";
+            s_oPkt.SetIP(sURL, nPort);
+            string sExc = "";
             try
             {
-                s_oPkt.IPConnect(ref s3);
+                s_oPkt.IPConnect(ref sExc);
             }
             catch (Exception ex)
             {
@@ -348,26 +348,26 @@ namespace ColorMessageTools
             s_oPkt.Reset();
 
             //Activate message operation
-            byte l_i1Type = 1;
-            ushort l_i2I2rp = 1;
-            byte p_i1MemTy = 0;
-            byte p_i1ErrIx = 0;
-            ushort p_i2ErrNm = 0;
-            string l_swTyp = sMessageName.Substring(0, 1);
-            switch (l_swTyp)
+            byte nMemTyp = 1;
+            ushort wMsgNum = 1;
+            byte nActivErr = 0;
+            byte nMultiErr = 0;
+            ushort wMultiPos = 0;
+            string sType = sMessageName.Substring(0, 1);
+            switch (sType)
             {
                 case "C":
-                    l_i1Type = (byte)TMIB.MemType.kChangeable;
+                    nMemTyp = (byte)TMIB.MemType.kChangeable;
                     break;
                 case "P":
-                    l_i1Type = (byte)TMIB.MemType.kPermanent;
+                    nMemTyp = (byte)TMIB.MemType.kPermanent;
                     break;
                 default:
-                    l_i1Type = 1;
+                    nMemTyp = 1;
                     break;
             }
-            l_i2I2rp = (ushort)Int16.Parse((sMessageName).Substring(1));
-            s_oPkt.ActivateMsg(l_i1Type, l_i2I2rp, ref p_i1MemTy, ref p_i1ErrIx, ref p_i2ErrNm);
+            wMsgNum = (ushort)Int16.Parse(sMessageName.Substring(1));
+            s_oPkt.ActivateMsg(nMemTyp, wMsgNum, ref nActivErr, ref nMultiErr, ref wMultiPos);
             //end, activate message operation
             }
             finally
@@ -443,7 +443,7 @@ namespace ColorMessageTools
             }
 
             // No incoming frame...
-            if (null == rBuff) return (ushort)0;
+            if (null == rBuff) return 0;
             // Copy rBuff to pktRn, clear rBuff.
             return rBuff.CopyClear(pktRn, wLenMax);
         }
@@ -498,7 +498,7 @@ namespace ColorMessageTools
                 b = aIn[k];
                 // 0x7E delimits frames. The same byte both opens and closes a frame, and it is
                 // stored in the buffer at both ends.
-                bBoundary = (0x7E == b);
+                bBoundary = (C_HDLC.FLAG == b);
 
                 // Finding an empty C_RxBuff
                 // (receiving a frame and non frame string: m_RxPck !=null, completed and printed for testing.)
@@ -643,10 +643,10 @@ namespace ColorMessageTools
             try
             {
                 // Temporary; some signs don't give both of these.
-                byte jound = 0;
-                while (jound < 2)
+                byte nItem = 0;
+                while (nItem < 2)
                 {
-                    jound++;
+                    nItem++;
                 }
             }
             catch { }
