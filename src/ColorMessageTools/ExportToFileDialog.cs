@@ -12,8 +12,8 @@ namespace ColorMessageTools
         /// </summary>
         private String sMessageNum;
         private System.Windows.Forms.Label lblMessageNumber;
-        private System.Windows.Forms.Button butIPAddressCancel;
-        private System.Windows.Forms.Button butIPAddressOK;
+        private System.Windows.Forms.Button butMessageNumCancel;
+        private System.Windows.Forms.Button butMessageNumOK;
         private System.Windows.Forms.NumericUpDown numericUpDownMessageNumber;
         private System.Windows.Forms.CheckBox cbSaveToJPEG;
         private System.Windows.Forms.CheckBox cbSaveAsCMessage;
@@ -35,7 +35,7 @@ namespace ColorMessageTools
             return sMessageNum;
         }
 
-        public Boolean bSaveAsJPEG()
+        public Boolean getSaveAsJPEG()
         {
             return cbSaveToJPEG.Checked;
         }
@@ -89,8 +89,8 @@ namespace ColorMessageTools
         private void InitializeComponent()
         {
             lblMessageNumber = new System.Windows.Forms.Label();
-            butIPAddressCancel = new System.Windows.Forms.Button();
-            butIPAddressOK = new System.Windows.Forms.Button();
+            butMessageNumCancel = new System.Windows.Forms.Button();
+            butMessageNumOK = new System.Windows.Forms.Button();
             numericUpDownMessageNumber = new System.Windows.Forms.NumericUpDown();
             cbSaveToJPEG = new System.Windows.Forms.CheckBox();
             cbSaveAsCMessage = new System.Windows.Forms.CheckBox();
@@ -106,25 +106,25 @@ namespace ColorMessageTools
             lblMessageNumber.TabIndex = 10;
             lblMessageNumber.Text = "Message Number";
             // 
-            // butIPAddressCancel
+            // butMessageNumCancel
             // 
-            butIPAddressCancel.Location = new System.Drawing.Point(178, 104);
-            butIPAddressCancel.Name = "butIPAddressCancel";
-            butIPAddressCancel.Size = new System.Drawing.Size(68, 33);
-            butIPAddressCancel.TabIndex = 9;
-            butIPAddressCancel.Text = "Cancel";
-            butIPAddressCancel.UseVisualStyleBackColor = true;
-            butIPAddressCancel.Click += new System.EventHandler(this.butMessageNumCancel_Click);
+            butMessageNumCancel.Location = new System.Drawing.Point(178, 104);
+            butMessageNumCancel.Name = "butMessageNumCancel";
+            butMessageNumCancel.Size = new System.Drawing.Size(68, 33);
+            butMessageNumCancel.TabIndex = 9;
+            butMessageNumCancel.Text = "Cancel";
+            butMessageNumCancel.UseVisualStyleBackColor = true;
+            butMessageNumCancel.Click += new System.EventHandler(this.butMessageNumCancel_Click);
             // 
-            // butIPAddressOK
+            // butMessageNumOK
             // 
-            butIPAddressOK.Location = new System.Drawing.Point(31, 104);
-            butIPAddressOK.Name = "butIPAddressOK";
-            butIPAddressOK.Size = new System.Drawing.Size(68, 33);
-            butIPAddressOK.TabIndex = 8;
-            butIPAddressOK.Text = "OK";
-            butIPAddressOK.UseVisualStyleBackColor = true;
-            butIPAddressOK.Click += new System.EventHandler(this.butMessageNumOK_Click);
+            butMessageNumOK.Location = new System.Drawing.Point(31, 104);
+            butMessageNumOK.Name = "butMessageNumOK";
+            butMessageNumOK.Size = new System.Drawing.Size(68, 33);
+            butMessageNumOK.TabIndex = 8;
+            butMessageNumOK.Text = "OK";
+            butMessageNumOK.UseVisualStyleBackColor = true;
+            butMessageNumOK.Click += new System.EventHandler(this.butMessageNumOK_Click);
             // 
             // numericUpDownMessageNumber
             // 
@@ -172,8 +172,8 @@ namespace ColorMessageTools
             this.Controls.Add(cbSaveToJPEG);
             this.Controls.Add(numericUpDownMessageNumber);            
             this.Controls.Add(lblMessageNumber);
-            this.Controls.Add(butIPAddressCancel);
-            this.Controls.Add(butIPAddressOK);
+            this.Controls.Add(butMessageNumCancel);
+            this.Controls.Add(butMessageNumOK);
             this.Name = "ExportToFileDialog";
             this.Text = "Export To File";
             ((System.ComponentModel.ISupportInitialize)(this.numericUpDownMessageNumber)).EndInit();

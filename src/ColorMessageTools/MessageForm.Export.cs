@@ -73,7 +73,7 @@ namespace ColorMessageTools
 					return;
 				FolderBrowserDialog folder = new FolderBrowserDialog();
 				if (DialogResult.OK == folder.ShowDialog(this))
-					exportToFile(folder.SelectedPath, dlg.getMessageNum(), dlg.getSaveAsCMessage(), dlg.bSaveAsJPEG());
+					exportToFile(folder.SelectedPath, dlg.getMessageNum(), dlg.getSaveAsCMessage(), dlg.getSaveAsJPEG());
 			});
 			menuMessage.DropDownItems.Add("Export via IP...", null, (o, e) =>
 				new ExportViaIPDialog("", 5102, exportMessage()).ShowDialog(this));

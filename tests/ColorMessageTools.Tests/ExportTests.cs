@@ -54,10 +54,10 @@ namespace ColorMessageTools.Tests
 			dialog.Show();
 			((NumericUpDown)dialog.Controls["numericUpDownMessageNumber"]).Value = 7;
 			((CheckBox)dialog.Controls["cbSaveToJPEG"]).Checked = true;
-			((Button)dialog.Controls["butIPAddressOK"]).PerformClick();
+			((Button)dialog.Controls["butMessageNumOK"]).PerformClick();
 			string szFolder = Path.Combine(Path.GetTempPath(), "export" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(szFolder);
-			form.exportToFile(szFolder, dialog.getMessageNum(), dialog.getSaveAsCMessage(), dialog.bSaveAsJPEG());
+			form.exportToFile(szFolder, dialog.getMessageNum(), dialog.getSaveAsCMessage(), dialog.getSaveAsJPEG());
 			Assert.Equal(form.exportMessage().ToArray(), File.ReadAllBytes(Path.Combine(szFolder, "C007.multi")));
 			Assert.Equal(new Size(60, 32), Image.FromFile(Path.Combine(szFolder, "C007_2.jpg")).Size);
 		}
