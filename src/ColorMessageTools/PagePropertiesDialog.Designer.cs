@@ -29,7 +29,7 @@ namespace ColorMessageTools {
             this.lbPageOff = new System.Windows.Forms.Label();
             this.lbPageTimes = new System.Windows.Forms.Label();
             this.btPagePropertiesOK = new System.Windows.Forms.Button();
-            this.lbPagePropertiesCancel = new System.Windows.Forms.Button();
+            this.btPagePropertiesCancel = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // textBoxPageOn
@@ -85,22 +85,22 @@ namespace ColorMessageTools {
             this.btPagePropertiesOK.UseVisualStyleBackColor = true;
             this.btPagePropertiesOK.Click += new System.EventHandler(this.btPagePropertiesOK_Click);
             // 
-            // lbPagePropertiesCancel
+            // btPagePropertiesCancel
             // 
-            this.lbPagePropertiesCancel.Location = new System.Drawing.Point(115, 132);
-            this.lbPagePropertiesCancel.Name = "lbPagePropertiesCancel";
-            this.lbPagePropertiesCancel.Size = new System.Drawing.Size(53, 23);
-            this.lbPagePropertiesCancel.TabIndex = 6;
-            this.lbPagePropertiesCancel.Text = "Cancel";
-            this.lbPagePropertiesCancel.UseVisualStyleBackColor = true;
-            this.lbPagePropertiesCancel.Click += new System.EventHandler(this.lbPagePropertiesCancel_Click);
+            this.btPagePropertiesCancel.Location = new System.Drawing.Point(115, 132);
+            this.btPagePropertiesCancel.Name = "btPagePropertiesCancel";
+            this.btPagePropertiesCancel.Size = new System.Drawing.Size(53, 23);
+            this.btPagePropertiesCancel.TabIndex = 6;
+            this.btPagePropertiesCancel.Text = "Cancel";
+            this.btPagePropertiesCancel.UseVisualStyleBackColor = true;
+            this.btPagePropertiesCancel.Click += new System.EventHandler(this.btPagePropertiesCancel_Click);
             // 
             // PagePropertiesDialog
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(190, 174);
-            this.Controls.Add(this.lbPagePropertiesCancel);
+            this.Controls.Add(this.btPagePropertiesCancel);
             this.Controls.Add(this.btPagePropertiesOK);
             this.Controls.Add(this.lbPageTimes);
             this.Controls.Add(this.lbPageOff);
@@ -121,6 +121,6 @@ namespace ColorMessageTools {
         private System.Windows.Forms.Label lbPageOff;
         private System.Windows.Forms.Label lbPageTimes;
         private System.Windows.Forms.Button btPagePropertiesOK;
-        private System.Windows.Forms.Button lbPagePropertiesCancel;
+        private System.Windows.Forms.Button btPagePropertiesCancel;
     }
 }

@@ -21,7 +21,7 @@ namespace ColorMessageTools {
             ReadValues();
             DialogResult = DialogResult.OK;
         }
-        private void lbPagePropertiesCancel_Click(object sender, EventArgs e) {
+        private void btPagePropertiesCancel_Click(object sender, EventArgs e) {
             DialogResult = DialogResult.Cancel;
         }
 
