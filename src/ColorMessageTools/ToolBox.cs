@@ -1841,11 +1841,11 @@ namespace ColorMessageTools
         {
             if (null != currentActiveForm)
             {
-                DocManager docManger = currentActiveForm.getDocManager();
+                DocManager formDocManager = currentActiveForm.getDocManager();
 
-                if (null != docManger)
+                if (null != formDocManager)
                 {
-                    docManger.SaveDocument(DocManager.SaveType.Save);
+                    formDocManager.SaveDocument(DocManager.SaveType.Save);
                 }
 
             }
@@ -1861,21 +1861,21 @@ namespace ColorMessageTools
 
             if (null != currentActiveForm)
             {
-                DocManager docManger = currentActiveForm.getDocManager();
-                if (null != docManger)
+                DocManager formDocManager = currentActiveForm.getDocManager();
+                if (null != formDocManager)
                 {
                     if (this.saveOnlySelectedGraphics)
                     {
-                        oldExt = docManger.DialogFilter;
-                        docManger.DialogFilter = "LanteniaMessageGraphics templates (*.wgt)|*.wgt|All Files (*.*)|*.*";
+                        oldExt = formDocManager.DialogFilter;
+                        formDocManager.DialogFilter = "LanteniaMessageGraphics templates (*.wgt)|*.wgt|All Files (*.*)|*.*";
 
                     }
 
-                    docManger.SaveDocument(DocManager.SaveType.SaveAs);
+                    formDocManager.SaveDocument(DocManager.SaveType.SaveAs);
 
                     if (this.saveOnlySelectedGraphics)
                     {
-                        docManger.DialogFilter = oldExt;
+                        formDocManager.DialogFilter = oldExt;
                     }
                 }
             }
