@@ -82,14 +82,14 @@ public partial class PlaybackDialog : Form
             // scaleForDisplay is called both before and after generateBitmap, and the two calls
             // stay paired around each page.
             LanteniaGraphics.scaleForDisplay();
-            PageEditor pGfx = pEList.getByIndex(i);
-            Bitmap bm = pGfx.generateBitmap();
+            PageEditor pe = pEList.getByIndex(i);
+            Bitmap bm = pe.generateBitmap();
             bmPages.Add(LanteniaGraphics.resizeImage(bm, nDisplayWidth, nDisplayHeight, false));
             bm.Dispose();
             LanteniaGraphics.scaleForDisplay();
 
-            nOnTimes[i] = pGfx.getPageOnTime();
-            nOffTimes[i] = pGfx.getPageOffTime();
+            nOnTimes[i] = pe.getPageOnTime();
+            nOffTimes[i] = pe.getPageOffTime();
 
         }
 

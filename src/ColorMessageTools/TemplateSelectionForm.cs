@@ -133,11 +133,11 @@ namespace ColorMessageTools
 			Rectangle bounds = group.Bounds;
 			int tpWidth = bounds.Right - bounds.Left;
 			int tpHeight = bounds.Bottom - bounds.Top;
-			int x1 = template.selectedPageEditor.Width;
-			int y1 = template.selectedPageEditor.Height;
-			int xCenter = (x1 - tpWidth) / 2;
-			int yCenter = (y1 - tpHeight) / 2;
-			group.MoveTo (xCenter, yCenter);
+			int pageWidth = template.selectedPageEditor.Width;
+			int pageHeight = template.selectedPageEditor.Height;
+			int xLeft = (pageWidth - tpWidth) / 2;
+			int yTop = (pageHeight - tpHeight) / 2;
+			group.MoveTo (xLeft, yTop);
 			Bitmap templateImage = template.selectedPageEditor.generateBitmap (false);
 			templateButtons [i] = new TemplateButton ();
 			templateButtons [i].Image = templateImage;
