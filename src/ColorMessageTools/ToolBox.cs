@@ -874,9 +874,9 @@ namespace ColorMessageTools
 
             N_Fonts.Font_SetCnt(13);
             
-            for (int i = N_Fonts.Font_GetCnt(), j = 1; j <= i; j++)
+            for (int nFonts = N_Fonts.Font_GetCnt(), nFont = 1; nFont <= nFonts; nFont++)
             {
-                string fontName = N_Fonts.Font_GetName(j);
+                string fontName = N_Fonts.Font_GetName(nFont);
                 this.cmbFont.Items.Add(fontName);
             }
 
@@ -1562,8 +1562,7 @@ namespace ColorMessageTools
 
         public void setTriangleType(TriangleDirection eDirection)
         {
-            int type = (int)eDirection;
-            this.cmbTriangleType.SelectedIndex = type;
+            this.cmbTriangleType.SelectedIndex = (int)eDirection;
         }
 
         public void setPageData(int nPageNumber, decimal pageOnTime, decimal pageOffTime)
