@@ -56,7 +56,7 @@ namespace ColorMessageTools
         private System.Windows.Forms.Button btnShapesToBackground;
         private System.Windows.Forms.Button btnBackground;
         private System.Windows.Forms.ToolTip toolTip1;
-        private System.Windows.Forms.ToolStripMenuItem wVTC6X4ToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem wVTM5CToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem recentFilesToolStripMenuItem;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator2;
@@ -70,8 +70,8 @@ namespace ColorMessageTools
         private System.Windows.Forms.Label lblBorderColor;
         private System.Windows.Forms.ToolStripMenuItem wVMBM10ToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem wVMBM11ToolStripMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem wVMTMLToolStripMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem wVMTMMToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem wVTMMLToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem wVTMMMToolStripMenuItem;
         private System.Windows.Forms.ComboBox cmbArrowSize;
         private System.Windows.Forms.Label lblArrowSize;
         private System.Windows.Forms.Label lblTriangleType;
@@ -80,7 +80,7 @@ namespace ColorMessageTools
         private System.Windows.Forms.ComboBox cmbJustification;
         private System.Windows.Forms.NumericUpDown numericUpDownLineSpacing;
         private System.Windows.Forms.Label lblLineSpacing;
-        private System.Windows.Forms.ToolStripMenuItem wVMTMM5CToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem wVTMML5CToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem wMTOToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem wVTMMM5CToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem wSPDTToolStripMenuItem;
@@ -130,15 +130,15 @@ namespace ColorMessageTools
             this.menuStrip1 = new System.Windows.Forms.MenuStrip();
             this.fileToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.newToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.wVTC6X4ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.wVTM5CToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.wMMBToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.wVTMToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.wEMBToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.wVMBM10ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.wVMBM11ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.wVMTMLToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.wVMTMMToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.wVMTMM5CToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.wVTMMLToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.wVTMMMToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.wVTMML5CToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.wMTOToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.wVTMMM5CToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.openToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -259,15 +259,15 @@ namespace ColorMessageTools
             // newToolStripMenuItem
             // 
             this.newToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.wVTC6X4ToolStripMenuItem,
+            this.wVTM5CToolStripMenuItem,
             this.wMMBToolStripMenuItem,
             this.wVTMToolStripMenuItem,
             this.wEMBToolStripMenuItem,
             this.wVMBM10ToolStripMenuItem,
             this.wVMBM11ToolStripMenuItem,
-            this.wVMTMLToolStripMenuItem,
-            this.wVMTMMToolStripMenuItem,
-            this.wVMTMM5CToolStripMenuItem,
+            this.wVTMMLToolStripMenuItem,
+            this.wVTMMMToolStripMenuItem,
+            this.wVTMML5CToolStripMenuItem,
             this.wMTOToolStripMenuItem,
             this.wVTMMM5CToolStripMenuItem,
             this.wSPDTToolStripMenuItem});
@@ -275,12 +275,12 @@ namespace ColorMessageTools
             this.newToolStripMenuItem.Size = new System.Drawing.Size(152, 22);
             this.newToolStripMenuItem.Text = "New";
             // 
-            // wVTC6X4ToolStripMenuItem
+            // wVTM5CToolStripMenuItem
             // 
-            this.wVTC6X4ToolStripMenuItem.Name = "wVTC6X4ToolStripMenuItem";
-            this.wVTC6X4ToolStripMenuItem.Size = new System.Drawing.Size(156, 22);
-            this.wVTC6X4ToolStripMenuItem.Text = "WVTM-5C";
-            this.wVTC6X4ToolStripMenuItem.Click += new System.EventHandler(this.wVTC6X4ToolStripMenuItem_Click);
+            this.wVTM5CToolStripMenuItem.Name = "wVTM5CToolStripMenuItem";
+            this.wVTM5CToolStripMenuItem.Size = new System.Drawing.Size(156, 22);
+            this.wVTM5CToolStripMenuItem.Text = "WVTM-5C";
+            this.wVTM5CToolStripMenuItem.Click += new System.EventHandler(this.wVTM5CToolStripMenuItem_Click);
             // 
             // wMMBToolStripMenuItem
             // 
@@ -317,26 +317,26 @@ namespace ColorMessageTools
             this.wVMBM11ToolStripMenuItem.Text = "WVMBM-11";
             this.wVMBM11ToolStripMenuItem.Click += new System.EventHandler(this.wVMBM_11_ToolStripMenuItem_Click);
             // 
-            // wVMTMLToolStripMenuItem
+            // wVTMMLToolStripMenuItem
             // 
-            this.wVMTMLToolStripMenuItem.Name = "wVMTMLToolStripMenuItem";
-            this.wVMTMLToolStripMenuItem.Size = new System.Drawing.Size(156, 22);
-            this.wVMTMLToolStripMenuItem.Text = "WVTMM-L";
-            this.wVMTMLToolStripMenuItem.Click += new System.EventHandler(this.wVMTM_L_ToolStripMenuItem_Click);
+            this.wVTMMLToolStripMenuItem.Name = "wVTMMLToolStripMenuItem";
+            this.wVTMMLToolStripMenuItem.Size = new System.Drawing.Size(156, 22);
+            this.wVTMMLToolStripMenuItem.Text = "WVTMM-L";
+            this.wVTMMLToolStripMenuItem.Click += new System.EventHandler(this.wVTMM_L_ToolStripMenuItem_Click);
             // 
-            // wVMTMMToolStripMenuItem
+            // wVTMMMToolStripMenuItem
             // 
-            this.wVMTMMToolStripMenuItem.Name = "wVMTMMToolStripMenuItem";
-            this.wVMTMMToolStripMenuItem.Size = new System.Drawing.Size(156, 22);
-            this.wVMTMMToolStripMenuItem.Text = "WVTMM-M";
-            this.wVMTMMToolStripMenuItem.Click += new System.EventHandler(this.wVMTM_M_ToolStripMenuItem_Click);
+            this.wVTMMMToolStripMenuItem.Name = "wVTMMMToolStripMenuItem";
+            this.wVTMMMToolStripMenuItem.Size = new System.Drawing.Size(156, 22);
+            this.wVTMMMToolStripMenuItem.Text = "WVTMM-M";
+            this.wVTMMMToolStripMenuItem.Click += new System.EventHandler(this.wVTMM_M_ToolStripMenuItem_Click);
             // 
-            // wVMTMM5CToolStripMenuItem
+            // wVTMML5CToolStripMenuItem
             // 
-            this.wVMTMM5CToolStripMenuItem.Name = "wVMTMM5CToolStripMenuItem";
-            this.wVMTMM5CToolStripMenuItem.Size = new System.Drawing.Size(156, 22);
-            this.wVMTMM5CToolStripMenuItem.Text = "WVTMM-L-5C";
-            this.wVMTMM5CToolStripMenuItem.Click += new System.EventHandler(this.wVMTM_L_5C_ToolStripMenuItem_Click);
+            this.wVTMML5CToolStripMenuItem.Name = "wVTMML5CToolStripMenuItem";
+            this.wVTMML5CToolStripMenuItem.Size = new System.Drawing.Size(156, 22);
+            this.wVTMML5CToolStripMenuItem.Text = "WVTMM-L-5C";
+            this.wVTMML5CToolStripMenuItem.Click += new System.EventHandler(this.wVTMM_L_5C_ToolStripMenuItem_Click);
             // 
             // wMTOToolStripMenuItem
             // 
@@ -809,7 +809,7 @@ namespace ColorMessageTools
             this.wSPDTToolStripMenuItem.Name = "wSPDTToolStripMenuItem";
             this.wSPDTToolStripMenuItem.Size = new System.Drawing.Size(156, 22);
             this.wSPDTToolStripMenuItem.Text = "WSPDT";
-            this.wSPDTToolStripMenuItem.Click += new System.EventHandler(this.wSPDTToolStripMenuItem_Click_1);
+            this.wSPDTToolStripMenuItem.Click += new System.EventHandler(this.wSPDTToolStripMenuItem_Click);
             // 
             // ToolBox
             // 
@@ -1686,7 +1686,7 @@ namespace ColorMessageTools
 
 
 
-        private void wVTC6X4ToolStripMenuItem_Click(object sender, EventArgs e)
+        private void wVTM5CToolStripMenuItem_Click(object sender, EventArgs e)
         {
 
 
@@ -1718,17 +1718,17 @@ namespace ColorMessageTools
             this.newMessage(5);
         }
 
-        private void wVMTM_L_ToolStripMenuItem_Click(object sender, EventArgs e)
+        private void wVTMM_L_ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             this.newMessage(6);
         }
 
-        private void wVMTM_M_ToolStripMenuItem_Click(object sender, EventArgs e)
+        private void wVTMM_M_ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             this.newMessage(7);
         }
 
-        private void wVMTM_L_5C_ToolStripMenuItem_Click(object sender, EventArgs e)
+        private void wVTMM_L_5C_ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             this.newMessage(8);
         }
@@ -1743,7 +1743,7 @@ namespace ColorMessageTools
             this.newMessage(10);
         }
 
-        private void wSPDTToolStripMenuItem_Click_1(object sender, EventArgs e)
+        private void wSPDTToolStripMenuItem_Click(object sender, EventArgs e)
         {
             this.newMessage(11);
         }
