@@ -23,7 +23,7 @@ namespace ColorMessageTools {
 
             // This must run before anything reads TOOLBOX, or a default ToolBox would be created
             // and used instead.
-            Singleton singleton = new Singleton(file, pipeName);
+            new Singleton(file, pipeName);
             Application.Run ( Singleton.TOOLBOX );
         }
     }
