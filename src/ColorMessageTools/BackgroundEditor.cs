@@ -93,7 +93,7 @@ namespace ColorMessageTools
         private System.Drawing.Bitmap bmCropCursor;
         private System.Drawing.Bitmap bmCopy;
 		private CropBox cropBox;
-        private LanteniaGraphics wg;
+        private LanteniaGraphics signGraphics;
         private int nDisplayScale;
         private Color prevMappedPanelColor;
         private Color prevOriginalPanelColor;
@@ -243,7 +243,7 @@ namespace ColorMessageTools
             bmCropCursor = new Bitmap( cropBox.getCursorSize().Width, cropBox.getCursorSize().Height );
             cropBox.draw(Graphics.FromImage(bmCropCursor) );
 
-            wg = new LanteniaGraphics( nWidth, nHeight );
+            signGraphics = new LanteniaGraphics( nWidth, nHeight );
 
             scaleSelector.setScaleValueCallback( new PercentSelector.updateScaleValue(updateScaleValue) );
             contrastSelector.setScaleValueCallback( new PercentSelector.updateScaleValue(updateContrastValue) );
