@@ -1381,11 +1381,11 @@ namespace ColorMessageTools
         {
             if (bEditing)
             {
-                int nnum = mappedBitmapChangeHistory.Count;
-                if (nnum > 0)
+                int nHistoryCount = mappedBitmapChangeHistory.Count;
+                if (nHistoryCount > 0)
                 {
-                    bmEdit = mappedBitmapChangeHistory[nnum - 1];
-                    mappedBitmapChangeHistory.RemoveAt(nnum - 1);
+                    bmEdit = mappedBitmapChangeHistory[nHistoryCount - 1];
+                    mappedBitmapChangeHistory.RemoveAt(nHistoryCount - 1);
                     pnlMappedImage.Invalidate();
                 }
             }
