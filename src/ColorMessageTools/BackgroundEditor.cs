@@ -286,7 +286,7 @@ namespace ColorMessageTools
 			base.Dispose( disposing );
 		}
 
-		private void BitmapFormatter_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
+		private void BackgroundEditor_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
              
 		}
@@ -1369,7 +1369,7 @@ namespace ColorMessageTools
             bMouseDown = false;
         }
 
-        private void BitmapFormatter_FormClosing(object sender, FormClosingEventArgs e)
+        private void BackgroundEditor_FormClosing(object sender, FormClosingEventArgs e)
         {
             cleanOnExit();
         }
@@ -1390,7 +1390,7 @@ namespace ColorMessageTools
                 }
             }
         }
-        private void BitmapFormatter_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
+        private void BackgroundEditor_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             if (e.Control)
             {
@@ -1485,7 +1485,7 @@ namespace ColorMessageTools
             }
            
         }
-        private void BitmapFormatter_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
+        private void BackgroundEditor_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             Keys keystroke = e.KeyCode;
             switch (keystroke)
@@ -2037,10 +2037,10 @@ namespace ColorMessageTools
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "BackgroundEditor";
             this.Text = "Background Editor";
-            this.Paint += new System.Windows.Forms.PaintEventHandler(this.BitmapFormatter_Paint);
-            this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.BitmapFormatter_KeyUp);
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.BitmapFormatter_FormClosing);
-            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.BitmapFormatter_KeyDown);
+            this.Paint += new System.Windows.Forms.PaintEventHandler(this.BackgroundEditor_Paint);
+            this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.BackgroundEditor_KeyUp);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.BackgroundEditor_FormClosing);
+            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.BackgroundEditor_KeyDown);
             this.gbCroppedImage.ResumeLayout(false);
             this.gbMappedToSign.ResumeLayout(false);
             this.gbOriginalImage.ResumeLayout(false);
