@@ -156,7 +156,7 @@ namespace ColorMessageTools
 
 
 		//========================================================================
-		private void PropertiesDialog_Load(object sender, EventArgs e)
+		private void ImagePropertiesDialog_Load(object sender, EventArgs e)
 		{
 		}
 
@@ -247,7 +247,7 @@ namespace ColorMessageTools
 		private bool bUpperCase;
 
 		//========================================================================
-		private void cmbLineColor_SelectedIndexChanged(object sender, System.EventArgs e)
+		private void cmbColor_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			LanteniaGraphics.ColorSelection comboColor = LanteniaGraphics.ColorSelection.eCOLOR_AMBER;
 
@@ -494,7 +494,7 @@ namespace ColorMessageTools
 			this.cmbColor.Name = "cmbColor";
 			this.cmbColor.Size = new System.Drawing.Size(121, 21);
 			this.cmbColor.TabIndex = 18;
-			this.cmbColor.SelectedIndexChanged += new System.EventHandler(this.cmbLineColor_SelectedIndexChanged);
+			this.cmbColor.SelectedIndexChanged += new System.EventHandler(this.cmbColor_SelectedIndexChanged);
 			// 
 			// checkFilled
 			// 
@@ -603,7 +603,7 @@ namespace ColorMessageTools
 			this.ShowIcon = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.Text = "Properties";
-			this.Load += new System.EventHandler(this.PropertiesDialog_Load);
+			this.Load += new System.EventHandler(this.ImagePropertiesDialog_Load);
 			this.Activated += new System.EventHandler(this.ImagePropertiesDialog_Activated);
 			this.ResumeLayout(false);
 			this.PerformLayout();
