@@ -763,9 +763,9 @@ namespace ColorMessageTools
 		public CIEXYZ RGBtoXYZ(int red, int green, int blue)
 		{
 			// normalize red, green, blue values
-			double rLinear = (double)red/255.0;
-			double gLinear = (double)green/255.0;
-			double bLinear = (double)blue/255.0;
+			double rLinear = red/255.0;
+			double gLinear = green/255.0;
+			double bLinear = blue/255.0;
 
 			// convert to a sRGB form
 			double r = (rLinear > 0.04045) ? System.Math.Pow((rLinear + 0.055) / 1.055, 2.4) : (rLinear / 12.92);
@@ -844,9 +844,9 @@ namespace ColorMessageTools
             CIELab l1 = ColorToCIELab(cCandidate);
             CIELab l2 = ColorToCIELab(cReference);
 
-            double L = Convert.ToDouble(l2.L) - Convert.ToDouble(l1.L);
-            double A = Convert.ToDouble(l2.A) - Convert.ToDouble(l1.A);
-            double B = Convert.ToDouble(l2.B) - Convert.ToDouble(l1.B);
+            double L = l2.L - l1.L;
+            double A = l2.A - l1.A;
+            double B = l2.B - l1.B;
 
 
             double d = Math.Sqrt(L * L + A * A + B * B);

@@ -12,7 +12,7 @@ namespace ColorMessageTools
         // from 1 (slow) to 4 (fast) but we expose 1 (high) to 3 (low) to
         // keep consistant with DMD
         // PLEASE NOTE: IF COLOR INTENSITY CHANGES (NUM->ALPHA) THEN THIS VALUE MIGHT NEED TO CHANGE !!!
-        public const int nMaxIntensityPerColor = (int)3;
+        public const int nMaxIntensityPerColor = 3;
 
         // type of function we call when intensity per color has changed
         public delegate void updateIntensityPerColorSelection(ColorSelection eColor, int nIntensity);
