@@ -93,7 +93,7 @@ namespace ColorMessageTools
         private System.Drawing.Bitmap bmCropCursor;
         private System.Drawing.Bitmap bmCopy;
 		private CropBox cropBox;
-        private LanteniaGraphics wg;
+        private LanteniaGraphics signGraphics;
         private int nDisplayScale;
         private Color prevMappedPanelColor;
         private Color prevOriginalPanelColor;
@@ -243,7 +243,7 @@ namespace ColorMessageTools
             bmCropCursor = new Bitmap( cropBox.getCursorSize().Width, cropBox.getCursorSize().Height );
             cropBox.draw(Graphics.FromImage(bmCropCursor) );
 
-            wg = new LanteniaGraphics( nWidth, nHeight );
+            signGraphics = new LanteniaGraphics( nWidth, nHeight );
 
             scaleSelector.setScaleValueCallback( new PercentSelector.updateScaleValue(updateScaleValue) );
             contrastSelector.setScaleValueCallback( new PercentSelector.updateScaleValue(updateContrastValue) );
@@ -286,7 +286,7 @@ namespace ColorMessageTools
 			base.Dispose( disposing );
 		}
 
-		private void BitmapFormatter_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
+		private void BackgroundEditor_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
              
 		}
@@ -763,9 +763,9 @@ namespace ColorMessageTools
 		public CIEXYZ RGBtoXYZ(int red, int green, int blue)
 		{
 			// normalize red, green, blue values
-			double rLinear = (double)red/255.0;
-			double gLinear = (double)green/255.0;
-			double bLinear = (double)blue/255.0;
+			double rLinear = red/255.0;
+			double gLinear = green/255.0;
+			double bLinear = blue/255.0;
 
 			// convert to a sRGB form
 			double r = (rLinear > 0.04045) ? System.Math.Pow((rLinear + 0.055) / 1.055, 2.4) : (rLinear / 12.92);
@@ -844,9 +844,9 @@ namespace ColorMessageTools
             CIELab l1 = ColorToCIELab(cCandidate);
             CIELab l2 = ColorToCIELab(cReference);
 
-            double L = Convert.ToDouble(l2.L) - Convert.ToDouble(l1.L);
-            double A = Convert.ToDouble(l2.A) - Convert.ToDouble(l1.A);
-            double B = Convert.ToDouble(l2.B) - Convert.ToDouble(l1.B);
+            double L = l2.L - l1.L;
+            double A = l2.A - l1.A;
+            double B = l2.B - l1.B;
 
 
             double d = Math.Sqrt(L * L + A * A + B * B);
@@ -1369,7 +1369,7 @@ namespace ColorMessageTools
             bMouseDown = false;
         }
 
-        private void BitmapFormatter_FormClosing(object sender, FormClosingEventArgs e)
+        private void BackgroundEditor_FormClosing(object sender, FormClosingEventArgs e)
         {
             cleanOnExit();
         }
@@ -1381,16 +1381,16 @@ namespace ColorMessageTools
         {
             if (bEditing)
             {
-                int nnum = mappedBitmapChangeHistory.Count;
-                if (nnum > 0)
+                int nHistoryCount = mappedBitmapChangeHistory.Count;
+                if (nHistoryCount > 0)
                 {
-                    bmEdit = mappedBitmapChangeHistory[nnum - 1];
-                    mappedBitmapChangeHistory.RemoveAt(nnum - 1);
+                    bmEdit = mappedBitmapChangeHistory[nHistoryCount - 1];
+                    mappedBitmapChangeHistory.RemoveAt(nHistoryCount - 1);
                     pnlMappedImage.Invalidate();
                 }
             }
         }
-        private void BitmapFormatter_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
+        private void BackgroundEditor_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             if (e.Control)
             {
@@ -1485,7 +1485,7 @@ namespace ColorMessageTools
             }
            
         }
-        private void BitmapFormatter_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
+        private void BackgroundEditor_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             Keys keystroke = e.KeyCode;
             switch (keystroke)
@@ -2037,10 +2037,10 @@ namespace ColorMessageTools
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "BackgroundEditor";
             this.Text = "Background Editor";
-            this.Paint += new System.Windows.Forms.PaintEventHandler(this.BitmapFormatter_Paint);
-            this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.BitmapFormatter_KeyUp);
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.BitmapFormatter_FormClosing);
-            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.BitmapFormatter_KeyDown);
+            this.Paint += new System.Windows.Forms.PaintEventHandler(this.BackgroundEditor_Paint);
+            this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.BackgroundEditor_KeyUp);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.BackgroundEditor_FormClosing);
+            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.BackgroundEditor_KeyDown);
             this.gbCroppedImage.ResumeLayout(false);
             this.gbMappedToSign.ResumeLayout(false);
             this.gbOriginalImage.ResumeLayout(false);
