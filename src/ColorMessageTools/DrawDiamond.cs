@@ -35,20 +35,20 @@ namespace ColorMessageTools
 		/// </summary>
 		private List<Point> getPointList(Rectangle rect)
 		{
-			int xLeft = ((rect.Width + 1) / 2) + rect.X;
+			int xTop = ((rect.Width + 1) / 2) + rect.X;
 			int yTop = rect.Y;
 			int xRight = rect.Width + rect.X;
 			int yRight = ((rect.Height + 1) / 2) + rect.Y;
 			int xBottom = ((rect.Width + 1) / 2) + rect.X;
 			int yBottom = rect.Height + rect.Y;
-			int xLeft2 = rect.X;
-			int yRight2 = ((rect.Height + 1) / 2) + rect.Y;
+			int xLeft = rect.X;
+			int yLeft = ((rect.Height + 1) / 2) + rect.Y;
 			return new List<Point>() {
-				new Point(xLeft, yTop),
+				new Point(xTop, yTop),
 				new Point(xRight,yRight),
 				new Point(xBottom,yBottom),
-				new Point(xLeft2,yRight2),
-				new Point(xLeft,yTop)
+				new Point(xLeft,yLeft),
+				new Point(xTop,yTop)
 			};
 		}
 
