@@ -121,79 +121,76 @@ namespace ColorMessageTools
 			int nRight = Rectangle.Right;
 			int nBottom = Rectangle.Bottom;
 
-			int nTempX = point.X;
-			int nTempY = point.Y;
-
 			// Calculate the new rectangle
 			switch (handleNumber)
 			{
 				case 1:
-					nLeft = nTempX;
-					nTop = nTempY;
+					nLeft = point.X;
+					nTop = point.Y;
 					break;
 				case 2:
-					nTop = nTempY;
+					nTop = point.Y;
 					if (bKeepSquare)
 					{
 						keepSquareWidth(nTop, nBottom, ref nLeft, ref nRight);
 					}
 					break;
 				case 3:
-					if (nTempX < nLeft)
+					if (point.X < nLeft)
 					{
-						nLeft = nTempX;
+						nLeft = point.X;
 					}
 					else
 					{
-						nRight = nTempX;
+						nRight = point.X;
 					}
-					if (nTempY > nBottom)
+					if (point.Y > nBottom)
 					{
-						nBottom = nTempY;
+						nBottom = point.Y;
 					}
 					else
 					{
-						nTop = nTempY;
+						nTop = point.Y;
 					}
 					break;
 				case 4:
-					nRight = nTempX;
+					nRight = point.X;
 					if (bKeepSquare)
 					{
 						keepSquareHeight(nLeft, nRight, ref nTop, ref nBottom);
 					}
 					break;
 				case 5:
-					if (nTempX < nLeft)
+					if (point.X < nLeft)
 					{
-						nLeft = nTempX;
+						nLeft = point.X;
 					}
 					else
 					{
-						nRight = nTempX;
+						nRight = point.X;
 					}
-					if (nTempY < nTop)
+					if (point.Y < nTop)
 					{
-						nTop = nTempY;
+						nTop = point.Y;
 					}
 					else
 					{
-						nBottom = nTempY;
+						nBottom = point.Y;
 					}
 					break;
 				case 6:
-					nBottom = nTempY;
+					nBottom = point.Y;
 					if (bKeepSquare)
 					{
 						keepSquareWidth(nTop, nBottom, ref nLeft, ref nRight);
 					}
 					break;
 				case 7:
-					nLeft = nTempX;
-					nBottom = nTempY;
+					nLeft = point.X;
+					nBottom = point.Y;
 					break;
 				case 8:
-					nLeft = nTempX;
+					nLeft = point.X;
 					if (bKeepSquare)
 					{
 						keepSquareHeight(nLeft, nRight, ref nTop, ref nBottom);
