@@ -45,10 +45,10 @@ namespace ColorMessageTools
             int nSizeOption = getArrowSize() - 1;
             if (nSizeOption < 0)
                 nSizeOption = 0;
-            double[] sizeArray = { 3, 4, 6, 8, 10 };
-            double[] sizeArray2 = { 1, 2, 3, 4, 5 };
-            double dArrowWidth = sizeArray[nSizeOption] * nScale;
-            double dArrowHeight = sizeArray2[nSizeOption] * nScale;
+            double[] aArrowWidths = { 3, 4, 6, 8, 10 };
+            double[] aArrowHeights = { 1, 2, 3, 4, 5 };
+            double dArrowWidth = aArrowWidths[nSizeOption] * nScale;
+            double dArrowHeight = aArrowHeights[nSizeOption] * nScale;
             double dLineLength = LanteniaGraphics.lineLengthFromTwoPoints(nXStart,
                 nYStart, nXEnd, nYEnd);
             // The shaft stops where the head begins. A line shorter than the head gets a
@@ -70,47 +70,47 @@ namespace ColorMessageTools
             int nRightEyeY = nYStart
                 + System.Convert.ToInt32(dArrowHeight
                 * Math.Sin(dAngle - RADIANS_90));
-            int nStartX = nXStart
+            int nHeadBaseX = nXStart
                 + System.Convert.ToInt32(dLineLength
                 * Math.Cos(dAngle));
-            int nStartY = nYStart
+            int nHeadBaseY = nYStart
                 + System.Convert.ToInt32(dLineLength
                 * Math.Sin(dAngle));
             // The same perpendicular offsets, moved to where the shaft meets the head.
-            int nLeftEyeX2 = nStartX + (nLeftEyeX - nXStart);
-            int nLeftEyeY2 = nStartY + (nLeftEyeY - nYStart);
-            int nRightEyeX2 = nStartX + (nRightEyeX - nXStart);
-            int nRightEyeY2 = nStartY + (nRightEyeY - nYStart);
+            int nLeftEyeX2 = nHeadBaseX + (nLeftEyeX - nXStart);
+            int nLeftEyeY2 = nHeadBaseY + (nLeftEyeY - nYStart);
+            int nRightEyeX2 = nHeadBaseX + (nRightEyeX - nXStart);
+            int nRightEyeY2 = nHeadBaseY + (nRightEyeY - nYStart);
 
             // Each barb is pushed outward from the shaft corner by the head width.
-            int nLeftX3 = nLeftEyeX2
+            int nLeftBarbX = nLeftEyeX2
                 - System.Convert.ToInt32(dArrowWidth
                 * Math.Cos(dAngle - RADIANS_90));
-            int nLeftY3 = nLeftEyeY2
+            int nLeftBarbY = nLeftEyeY2
                 - System.Convert.ToInt32(dArrowWidth
                 * Math.Sin(dAngle - RADIANS_90));
-            int nRightX3 = nRightEyeX2
+            int nRightBarbX = nRightEyeX2
                 - System.Convert.ToInt32(dArrowWidth
                 * Math.Cos(dAngle + RADIANS_90));
-            int nRightY3 = nRightEyeY2
+            int nRightBarbY = nRightEyeY2
                 - System.Convert.ToInt32(dArrowWidth
                 * Math.Sin(dAngle + RADIANS_90));
 
             // Removes the eye offset again, so each barb lies the head width from the line's axis
             // rather than from the shaft edge.
-            nLeftX3 -= (nLeftEyeX - nXStart);
-            nLeftY3 -= (nLeftEyeY - nYStart);
-            nRightX3 -= (nRightEyeX - nXStart);
-            nRightY3 -= (nRightEyeY - nYStart);
+            nLeftBarbX -= (nLeftEyeX - nXStart);
+            nLeftBarbY -= (nLeftEyeY - nYStart);
+            nRightBarbX -= (nRightEyeX - nXStart);
+            nRightBarbY -= (nRightEyeY - nYStart);
             // Eight points in drawing order; the last repeats the first so the outline is closed
             // for the hit-test region.
             pointArray = new List<Point>();
             pointArray.Add(new Point(nLeftEyeX, nLeftEyeY));
             pointArray.Add(new Point(nRightEyeX, nRightEyeY));
             pointArray.Add(new Point(nRightEyeX2, nRightEyeY2));
-            pointArray.Add(new Point(nRightX3, nRightY3));
+            pointArray.Add(new Point(nRightBarbX, nRightBarbY));
             pointArray.Add(new Point(nXEnd, nYEnd));
-            pointArray.Add(new Point(nLeftX3, nLeftY3));
+            pointArray.Add(new Point(nLeftBarbX, nLeftBarbY));
             pointArray.Add(new Point(nLeftEyeX2, nLeftEyeY2));
             pointArray.Add(new Point(nLeftEyeX, nLeftEyeY));
         }
@@ -404,15 +404,15 @@ namespace ColorMessageTools
             }
 
             double startAngle = LanteniaGraphics.angleFromTwoPoints(x1, y1, x2, y2);
-            double nLineLength = LanteniaGraphics.lineLengthFromTwoPoints(x1, y1, x2, y2);
+            double dLineLength = LanteniaGraphics.lineLengthFromTwoPoints(x1, y1, x2, y2);
 
             double closest = 10000;
-            double someAngle = startAngle;
+            double dSnappedAngle = startAngle;
             for (int i = 0; i < compass.Length; i++)
             {
                 if (closest > Math.Abs(startAngle - compass[i]))
                 {
-                    someAngle = compass[i];
+                    dSnappedAngle = compass[i];
                     closest = startAngle - compass[i];
                 }
             }
@@ -421,12 +421,12 @@ namespace ColorMessageTools
             switch (handleNumber)
             {
                 case 1:
-                    startPoint.X = endPoint.X + System.Convert.ToInt32(nLineLength * Math.Cos(someAngle));
-                    startPoint.Y = endPoint.Y + System.Convert.ToInt32(nLineLength * Math.Sin(someAngle));
+                    startPoint.X = endPoint.X + System.Convert.ToInt32(dLineLength * Math.Cos(dSnappedAngle));
+                    startPoint.Y = endPoint.Y + System.Convert.ToInt32(dLineLength * Math.Sin(dSnappedAngle));
                     break;
                 case 2:
-                    endPoint.X = startPoint.X + System.Convert.ToInt32(nLineLength * Math.Cos(someAngle));
-                    endPoint.Y = startPoint.Y + System.Convert.ToInt32(nLineLength * Math.Sin(someAngle));
+                    endPoint.X = startPoint.X + System.Convert.ToInt32(dLineLength * Math.Cos(dSnappedAngle));
+                    endPoint.Y = startPoint.Y + System.Convert.ToInt32(dLineLength * Math.Sin(dSnappedAngle));
                     break;
             }
         }
