@@ -38,12 +38,12 @@ namespace ColorMessageTools
 		public void SaveToStream(SerializationInfo info, ref int nOrderNumber)
 		{
 			info.AddValue(entryCount + nOrderNumber++, Singleton.TOOLBOX.saveOnlySelectedGraphics ? SelectionCount : graphicsList.Count);
-			foreach(DrawObject dra in graphicsList)
+			foreach(DrawObject o in graphicsList)
 			{
-				if( Singleton.TOOLBOX.saveOnlySelectedGraphics && Singleton.TOOLBOX.saveOnlySelectedGraphics && dra.Selected || Singleton.TOOLBOX.saveOnlySelectedGraphics == false)
+				if( Singleton.TOOLBOX.saveOnlySelectedGraphics && o.Selected || Singleton.TOOLBOX.saveOnlySelectedGraphics == false)
 				{
-					info.AddValue(String.Format(CultureInfo.InvariantCulture,"{0}{1}", entryType, nOrderNumber++), dra.GetType().FullName);
-					dra.SaveToStream(info,ref nOrderNumber);
+					info.AddValue(String.Format(CultureInfo.InvariantCulture,"{0}{1}", entryType, nOrderNumber++), o.GetType().FullName);
+					o.SaveToStream(info,ref nOrderNumber);
 					// Skips one number after each object, so LoadFromStream must skip one too.
 					nOrderNumber++;//buffer between graphics
 				}
@@ -54,16 +54,16 @@ namespace ColorMessageTools
 		{
 			int nCount = info.GetInt32(entryCount + nOrderNumber++);
 			// CreateInstance only looks in this assembly, so saved types must be defined here.
-			Assembly a = Assembly.GetExecutingAssembly();
+			Assembly assembly = Assembly.GetExecutingAssembly();
 			
 			for ( int i = 0; i < nCount; ++i ) 
 			{
 				string typename = info.GetString(String.Format(CultureInfo.InvariantCulture,"{0}{1}", entryType, nOrderNumber++));
-				var ado = (DrawObject)( a.CreateInstance(typename) );
-				ado.LoadFromStream(info, ref nOrderNumber);
+				var o = (DrawObject)assembly.CreateInstance(typename);
+				o.LoadFromStream(info, ref nOrderNumber);
 				nOrderNumber++;//buffer between graphics
 				// Appends directly rather than through Add, so the saved order is kept.
-				graphicsList.Add(ado);
+				graphicsList.Add(o);
 			}
 		}
 
@@ -397,7 +397,7 @@ namespace ColorMessageTools
 
 			var dlg = new ImagePropertiesDialog(firstSelected, parent);
 			// Captured before the dialog so it holds the state before the change.
-			var prop = new CommandChangeState(this);
+			var commandChangeState = new CommandChangeState(this);
 
 			DialogResult result = dlg.ShowDialog(parent);
 			dlg.Dispose();
@@ -405,8 +405,8 @@ namespace ColorMessageTools
 
 			if (ApplyProperties(dlg))
 			{
-				prop.NewState(this);
-				parent.AddCommandToHistory(prop);
+				commandChangeState.NewState(this);
+				parent.AddCommandToHistory(commandChangeState);
 			}
 			return true;
 		}
