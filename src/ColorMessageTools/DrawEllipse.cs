@@ -39,20 +39,20 @@ namespace ColorMessageTools
 
         public override void Draw(Graphics g, int nOffsetX, int nOffsetY, int nScale)
         {
-            Rectangle nRect = Rectangle;
+            Rectangle rect = Rectangle;
 
             // Scales by integer division before adding the offset, so the offset is not scaled; a
             // 5 wide shape at scale 2 draws 2 wide.
-            nRect.X /= nScale;
-            nRect.Y /= nScale;
-            nRect.Width /= nScale;
-            nRect.Height /= nScale;
+            rect.X /= nScale;
+            rect.Y /= nScale;
+            rect.Width /= nScale;
+            rect.Height /= nScale;
 
-            nRect.X += nOffsetX;
-            nRect.Y += nOffsetY;
+            rect.X += nOffsetX;
+            rect.Y += nOffsetY;
 
             // Normalizing handles negative width or height from drags up or left.
-            drawEllipse(g, GetNormalizedRectangle(nRect), eBorderColor);
+            drawEllipse(g, GetNormalizedRectangle(rect), eBorderColor);
         }
 
         public override void Draw(byte[,] bm)
@@ -62,18 +62,18 @@ namespace ColorMessageTools
 
         public override void Draw(byte[,] bm, int nOffsetX, int nOffsetY, int nScale)
         {
-            Rectangle nRect = Rectangle;
+            Rectangle rect = Rectangle;
 
-            nRect.X /= nScale;
-            nRect.Y /= nScale;
-            nRect.Width /= nScale;
-            nRect.Height /= nScale;
+            rect.X /= nScale;
+            rect.Y /= nScale;
+            rect.Width /= nScale;
+            rect.Height /= nScale;
 
-            nRect.X += nOffsetX;
-            nRect.Y += nOffsetY;
+            rect.X += nOffsetX;
+            rect.Y += nOffsetY;
 
             // Same geometry as the screen path, drawn into the byte pixel grid.
-            drawEllipse(bm, GetNormalizedRectangle(nRect), eBorderColor);
+            drawEllipse(bm, GetNormalizedRectangle(rect), eBorderColor);
         }
     }
 }
