@@ -151,7 +151,7 @@ namespace ColorMessageTools
 
             if (nIndex < groupList.Count)
             {
-                dObj = (DrawObject)groupList[nIndex];
+                dObj = groupList[nIndex];
             }
             return dObj;
         }

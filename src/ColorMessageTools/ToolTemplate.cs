@@ -36,7 +36,7 @@ namespace ColorMessageTools {
 			// on the toolbox's current template group.
 			Singleton.TOOLBOX.getTemplateGroup().MoveTo(x, y);
 			Singleton.TOOLBOX.getActiveForm().InsertTemplate();
-			DrawGroup group = Singleton.TOOLBOX.getActiveForm().CommandCreateGroup();
+			Singleton.TOOLBOX.getActiveForm().CommandCreateGroup();
 			
 		}
 
