@@ -29,11 +29,11 @@ namespace ColorMessageTools
 
         public void doRefresh() { Application.DoEvents(); }
 
-        public void Add(char nChar)
+        public void Add(char cChar)
         {
             // Appends the character as given; unlike Replace, the upper-case setting is not
             // applied here.
-            szText += nChar;
+            szText += cChar;
         }
 
         public void Replace(String szNewText)
